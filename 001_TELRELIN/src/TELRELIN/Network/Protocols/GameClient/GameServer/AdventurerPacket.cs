@@ -1,0 +1,693 @@
+using System;
+
+using FY.IO;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    // 冒险者数据
+    public class M2C_DB_ADVENTURER_DATA
+    {
+        /// <summary>
+        /// Records arrive as fields inside other messages, so this type has no protocol id and its
+        /// _Read returns nothing; the caller must read the fields in exactly this order.
+        /// </summary>
+        public Int64 lUniqueID;
+
+        public UInt32 uSlot;
+
+        public UInt32 uAdventurerID;
+
+        public Byte cRank;
+
+        public Byte cLevel;
+
+        /// <summary>
+        /// The c prefix suggests a byte, but HP goes on the wire as a signed 16-bit value, and both
+        /// _Write and _Read must keep that two-byte width.
+        /// </summary>
+        public Int16 cHP;
+
+        public UInt32 uExp;
+
+        public Int64 lQuestID;
+
+        public Byte cCompound;
+
+        /// <summary>
+        /// The workshop list skips any adventurer whose bit 0x00004000 is set in this field.
+        /// </summary>
+        public UInt32 uFlag;
+
+        /// <summary>
+        /// Not read directly here; the workshop takes the weapon from the adventurer's table entry
+        /// (_ADVENTURERDATA_.uWeapon).
+        /// </summary>
+        public UInt32 uWeapon;
+      
+        public UInt32 uDefine;
+
+        /// <summary>
+        /// The spelling must stay as it is because the workshop screen reads this member by name to
+        /// look up _PECULIARITYDATA_.
+        /// </summary>
+        public UInt32 uPecuiliarity;
+
+        public UInt32 uTradeFreeTime;
+
+
+
+        /// <summary>
+        /// The field order here is the wire layout and must match _Read and the server:
+        /// 8+4+4+1+1+2+4+8+1+4+4+4+4+4 = 53 bytes.
+        /// </summary>
+        public void _Write(IWriteBuffer wb)
+        {
+            wb.Write(lUniqueID);
+            wb.Write(uSlot);
+            wb.Write(uAdventurerID);
+            wb.Write(cRank);
+            wb.Write(cLevel);
+            wb.Write(cHP);
+            wb.Write(uExp);
+            wb.Write(lQuestID);
+            wb.Write(cCompound);
+            wb.Write(uFlag);
+            wb.Write(uWeapon);
+            wb.Write(uDefine);
+            wb.Write(uPecuiliarity);
+            wb.Write(uTradeFreeTime);
+        }
+
+
+        /// <summary>
+        /// This must read in the same order and at the same widths as _Write, otherwise every field
+        /// after the first mismatch is shifted.
+        /// </summary>
+        public void _Read(IReadBuffer rb)
+        {
+            lUniqueID = rb.ReadInt64();
+            uSlot = rb.ReadUInt32();
+            uAdventurerID = rb.ReadUInt32();
+            cRank = rb.ReadByte();
+            cLevel = rb.ReadByte();
+            cHP = rb.ReadInt16();
+            uExp = rb.ReadUInt32();
+            lQuestID = rb.ReadInt64();
+            cCompound = rb.ReadByte();
+            uFlag = rb.ReadUInt32();
+            uWeapon = rb.ReadUInt32();
+            uDefine = rb.ReadUInt32();
+            uPecuiliarity = rb.ReadUInt32();
+            uTradeFreeTime = rb.ReadUInt32();
+        }
+    }
+
+
+
+
+    // 客户端呼叫伙伴
+    public class C2M_CALL_ADVENTURER : ProtocolBase
+    {
+        /// <summary>
+        /// This is the adventurer's per-instance unique id, not the uAdventurerID template id.
+        /// </summary>
+        public Int64 lAdventurerUniqueID; //伙伴唯一ID
+
+        /// <summary>
+        /// Each message class returns its own PROTOCOLID entry, and that value is what pairs a
+        /// request with the handler for its result.
+        /// </summary>
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.C2M_CALL_ADVENTURER;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(lAdventurerUniqueID);
+        }
+
+        /// <summary>
+        /// The read always reports success; a short buffer is left for the read buffer itself to
+        /// handle.
+        /// </summary>
+        public override bool _Read(IReadBuffer rb)
+        {
+            lAdventurerUniqueID = rb.ReadInt64();
+            return true;
+        }
+    }
+
+
+
+    // 服务器回应客户端呼叫伙伴
+    public class M2C_CALL_ADVENTURER_RESULT : ProtocolBase
+    {
+        /// <summary>
+        /// Only one result byte is carried; the meaning of each code is decided wherever this
+        /// message is handled.
+        /// </summary>
+        public Byte cResult;
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_CALL_ADVENTURER_RESULT;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cResult);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cResult = rb.ReadByte();
+            return true;
+        }
+    }
+
+
+    // 客户端更换队长
+    public class C2M_CHANGE_LEADER : ProtocolBase
+    {
+        /// <summary>
+        /// The group byte is written before the unique id on both sides, so the layout is 1 + 8
+        /// bytes.
+        /// </summary>
+        public byte cGroup;
+
+        public Int64 lAdventurerUniqueID;
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.C2M_CHANGE_LEADER;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cGroup);
+            wb.Write(lAdventurerUniqueID);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cGroup = rb.ReadByte();
+            lAdventurerUniqueID = rb.ReadInt64();
+            return true;
+        }
+    }
+
+
+    // 服务器回应客户端更换队长
+    public class M2C_CHANGE_LEADER_RESULT : ProtocolBase
+    {
+        /// <summary>
+        /// The result repeats the group and id that were sent, so the handler can tell which change
+        /// was answered.
+        /// </summary>
+        public Byte cResult;
+
+        public Byte cGroup;
+
+        public Int64 lAdventurerUniqueID;
+
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_CHANGE_LEADER_RESULT;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cResult);
+            wb.Write(cGroup);
+            wb.Write(lAdventurerUniqueID);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cResult = rb.ReadByte();
+            cGroup = rb.ReadByte();
+            lAdventurerUniqueID = rb.ReadInt64();
+            return true;
+        }
+    }
+
+
+
+    // 客户端更换队伍名称
+    public class C2M_CHANGE_GROUP_NAME : ProtocolBase
+    {
+        public Byte cGroup;
+
+        /// <summary>
+        /// A null name depends on how IWriteBuffer.Write(string) deals with null.
+        /// </summary>
+        public String pszGroupName;
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.C2M_CHANGE_GROUP_NAME;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cGroup);
+            wb.Write(pszGroupName);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cGroup = rb.ReadByte();
+            // Reading trims surrounding whitespace, so a name read back can differ from the one
+            // that was written.
+            pszGroupName = rb.ReadString().Trim();
+            return true;
+        }
+    }
+
+
+    // 服务器回应客户端队伍名称
+    public class M2C_CHANGE_GROUP_NAME_RESULT : ProtocolBase
+    {
+        public Byte cResult;
+
+        public Byte cGroup;
+
+        public String pszGroupName;
+
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_CHANGE_GROUP_NAME_RESULT;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cResult);
+            wb.Write(cGroup);
+            wb.Write(pszGroupName);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cResult = rb.ReadByte();
+            cGroup = rb.ReadByte();
+            // The name is trimmed the same way as in the request, so comparing the two stays
+            // consistent.
+            pszGroupName = rb.ReadString().Trim();
+            return true;
+        }
+    }
+
+
+
+
+    // 客户端干预答题
+    public class C2M_ADVENTURER_QUEST_TIP : ProtocolBase
+    {
+        public Byte cGroup;
+
+        /// <summary>
+        /// The group and adventurer pair identifies the member to act on; both are needed.
+        /// </summary>
+        public Int64 lAdventurerUniqueID;
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.C2M_ADVENTURER_QUEST_TIP;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cGroup);
+            wb.Write(lAdventurerUniqueID);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cGroup = rb.ReadByte();
+            lAdventurerUniqueID = rb.ReadInt64();
+            return true;
+        }
+    }
+
+
+    // 服务器回应客户端干预答题
+    public class M2C_ADVENTURER_QUEST_TIP_RESULT : ProtocolBase
+    {
+        public Byte cResult;
+
+        public Byte cGroup;
+
+        public Int64 lAdventurerUniqueID;
+
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_ADVENTURER_QUEST_TIP_RESULT;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cResult);
+            wb.Write(cGroup);
+            wb.Write(lAdventurerUniqueID);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cResult = rb.ReadByte();
+            cGroup = rb.ReadByte();
+            lAdventurerUniqueID = rb.ReadInt64();
+            return true;
+        }
+    }
+
+
+
+
+    // 客户端冒险者转职
+    public class C2M_ADVENTURER_TRANSFERREDTRACE : ProtocolBase
+    {
+        /// <summary>
+        /// Only the unique id is sent, and the server's answer comes back as
+        /// M2C_ADVENTURER_TRANSFERREDTRACE_RESULT.
+        /// </summary>
+        public Int64 lAdventurerUniqueID; //伙伴唯一ID
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.C2M_ADVENTURER_TRANSFERREDTRACE;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(lAdventurerUniqueID);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            lAdventurerUniqueID = rb.ReadInt64();
+            return true;
+        }
+    }
+
+
+    // 服务器回应客户端冒险者转职
+    public class M2C_ADVENTURER_TRANSFERREDTRACE_RESULT : ProtocolBase
+    {
+        public Byte cResult;
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_ADVENTURER_TRANSFERREDTRACE_RESULT;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cResult);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cResult = rb.ReadByte();
+            return true;
+        }
+    }
+
+
+    // 客户端冒险者整理
+    public class C2M_ADVENTURER_ORDERDATA : ProtocolBase
+    {
+        /// <summary>
+        /// This request has no body: _Write sends nothing and _Read consumes nothing.
+        /// </summary>
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.C2M_ADVENTURER_ORDERDATA;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            return true;
+        }
+    }
+
+
+    // 服务器回应客户端冒险者整理
+    public class M2C_ADVENTURER_ORDERDATA_RESULT : ProtocolBase
+    {
+        public Byte cResult;
+        /// <summary>
+        /// This is a second byte after the result, so the reply is exactly 2 bytes.
+        /// </summary>
+        public Byte cIndex;
+
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_ADVENTURER_ORDERDATA_RESULT;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cResult);
+            wb.Write(cIndex);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cResult = rb.ReadByte();
+            cIndex = rb.ReadByte();
+            return true;
+        }
+    }
+
+
+
+
+    // 服务器告知队伍成员改变
+    public class M2C_GROUP_MEMBER_CHANGE : ProtocolBase
+    {
+        public Byte cGroup; // 队伍ID
+        public Int64 lAdventurerUniqueID; // 成员唯一ID
+        public Byte cPos; // 成员在队伍中的位置
+        /// <summary>
+        /// Sent as a byte, not a bool; treat a nonzero value as an added member.
+        /// </summary>
+        public Byte cAdd; // 是否新增成员true false
+
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_GROUP_MEMBER_CHANGE;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cGroup);
+            wb.Write(lAdventurerUniqueID);
+            wb.Write(cPos);
+            wb.Write(cAdd);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cGroup = rb.ReadByte();
+            lAdventurerUniqueID = rb.ReadInt64();
+            cPos = rb.ReadByte();
+            cAdd = rb.ReadByte();
+            return true;
+        }
+    }
+
+
+    // 服务器告知冒险者转职情况
+    public class M2C_ADVENTURER_TRANSFERREDTRACE : ProtocolBase
+    {
+        public Byte cGroup; // 队伍ID
+        public Byte cPos;   // 成员在队伍中的位置
+        public Byte cState; // 状态
+        /// <summary>
+        /// This is a UInt32 time value; its unit and epoch are not set here.
+        /// </summary>
+        public UInt32 uTime;// 结束转职时间
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_ADVENTURER_TRANSFERREDTRACE;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cGroup);
+            wb.Write(cPos);
+            wb.Write(cState);
+            wb.Write(uTime);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cGroup = rb.ReadByte();
+            cPos = rb.ReadByte();
+            cState = rb.ReadByte();
+            uTime = rb.ReadUInt32();
+            return true;
+        }
+    }
+
+
+    // 服务器告知攻坚情况
+    public class M2C_ADVENTURER_ATTACKQUEST : ProtocolBase
+    {
+        public Byte cGroup; // 队伍ID
+        public Byte cPos;   // 成员在队伍中的位置
+        public Byte cState; // 状态
+        /// <summary>
+        /// The meaning depends on the mode: a start time for an attack, a remaining time for answer
+        /// intervention.
+        /// </summary>
+        public UInt32 uTime;// 开始时间(攻坚)  // 剩余时间(干预答题)
+        public UInt32 uTrun;// 总回合 // 已答次数
+
+        // 干预答题专用
+        public UInt32 uPid;// 题源ID
+        public UInt32 uQidL;// 干预前题目ID
+        public UInt32 uQid;// 干预后题目ID
+        public Byte cIndex;// 干预后题目索引
+        public Byte cAnswerL;// 上一次回答
+
+        // 攻坚专用
+        public Byte cLevel;    // 等级
+        public UInt32 uType;   // 属性
+
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_ADVENTURER_ATTACKQUEST;
+            }
+        }
+
+        /// <summary>
+        /// The layout is 1+1+1+4+4+4+4+4+1+1+1+4 = 30 bytes, and _Read must mirror this order.
+        /// </summary>
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cGroup);
+            wb.Write(cPos);
+            wb.Write(cState);
+            wb.Write(uTime);
+            wb.Write(uTrun);
+            wb.Write(uPid);
+            wb.Write(uQidL);
+            wb.Write(uQid);
+            wb.Write(cIndex);
+            wb.Write(cAnswerL);
+            wb.Write(cLevel);
+            wb.Write(uType);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cGroup = rb.ReadByte();
+            cPos = rb.ReadByte();
+            cState = rb.ReadByte();
+            uTime = rb.ReadUInt32();
+            uTrun = rb.ReadUInt32();
+            uPid = rb.ReadUInt32();
+            uQidL = rb.ReadUInt32();
+            uQid = rb.ReadUInt32();
+            cIndex = rb.ReadByte();
+            cAnswerL = rb.ReadByte();
+            cLevel = rb.ReadByte();
+            uType = rb.ReadUInt32();
+            return true;
+        }
+    }
+
+
+    // 服务器告知队伍停止攻坚避让冒险者是队长
+    public class M2C_ADVENTURER_LEADER : ProtocolBase
+    {
+        public Byte cGroup;// 队伍ID
+        public Int64 lAdventurerUniqueID; // 成员唯一ID
+        /// <summary>
+        /// The position is written after the 8-byte id, which differs from M2C_GROUP_MEMBER_CHANGE
+        /// only in leaving out cAdd.
+        /// </summary>
+        public Byte cPos;// 成员在队伍中的位置
+
+        public override Byte ProtocolType
+        {
+            get
+            {
+                return Protocols.GameClient.GameServer.PROTOCOLID.M2C_ADVENTURER_LEADER;
+            }
+        }
+
+        public override void _Write(IWriteBuffer wb)
+        {
+            wb.Write(cGroup);
+            wb.Write(lAdventurerUniqueID);
+            wb.Write(cPos);
+        }
+
+        public override bool _Read(IReadBuffer rb)
+        {
+            cGroup = rb.ReadByte();
+            lAdventurerUniqueID = rb.ReadInt64();
+            cPos = rb.ReadByte();
+            return true;
+        }
+    }
+
+}
