@@ -50,19 +50,19 @@ public class AddFriendControll : MonoBehaviour {
             // gives 3600 seconds.
             DateTime lastLoginTime = new DateTime(System.DateTime.Now.Ticks - foundData.lLoginTime);
             TimeSpan spend = System.DateTime.Now - lastLoginTime;
-            m_LoginTime.text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1).pString + TimeCal(spend.TotalSeconds);
+            m_LoginTime.text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1).pString + TimeCal(spend.TotalSeconds);
         }
         else
         {
             // A zero login time is shown as zero seconds ago.
-            m_LoginTime.text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1).pString + TimeCal(0);
+            m_LoginTime.text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1).pString + TimeCal(0);
         }
         long lLeaderuUniqueID = foundData.lLeader;
         if (lLeaderuUniqueID != 0)
         {
             // Only AdventurerList[0] is looked up, not lLeader itself; lLeader only decides
             // whether an icon is shown at all.
-            GameData._ADVENTURERDATA_ adventurerData = GameData._GAMEDATA_<uint, GameData._ADVENTURERDATA_>.GetData(foundData.AdventurerList[0].uAdventurerID);
+            TELRELIN.GameData._ADVENTURERDATA_ adventurerData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._ADVENTURERDATA_>.GetData(foundData.AdventurerList[0].uAdventurerID);
             if (adventurerData != null)
             {
                 NGUITools.SetActive(m_Leader.gameObject, true);
@@ -82,7 +82,7 @@ public class AddFriendControll : MonoBehaviour {
 
     public void SetNullData()
     {
-        m_NameLabel.text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(39).pString;
+        m_NameLabel.text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(39).pString;
         m_Level.text = string.Empty;
         m_LoginTime.text = string.Empty;
         AddBtn.SetActive(false);
@@ -121,19 +121,19 @@ public class AddFriendControll : MonoBehaviour {
         string text = string.Empty;
         if (time > 3600 * 24)
         {
-            text = ((int)(time / (3600 * 24))).ToString() + GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(5).pString;
+            text = ((int)(time / (3600 * 24))).ToString() + TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(5).pString;
         }
         else if (time > 3600)
         {
-            text = ((int)(time / 3600)).ToString() + GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(4).pString;
+            text = ((int)(time / 3600)).ToString() + TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(4).pString;
         }
         else if (time > 60)
         {
-            text = ((int)(time / 60)).ToString() + GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(3).pString;
+            text = ((int)(time / 60)).ToString() + TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(3).pString;
         }
         else
         {
-            text = ((int)time).ToString() + GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(2).pString;
+            text = ((int)time).ToString() + TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(2).pString;
         }
         return text;
     }

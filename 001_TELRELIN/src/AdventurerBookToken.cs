@@ -61,13 +61,13 @@ public class AdventurerBookToken : MonoBehaviour
 		// Other attack types keep whatever frame sprite was set before.
 		switch (data.cType)
 		{
-		case _GAMEDATA_.AtkType.Near:
+		case _GAMEDATA_.AtkType.ADVENTURE_TYPE_MELEE:
 			this.m_ADFrame.spriteName = "Frame_7_8";
 			break;
-		case _GAMEDATA_.AtkType.Long:
+		case _GAMEDATA_.AtkType.ADVENTURE_TYPE_RANGER:
 			this.m_ADFrame.spriteName = "Frame_5_6";
 			break;
-		case _GAMEDATA_.AtkType.Magic:
+		case _GAMEDATA_.AtkType.ADVENTURE_TYPE_MAGIC:
 			this.m_ADFrame.spriteName = "Frame_3_4";
 			break;
 		}

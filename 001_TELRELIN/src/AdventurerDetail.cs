@@ -155,7 +155,7 @@ public class AdventurerDetail : MonoBehaviour
 		m_ModelSpriteAnimation.namePrefix = basicData.pSprite + "fight";
 
 		// 怪物跟人物的显示规则是不同的
-		if( basicData.cRace == _GAMEDATA_.Race.MONSTER || basicData.cRace == _GAMEDATA_.Race.BOSS )
+		if( basicData.cRace == _GAMEDATA_.Race.RACE_MONSTER || basicData.cRace == _GAMEDATA_.Race.RACE_BOSS )
 		{
 			m_bIsMonster = true;
 

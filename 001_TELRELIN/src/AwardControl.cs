@@ -171,13 +171,13 @@ public class AwardControl : MonoBehaviour {
 
             // A daily award already finished today and a one-time achievement already recorded are
             // not sent again.
-            if (data.cType == _AWARDDATA_.AwardType.Daily
+            if (data.cType == _AWARDDATA_.AwardType.EVERYDAY
                 && GData.PlayerParams.m_AwardList.ContainsKey(data.id)
                 && new DateTime(GData.PlayerParams.m_AwardList[data.id].lFinishTime).Date == DateTime.Now.Date) {
                     continue;
             }
 
-            if (data.cType == _AWARDDATA_.AwardType.Achievement
+            if (data.cType == _AWARDDATA_.AwardType.ONCE
                 && GData.PlayerParams.m_AwardList.ContainsKey(data.id)) {
                 continue;
             }
@@ -416,14 +416,14 @@ public class AwardControl : MonoBehaviour {
                 break;
             }
 
-            // Recommend and History types are never listed.
-            if (data.cType2 == _AWARDDATA_.AwardType2.Recommend || data.cType2 == _AWARDDATA_.AwardType2.History)
+            // CLOSE and NOSHOW types are never listed.
+            if (data.cType2 == _AWARDDATA_.AwardType2.NOSHOW || data.cType2 == _AWARDDATA_.AwardType2.CLOSE)
             {
                 continue;
             }
 
             // 一次性
-            if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+            if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                 if (!GData.PlayerParams.m_AwardList.ContainsKey(data.id)) {
                     if (IsGetAward(data.id, false)) {
                         m_AwardList.Add(data.id);
@@ -435,9 +435,9 @@ public class AwardControl : MonoBehaviour {
             }
 
             // 相對日常
-            if (data.cType != _AWARDDATA_.AwardType.Daily) {
+            if (data.cType != _AWARDDATA_.AwardType.EVERYDAY) {
             }
-            else if (data.cType == _AWARDDATA_.AwardType.Daily && GData.PlayerParams.m_AwardList.ContainsKey(data.id)) {
+            else if (data.cType == _AWARDDATA_.AwardType.EVERYDAY && GData.PlayerParams.m_AwardList.ContainsKey(data.id)) {
                 DateTime GetTime = new DateTime(GData.PlayerParams.m_AwardList[data.id].lFinishTime);
                 if (GetTime.Date != DateTime.Now.Date) {
                     if (IsGetAward(data.id, false)) {
@@ -453,7 +453,7 @@ public class AwardControl : MonoBehaviour {
             }
 
             // 精英
-            if (data.cType == _AWARDDATA_.AwardType.Exploit) {
+            if (data.cType == _AWARDDATA_.AwardType.EVERYTWOWEEK) {
                 if (GData.PlayerParams.m_AwardList.ContainsKey(data.id)) {
                     DateTime GetTime = new DateTime(GData.PlayerParams.m_AwardList[data.id].lFinishTime);
                     if (GetTime.Date < GData.g_AwardResetTime.AddDays(-14) || GetTime.Date > GData.g_AwardResetTime) {
@@ -519,7 +519,7 @@ public class AwardControl : MonoBehaviour {
         int nNumber = 0;
         switch (data.cFinType) {
             // 冒險者好感度
-            case _AWARDDATA_.AwardFinType.AdventurerFeeling: {
+            case _AWARDDATA_.AwardFinType.ADVENTURER_FEEL: {
                     nNumber = 0;
                     foreach (M2C_DB_ADVENTURER_DATA ADATA in GData.PlayerParams.m_AdventurerList.Values) {
                         if (ADATA.uFeeling >= data.uFinterm) {
@@ -533,7 +533,7 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 冒險者數量
-            case _AWARDDATA_.AwardFinType.AdventurerNumber:
+            case _AWARDDATA_.AwardFinType.ADVENTURER_NUMBER:
                 {
                     if (GData.PlayerParams.m_AdventurerList.Count >= data.nFinval) {
                         return true;
@@ -541,7 +541,7 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 探險地圖完成度
-            case _AWARDDATA_.AwardFinType.VestigesPercent: {
+            case _AWARDDATA_.AwardFinType.SURMOUNT_VESTIGES: {
                     uint uPercent = 0;
 
                     // 找出目前嘗試地圖的資料
@@ -555,14 +555,14 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 好友數量
-            case _AWARDDATA_.AwardFinType.FriendNumber: {
+            case _AWARDDATA_.AwardFinType.FRIEND_NUMBER: {
                     if (GData.PlayerParams.m_FriendList.Count >= data.nFinval) {
                         return true;
                     }
                     return false;
                 }
             // 好友救援次數
-            case _AWARDDATA_.AwardFinType.FriendHelpNumber: {
+            case _AWARDDATA_.AwardFinType.FRIEND_HELP: {
                     // Daily counters only pass when their prerequisite was finished today and the
                     // counter's own date is today. Stale counts from earlier days never qualify.
                     if (!bIsFast && data.uBefore != 0) {
@@ -582,7 +582,7 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 陌生救援次數
-            case _AWARDDATA_.AwardFinType.StrangerHelpNumber: {
+            case _AWARDDATA_.AwardFinType.STRANGER_HELP: {
                     if (!bIsFast && data.uBefore != 0) {
                         GetTime = new DateTime(GData.PlayerParams.m_AwardList[data.uBefore].lFinishTime);
                         if (GetTime.Date != DateTime.Now.Date) {
@@ -600,7 +600,7 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 探險記錄
-            case _AWARDDATA_.AwardFinType.VestigesStatisticsNumber: {
+            case _AWARDDATA_.AwardFinType.VESTIGES_WIN: {
                     if (!bIsFast && data.uBefore != 0) {
                         GetTime = new DateTime(GData.PlayerParams.m_AwardList[data.uBefore].lFinishTime);
                         if (GetTime.Date != DateTime.Now.Date) {
@@ -618,28 +618,28 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 公會等級
-            case _AWARDDATA_.AwardFinType.MaidLevel: {
+            case _AWARDDATA_.AwardFinType.PLAYER_LEVEL: {
                     if (GData.PlayerParams.m_cLevel >= (byte)data.nFinval) {
                         return true;
                     }
                     return false;
                 }
             // 資產總量
-            case _AWARDDATA_.AwardFinType.HaveMoney: {
+            case _AWARDDATA_.AwardFinType.POINT_BUY: {
                     if (GData.PlayerParams.GetTotalPoints() >= (uint)data.nFinval) {
                         return true;
                     }
                     return false;
                 }
             // 登入天數
-            case _AWARDDATA_.AwardFinType.SignInNumber: {
+            case _AWARDDATA_.AwardFinType.LOGIN_NUMBER: {
                     if (GData.PlayerParams.m_uLogin >= (uint)data.nFinval) {
                         return true;
                     }
                     return false;
                 }
             // 組合HP
-            case _AWARDDATA_.AwardFinType.BattleHP: {
+            case _AWARDDATA_.AwardFinType.ALL_HP: {
                     // m_Team holds pairs: slots 2i and 2i+1 form pair i, for five pairs. A pair
                     // with an empty or unknown slot is skipped. Both attributes come from the
                     // first member's adventurer data.
@@ -663,7 +663,7 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 組合ATK
-            case _AWARDDATA_.AwardFinType.BattleATK: {
+            case _AWARDDATA_.AwardFinType.ALL_ATK: {
                     for (int i = 0; i < 5; i++) {
                         if (!GData.PlayerParams.m_AdventurerList.TryGetValue(GData.PlayerParams.m_Team[i * 2], out AParam)) {
                             continue;
@@ -684,7 +684,7 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 組合RESUME
-            case _AWARDDATA_.AwardFinType.BattleResume: {
+            case _AWARDDATA_.AwardFinType.ALL_RESUME: {
                     for (int i = 0; i < 5; i++) {
                         if (!GData.PlayerParams.m_AdventurerList.TryGetValue(GData.PlayerParams.m_Team[i * 2], out AParam)) {
                             continue;
@@ -705,10 +705,10 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 抽獎次數
-            case _AWARDDATA_.AwardFinType.DrawNumber: {
+            case _AWARDDATA_.AwardFinType.REPUTATION_ONEDRAW: {
                     // For one-time draw achievements, any recorded draw date other than 0 is
                     // enough, whatever the count.
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_lReputationOneDrawDate != 0) {
                             return true;
                         }
@@ -732,8 +732,8 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 抽獎次數TEN
-            case _AWARDDATA_.AwardFinType.DrawTenNumber: {
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+            case _AWARDDATA_.AwardFinType.REPUTATION_TENDRAW: {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_lReputationTenDrawDate != 0) {
                             return true;
                         }
@@ -757,8 +757,8 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 抽獎次數
-            case _AWARDDATA_.AwardFinType.PointOneDraw: {
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+            case _AWARDDATA_.AwardFinType.POINT_ONEDRAW: {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_lPointOneDrawDate != 0) {
                             return true;
                         }
@@ -782,8 +782,8 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 抽獎次數TEN
-            case _AWARDDATA_.AwardFinType.PointTenDraw: {
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+            case _AWARDDATA_.AwardFinType.POINT_TENDRAW: {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_lPointTenDrawDate != 0) {
                             return true;
                         }
@@ -807,7 +807,7 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 職業數量
-            case _AWARDDATA_.AwardFinType.AdventurerRankNumber: {
+            case _AWARDDATA_.AwardFinType.ADVENTURER_RANK: {
                     nNumber = 0;
                     foreach (M2C_DB_ADVENTURER_DATA ADATA in GData.PlayerParams.m_AdventurerList.Values) {
                         if (ADATA.cRank == (byte)data.uFinterm) {
@@ -821,14 +821,14 @@ public class AwardControl : MonoBehaviour {
                     return false;                                                                                                       
                 }
             // 勝場數
-            case _AWARDDATA_.AwardFinType.BattleNumber: {
+            case _AWARDDATA_.AwardFinType.VESTIGES_BATTLE: {
                     if (GData.PlayerParams.m_uBattle >= (uint)data.nFinval) {
                         return true;
                     }
                     return false;
                 }
             // 裝備數量
-            case _AWARDDATA_.AwardFinType.EquipmentLevel: {
+            case _AWARDDATA_.AwardFinType.ADVENTURER_LEVEL: {
                     nNumber = 0;
                     foreach (M2C_DB_ADVENTURER_DATA ADATA in GData.PlayerParams.m_AdventurerList.Values) {
                         if (ADATA.cLevel >= (byte)data.uFinterm) {
@@ -842,7 +842,7 @@ public class AwardControl : MonoBehaviour {
                     return false;
                 }
             // 登入
-            case _AWARDDATA_.AwardFinType.Alway1:
+            case _AWARDDATA_.AwardFinType.LOGIN:
                 {
                     // True when never recorded, or when last recorded on an earlier day, so this
                     // can be claimed once per day.
@@ -852,7 +852,7 @@ public class AwardControl : MonoBehaviour {
                     }
                     return false;
                 }
-            case _AWARDDATA_.AwardFinType.Invite: {
+            case _AWARDDATA_.AwardFinType.INVITECODE: {
                     if (data.nFinval == 0) {
                         // With nFinval 0, bit 0 of m_uFlag decides. Otherwise the invite count
                         // must reach nFinval.
@@ -868,15 +868,15 @@ public class AwardControl : MonoBehaviour {
                     }
                     return false;
                 }
-            case _AWARDDATA_.AwardFinType.Gold: {
+            case _AWARDDATA_.AwardFinType.LOCK_AWARD: {
                     if (GData.PlayerParams.m_pToken == "fb" || GData.PlayerParams.m_pToken == "gl") {
                         return true;
                     }
                     return false;
                 }
             // 公會貢獻
-            case _AWARDDATA_.AwardFinType.Guild_Contribution: {
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+            case _AWARDDATA_.AwardFinType.GUILD_CONTRIBUTION: {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_Member.lTotalAddContribution >= data.nFinval) {
                             return true;
                         }
@@ -912,38 +912,38 @@ public class AwardControl : MonoBehaviour {
                     }
                     return false;
                 }
-            case _AWARDDATA_.AwardFinType.Guild_TrendsPos: {
+            case _AWARDDATA_.AwardFinType.GUILD_POST: {
                     if (GData.PlayerParams.m_Member.uPost >= data.nFinval) {
                         return true;
                     }
                     return false;
                 }
-            case _AWARDDATA_.AwardFinType.Guild_TrendsReply: {
+            case _AWARDDATA_.AwardFinType.GUILD_REPLY: {
                     if (GData.PlayerParams.m_Member.uReply >= data.nFinval) {
                         return true;
                     }
                     return false;
                 }
-            case _AWARDDATA_.AwardFinType.Guild_TerritoryScore: {
+            case _AWARDDATA_.AwardFinType.GUILD_VESTIGES: {
                     if (GData.PlayerParams.m_Member.nTerritoryScore >= data.nFinval) {
                         return true;
                     }
                     return false;
                 }
-            case _AWARDDATA_.AwardFinType.InvitationTimes2: {
+            case _AWARDDATA_.AwardFinType.INVITECODE2: {
                     if (GData.PlayerParams.m_uInviteNumber2 >= (uint)data.nFinval) {
                         return true;
                     }
                     return false;
                 }
-            case _AWARDDATA_.AwardFinType.Guild_PowerUseTimes: {
+            case _AWARDDATA_.AwardFinType.GUILD_BOSS: {
                     if (GData.PlayerParams.m_Member.uTeamBossTimes >= (uint)data.nFinval) {
                         return true;
                     }
                     return false;
                 }
-            case _AWARDDATA_.AwardFinType.PVPTimes: {
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+            case _AWARDDATA_.AwardFinType.PVP: {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_PVPInfoData.cPVPTimes >= (uint)data.nFinval) {
                             return true;
                         }
@@ -966,8 +966,8 @@ public class AwardControl : MonoBehaviour {
                     }
                     return false;
                 };
-            case _AWARDDATA_.AwardFinType.PVPWinTimes: {
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+            case _AWARDDATA_.AwardFinType.PVP_WIN: {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_PVPInfoData.uWin >= (uint)data.nFinval) {
                             return true;
                         }
@@ -990,13 +990,13 @@ public class AwardControl : MonoBehaviour {
                     }
                     return false;
                 };
-            case _AWARDDATA_.AwardFinType.PVPLoseTimes: {
+            case _AWARDDATA_.AwardFinType.PVP_LOSE: {
                     if (GData.PlayerParams.m_PVPInfoData.uLose >= (uint)data.nFinval) {
                         return true;
                     }
                     return false;
                 };
-            case _AWARDDATA_.AwardFinType.Guild_PVPRank: {
+            case _AWARDDATA_.AwardFinType.PVP_RANK: {
                     _AWARDDATA_ NextData;
                     // A rank band runs from nFinval down to the next award's nFinval + 1. Example:
                     // nFinval 10 with next 5 passes ranks 6 to 10. With nFinval 1 the band is only
@@ -1015,7 +1015,7 @@ public class AwardControl : MonoBehaviour {
                         ++nNextNumber;
                     }
 
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_PVPInfoData.uOldRank != 0 && GData.PlayerParams.m_PVPInfoData.uOldRank <= (uint)data.nFinval && GData.PlayerParams.m_PVPInfoData.uOldRank >= (uint)nNextNumber) {
                             return true;
                         }
@@ -1050,9 +1050,9 @@ public class AwardControl : MonoBehaviour {
                         return false;
                     }
                 };
-            case _AWARDDATA_.AwardFinType.Guild_PVPScore: {
+            case _AWARDDATA_.AwardFinType.PVP_POINT: {
                     {
-                        if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+                        if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                             if (GData.PlayerParams.m_PVPInfoData.uOldScore >= (uint)data.nFinval) {
                                 return true;
                             }
@@ -1084,7 +1084,7 @@ public class AwardControl : MonoBehaviour {
                         }
                     }
                 };
-            case _AWARDDATA_.AwardFinType.ActivityValue: {
+            case _AWARDDATA_.AwardFinType.SURMOUNT_OLD_ACTIVITY: {
                     int nActivityNumber = 0;
 
                     DB_ACTIVITY_DATA ActivityData = null;
@@ -1104,7 +1104,7 @@ public class AwardControl : MonoBehaviour {
 
                     M2C_ACTIVITYLOG_DATA LogData = null;
 
-                    if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+                    if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                         if (GData.PlayerParams.m_ActivityLogList.TryGetValue((uint)nActivityNumber, out LogData)) {
                             return true;
                         }
@@ -1126,11 +1126,11 @@ public class AwardControl : MonoBehaviour {
                     }
                     return false;
                 };
-            case _AWARDDATA_.AwardFinType.EvaluationScore: {
+            case _AWARDDATA_.AwardFinType.SURMOUNT_NEW_ACTIVITY: {
                     M2C_DB_EVALUATION_DATA EvaluationData = null;
                     // With no evaluation entry for uFinterm, the award never qualifies.
                     if (GData.PlayerParams.m_Evaluations.TryGetValue(data.uFinterm, out EvaluationData)) {
-                        if (data.cType == _AWARDDATA_.AwardType.Achievement) {
+                        if (data.cType == _AWARDDATA_.AwardType.ONCE) {
                             if (EvaluationData.nScore >= data.nFinval) {
                                 return true;
                             }

@@ -9,7 +9,6 @@ using TELRELIN.Network;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Tasks.Base;
 using Newtonsoft.Json;
-using TELRELIN.NetworkTasks.GameWnd;
 
 public partial class BattleWnd : MonoBehaviour
 {
@@ -1023,7 +1022,7 @@ public partial class BattleWnd : MonoBehaviour
 
     /// <summary>
     /// Queues the effects for one attack and returns how many seconds later the hit results start:
-    /// nStartTime in ms divided by 1000, or 0.4 s when there is no STARTTIME entry.
+    /// nStartTime in ms divided by 1000, or 0.4 s when there is no Hit (damage) entry.
     /// </summary>
     private float CreateAttackResult(BattleAI.AttackResult ar)
     {
@@ -1050,19 +1049,19 @@ public partial class BattleWnd : MonoBehaviour
         {
             switch (data.cType)
             {
-                case _EFFECTDATA_.Type.JUMPATTACK:
+                case _EFFECTDATA_.Type.AttackerJumpAttack:
                     m_Effects.Add(me.gameObject.AddComponent<EffectJumpAttack>());
                     break;
-                case _EFFECTDATA_.Type.ATTACK:
+                case _EFFECTDATA_.Type.AttackerAttack:
                     m_Effects.Add(me.gameObject.AddComponent<EffectAttack>());
                     break;
-                case _EFFECTDATA_.Type.CAST:
+                case _EFFECTDATA_.Type.AttackerCast:
                     m_Effects.Add(me.gameObject.AddComponent<EffectCast>());
                     break;
-                case _EFFECTDATA_.Type.ATTACKERBLUR:
+                case _EFFECTDATA_.Type.AttackerBlur:
                     m_Effects.Add(me.gameObject.AddComponent<EffectAttackerBlur>());
                     break;
-                case _EFFECTDATA_.Type.DEFENDERSCALE:
+                case _EFFECTDATA_.Type.DefenderScale:
                     foreach (int index in ar.defenders)
                     {
                         if (GetControllByIndex(index) != null)
@@ -1071,14 +1070,14 @@ public partial class BattleWnd : MonoBehaviour
                         }
                     }
                     break;
-                case _EFFECTDATA_.Type.STARTTIME:
+                case _EFFECTDATA_.Type.Hit:
                     startdata = data;
                     break;
-                case _EFFECTDATA_.Type.ATTACKERPARTICLE:
+                case _EFFECTDATA_.Type.CreateAttackerParticle:
                     createParticleData = data;
                     m_Effects.Add(me.gameObject.AddComponent<EffectAttackerParticle>());
                     break;
-                case _EFFECTDATA_.Type.DEFENDERPARTICLE:
+                case _EFFECTDATA_.Type.CreateDefenderParticle:
                     createParticleData = data;
                     foreach (int index in ar.defenders)
                     {
@@ -1088,11 +1087,11 @@ public partial class BattleWnd : MonoBehaviour
                         }
                     }
                     break;
-                case _EFFECTDATA_.Type.WORLDPARTICLE:
+                case _EFFECTDATA_.Type.CreateWorldParticle:
                     createParticleData = data;
                     m_Effects.Add(me.gameObject.AddComponent<EffectWorldParticle>());
                     break;
-                case _EFFECTDATA_.Type.PARTICLEREMOVE:
+                case _EFFECTDATA_.Type.ParticleRemove:
                     // Particle modifiers attach to every effect made by the most recent particle
                     // row; with no particle row yet they match effects whose data is null.
                     foreach (EffectBase eb in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
@@ -1102,7 +1101,7 @@ public partial class BattleWnd : MonoBehaviour
                         m_Effects.Add(epr);
                     }
                     break;
-                case _EFFECTDATA_.Type.PARTICLEFADE:
+                case _EFFECTDATA_.Type.ParticleFade:
                     foreach (EffectBase eb in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                     {
                         EffectParticleFade epf = me.gameObject.AddComponent<EffectParticleFade>();
@@ -1110,7 +1109,7 @@ public partial class BattleWnd : MonoBehaviour
                         m_Effects.Add(epf);
                     }
                     break;
-                case _EFFECTDATA_.Type.PARTICLESCALE:
+                case _EFFECTDATA_.Type.ParticleScale:
                     foreach (EffectBase eb in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                     {
                         EffectParticleScale eps = me.gameObject.AddComponent<EffectParticleScale>();
@@ -1118,7 +1117,7 @@ public partial class BattleWnd : MonoBehaviour
                         m_Effects.Add(eps);
                     }
                     break;
-                case _EFFECTDATA_.Type.PARTICLEMOVEDIR:
+                case _EFFECTDATA_.Type.ParticleMoveDir:
                     foreach (EffectBase eb in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                     {
                         EffectParticleMoveDir epmd = me.gameObject.AddComponent<EffectParticleMoveDir>();
@@ -1126,7 +1125,7 @@ public partial class BattleWnd : MonoBehaviour
                         m_Effects.Add(epmd);
                     }
                     break;
-                case _EFFECTDATA_.Type.PARTICLETRACELINEAR:
+                case _EFFECTDATA_.Type.ParticleTraceLinear:
                     foreach (EffectBase eb in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                     {
                         EffectParticleTraceLinear eptl = me.gameObject.AddComponent<EffectParticleTraceLinear>();
@@ -1134,7 +1133,7 @@ public partial class BattleWnd : MonoBehaviour
                         m_Effects.Add(eptl);
                     }
                     break;
-                case _EFFECTDATA_.Type.PARTICLEPARABOLA:
+                case _EFFECTDATA_.Type.ParticleParabola:
                     foreach (EffectBase eb in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                     {
                         EffectParticleParabola epp = me.gameObject.AddComponent<EffectParticleParabola>();
@@ -1142,7 +1141,7 @@ public partial class BattleWnd : MonoBehaviour
                         m_Effects.Add(epp);
                     }
                     break;
-                case _EFFECTDATA_.Type.PARTICLEDRAG:
+                case _EFFECTDATA_.Type.ParticleDrag:
                     foreach (EffectBase eb in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                     {
                         EffectParticleDrag epd = me.gameObject.AddComponent<EffectParticleDrag>();
@@ -1151,16 +1150,16 @@ public partial class BattleWnd : MonoBehaviour
                     }
                     break;
                 // Sound effects are skipped when sound effects are turned off in the menu.
-                case _EFFECTDATA_.Type.SOUND:
+                case _EFFECTDATA_.Type.PlaySound:
                     if (PlayerPrefs.GetString("EffectMusic", "ON") == "ON")
                     {
                         m_Effects.Add(me.gameObject.AddComponent<EffectSound>());
                     }
                     break;
-                case _EFFECTDATA_.Type.EARTHQUAKE:
+                case _EFFECTDATA_.Type.EarthQuake:
                     m_Effects.Add(me.gameObject.AddComponent<EffectEarthQuake>());
                     break;
-                case _EFFECTDATA_.Type.DEFENDERMOVE:
+                case _EFFECTDATA_.Type.DefenderMove:
                     foreach (int index in ar.defenders)
                     {
                         if (GetControllByIndex(index) != null)
@@ -1169,7 +1168,7 @@ public partial class BattleWnd : MonoBehaviour
                         }
                     }
                     break;
-                case _EFFECTDATA_.Type.DEFENDERREBORN:
+                case _EFFECTDATA_.Type.DefenderReborn:
                     foreach (int index in ar.defenders)
                     {
                         if (GetControllByIndex(index) != null)
@@ -1271,14 +1270,14 @@ public partial class BattleWnd : MonoBehaviour
             {
                 switch (data.cType)
                 {
-                    case _EFFECTDATA_.Type.DEFENDERPARTICLE:
+                    case _EFFECTDATA_.Type.CreateDefenderParticle:
                         createParticleData = data;
                         eb = me.gameObject.AddComponent<EffectDefenderParticle>();
                         eb.m_fEnableTime = Time.time + wait;
                         eb.enabled = false;
                         m_Effects.Add(eb);
                         break;
-                    case _EFFECTDATA_.Type.PARTICLEREMOVE:
+                    case _EFFECTDATA_.Type.ParticleRemove:
                         foreach (EffectBase eb2 in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                         {
                             EffectParticleRemove epr = me.gameObject.AddComponent<EffectParticleRemove>();
@@ -1288,7 +1287,7 @@ public partial class BattleWnd : MonoBehaviour
                             m_Effects.Add(epr);
                         }
                         break;
-                    case _EFFECTDATA_.Type.PARTICLEFADE:
+                    case _EFFECTDATA_.Type.ParticleFade:
                         foreach (EffectBase eb2 in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                         {
                             EffectParticleFade epf = me.gameObject.AddComponent<EffectParticleFade>();
@@ -1298,7 +1297,7 @@ public partial class BattleWnd : MonoBehaviour
                             m_Effects.Add(epf);
                         }
                         break;
-                    case _EFFECTDATA_.Type.PARTICLESCALE:
+                    case _EFFECTDATA_.Type.ParticleScale:
                         foreach (EffectBase eb2 in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                         {
                             EffectParticleScale eps = me.gameObject.AddComponent<EffectParticleScale>();
@@ -1308,7 +1307,7 @@ public partial class BattleWnd : MonoBehaviour
                             m_Effects.Add(eps);
                         }
                         break;
-                    case _EFFECTDATA_.Type.PARTICLEMOVEDIR:
+                    case _EFFECTDATA_.Type.ParticleMoveDir:
                         foreach (EffectBase eb2 in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                         {
                             EffectParticleMoveDir epmd = me.gameObject.AddComponent<EffectParticleMoveDir>();
@@ -1318,7 +1317,7 @@ public partial class BattleWnd : MonoBehaviour
                             m_Effects.Add(epmd);
                         }
                         break;
-                    case _EFFECTDATA_.Type.PARTICLETRACELINEAR:
+                    case _EFFECTDATA_.Type.ParticleTraceLinear:
                         foreach (EffectBase eb2 in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                         {
                             EffectParticleTraceLinear eptl = me.gameObject.AddComponent<EffectParticleTraceLinear>();
@@ -1328,7 +1327,7 @@ public partial class BattleWnd : MonoBehaviour
                             m_Effects.Add(eptl);
                         }
                         break;
-                    case _EFFECTDATA_.Type.PARTICLEPARABOLA:
+                    case _EFFECTDATA_.Type.ParticleParabola:
                         foreach (EffectBase eb2 in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                         {
                             EffectParticleParabola epp = me.gameObject.AddComponent<EffectParticleParabola>();
@@ -1338,7 +1337,7 @@ public partial class BattleWnd : MonoBehaviour
                             m_Effects.Add(epp);
                         }
                         break;
-                    case _EFFECTDATA_.Type.PARTICLEDRAG:
+                    case _EFFECTDATA_.Type.ParticleDrag:
                         foreach (EffectBase eb2 in m_Effects.FindAll(r => r.m_EffectData == createParticleData))
                         {
                             EffectParticleDrag epd = me.gameObject.AddComponent<EffectParticleDrag>();
@@ -1348,7 +1347,7 @@ public partial class BattleWnd : MonoBehaviour
                             m_Effects.Add(epd);
                         }
                         break;
-                    case _EFFECTDATA_.Type.SOUND:
+                    case _EFFECTDATA_.Type.PlaySound:
                         if (PlayerPrefs.GetString("EffectMusic", "ON") == "ON")
                         {
                             eb = me.gameObject.AddComponent<EffectSound>();

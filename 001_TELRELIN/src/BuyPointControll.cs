@@ -63,10 +63,10 @@ public class BuyPointControll : MonoBehaviour
             // Only rows of the store type for this region are shown; every other row is skipped.
             if (GData.g_ServerType == GData.SERVERTYPE.CN || GData.g_ServerType == GData.SERVERTYPE.CN_TEST || (GData.g_ServerType == GData.SERVERTYPE.LOCAL && GData.g_SettingType == GData.SettingType.LOCAL_CN))
             {
-                if (iabData.type != TELRELIN.GameData._IABDATA_.Type.EDT_ALIPAY) continue;
+                if (iabData.type != TELRELIN.GameData._IABDATA_.Type.Alipay) continue;
             }
             else
-                if (iabData.type != TELRELIN.GameData._IABDATA_.Type.EDT_GOOGLEPLAY) continue;
+                if (iabData.type != TELRELIN.GameData._IABDATA_.Type.GooglePlay) continue;
 
             if (GData.g_ServerType == GData.SERVERTYPE.JP || GData.g_ServerType == GData.SERVERTYPE.JP_TEST || (GData.g_ServerType == GData.SERVERTYPE.LOCAL && GData.g_SettingType == GData.SettingType.LOCAL_JP) || (GData.g_ServerType == GData.SERVERTYPE.LOCAL && GData.g_SettingType == GData.SettingType.LOCAL_JP_COSMOS))
             {

@@ -5,7 +5,6 @@ using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.GlobalServer;
 
 /// <summary>
 /// Chat window for one owner name; messages are grouped under one day header per local calendar
@@ -55,7 +54,7 @@ public class ChatWndControll : MonoBehaviour
         // lUniqID carries seconds since Utility.g_StartTime in its upper 32 bits; dividing by 2^32
         // recovers them, so 4294967296 × 60 means one minute after the start time.
         DateTime sendtime = Utility.g_StartTime.AddSeconds((double)maildata.lUniqID/(Math.Pow(2, 32))).ToLocalTime();
-        GameData._ADVENTURERDATA_ _AdventurerData = GameData._GAMEDATA_<uint, GameData._ADVENTURERDATA_>.GetData(maildata.uHead);
+        TELRELIN.GameData._ADVENTURERDATA_ _AdventurerData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._ADVENTURERDATA_>.GetData(maildata.uHead);
         DateTime dateValue = new DateTime(sendtime.Year, sendtime.Month, sendtime.Day);
         // m_Dates holds the ticks of local midnights, so each day gets exactly one header no
         // matter the order in which messages arrive.

@@ -7,7 +7,6 @@ using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.GCMsg;
 
 public class DrawControll : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TELRELIN;
+using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 public class DrawDetailControl : MonoBehaviour {
@@ -83,7 +84,7 @@ public class DrawDetailControl : MonoBehaviour {
 	public void Open ()
 	{
 		m_nNowPage = 0;
-		m_AdventurerMessage.text = GameData._GAMEDATA_<uint, _STRINGDATA_>.GetData (361).pString;
+		m_AdventurerMessage.text = TELRELIN.GameData._GAMEDATA_<uint, _STRINGDATA_>.GetData (361).pString;
 		IsOpen = true;
 		DragPanelRecordPos = m_AdventurerListPanel.gameObject.transform.localPosition;
 		StartCoroutine (MainOpen ());
@@ -145,23 +146,23 @@ public class DrawDetailControl : MonoBehaviour {
 
         if (cType == 1)
         {
-            for (int i = 0; i < GameData._DRAWCARDDATA_.g_PointOneDraw.nProbs.Length; ++i)
+            for (int i = 0; i < TELRELIN.GameData._DRAWCARDDATA_.g_PointOneDraw.nProbs.Length; ++i)
             {
-                if (GameData._DRAWCARDDATA_.g_PointOneDraw.nProbs[i] != 0)
+                if (TELRELIN.GameData._DRAWCARDDATA_.g_PointOneDraw.nProbs[i] != 0)
                 {
                     // The draw table, g_Adventurer and g_Rank are read at the same index i, so
                     // they must be parallel arrays of at least the draw table's length. A non-zero
                     // entry means this draw can give that adventurer at that rank. An adventurer
                     // that shows up several times gathers one rank per entry.
-                    if (m_Adventurers.ContainsKey((uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]))
+                    if (m_Adventurers.ContainsKey((uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]))
                     {
-                        m_Adventurers[(uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]].Add(GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
+                        m_Adventurers[(uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]].Add(TELRELIN.GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
                     }
                     else
                     {
                         List<int> pTemp = new List<int>();
-                        pTemp.Add(GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
-                        m_Adventurers.Add((uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i], pTemp);
+                        pTemp.Add(TELRELIN.GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
+                        m_Adventurers.Add((uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i], pTemp);
                     }
 
                 }
@@ -170,37 +171,37 @@ public class DrawDetailControl : MonoBehaviour {
         }
         else if (cType == 2)
         {
-            for (int i = 0; i < GameData._DRAWCARDDATA_.g_FreeOneDraw.nProbs.Length; ++i)
+            for (int i = 0; i < TELRELIN.GameData._DRAWCARDDATA_.g_FreeOneDraw.nProbs.Length; ++i)
             {
-                if (GameData._DRAWCARDDATA_.g_FreeOneDraw.nProbs[i] != 0)
+                if (TELRELIN.GameData._DRAWCARDDATA_.g_FreeOneDraw.nProbs[i] != 0)
                 {
-                    if (m_Adventurers.ContainsKey((uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]))
+                    if (m_Adventurers.ContainsKey((uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]))
                     {
-                        m_Adventurers[(uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]].Add(GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
+                        m_Adventurers[(uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]].Add(TELRELIN.GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
                     }
                     else
                     {
                         List<int> pTemp = new List<int>();
-                        pTemp.Add(GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
-                        m_Adventurers.Add((uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i], pTemp);
+                        pTemp.Add(TELRELIN.GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
+                        m_Adventurers.Add((uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i], pTemp);
                     }
                 }
             }
         }
         else {
-            for (int i = 0; i < GameData._DRAWCARDDATA_.g_HighPointOneDraw.nProbs.Length; ++i)
+            for (int i = 0; i < TELRELIN.GameData._DRAWCARDDATA_.g_HighPointOneDraw.nProbs.Length; ++i)
             {
-                if (GameData._DRAWCARDDATA_.g_HighPointOneDraw.nProbs[i] != 0)
+                if (TELRELIN.GameData._DRAWCARDDATA_.g_HighPointOneDraw.nProbs[i] != 0)
                 {
-                    if (m_Adventurers.ContainsKey((uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]))
+                    if (m_Adventurers.ContainsKey((uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]))
                     {
-                        m_Adventurers[(uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]].Add(GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
+                        m_Adventurers[(uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i]].Add(TELRELIN.GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
                     }
                     else
                     {
                         List<int> pTemp = new List<int>();
-                        pTemp.Add(GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
-                        m_Adventurers.Add((uint)GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i], pTemp);
+                        pTemp.Add(TELRELIN.GameData._DRAWCARDDATA_.g_Rank.nProbs[i]);
+                        m_Adventurers.Add((uint)TELRELIN.GameData._DRAWCARDDATA_.g_Adventurer.nProbs[i], pTemp);
                     }
                 }
             }
@@ -300,14 +301,14 @@ public class DrawDetailControl : MonoBehaviour {
 
 	public void SelectClick( M2C_DB_ADVENTURER_DATA data )
 	{
-		_ADVENTURERDATA_ pTemp = GameData._GAMEDATA_<uint, _ADVENTURERDATA_>.GetData (data.uAdventurerID);
+		_ADVENTURERDATA_ pTemp = TELRELIN.GameData._GAMEDATA_<uint, _ADVENTURERDATA_>.GetData (data.uAdventurerID);
 		if (pTemp != null && m_Adventurers.ContainsKey(data.uAdventurerID)) {
 			SetSDData ( pTemp );
 			m_AdventurerDetail.SetActive( true );
 			// The first and last ranks of the sorted list fill the minimum and maximum of the rank
 			// range in the message. The type name string is found by offsetting 488 by the
 			// adventurer's type.
-			m_AdventurerMessage.text = string.Format (GameData._GAMEDATA_<uint, _STRINGDATA_>.GetData (360).pString, pTemp.pName, GameData._GAMEDATA_<uint, _STRINGDATA_>.GetData (488 + (uint)pTemp.cType).pString, m_Adventurers[data.uAdventurerID][0], m_Adventurers[data.uAdventurerID][m_Adventurers[data.uAdventurerID].Count - 1]);
+			m_AdventurerMessage.text = string.Format (TELRELIN.GameData._GAMEDATA_<uint, _STRINGDATA_>.GetData (360).pString, pTemp.pName, TELRELIN.GameData._GAMEDATA_<uint, _STRINGDATA_>.GetData (488 + (uint)pTemp.cType).pString, m_Adventurers[data.uAdventurerID][0], m_Adventurers[data.uAdventurerID][m_Adventurers[data.uAdventurerID].Count - 1]);
 		}
 	}
 	void SetSDData( _ADVENTURERDATA_ data )
@@ -318,7 +319,7 @@ public class DrawDetailControl : MonoBehaviour {
 		m_SD.atlas = (GData.dataLoadManager.LoadObject( data.pAtlas )).GetComponent<UIAtlas>();
 		m_SD.spriteName = data.pSprite;
 		m_SDAnime.namePrefix = data.pSprite + "fight";
-		_MAGICDATA_ t = GameData._GAMEDATA_<uint,_MAGICDATA_>.GetData (data.uSkill);
+		_MAGICDATA_ t = TELRELIN.GameData._GAMEDATA_<uint,_MAGICDATA_>.GetData (data.uSkill);
 		if( t != null)
 		{
 			m_SDSkill.text = t.pName;

@@ -143,11 +143,11 @@ public class EffectCombo : EffectBase
 			m_SetinStrike.transform.position = new Vector3(-1024f, -130f, -22f);
 			m_SetinStrike.gameObject.layer = m_SetinPanel.gameObject.layer;
 			m_SetinStrike.gameObject.SetActive(value: true);
-			GameData._MAGICDATA_ magicData = null;
+			TELRELIN.GameData._MAGICDATA_ magicData = null;
 			// The skill id is taken from magic_effect_pairs[0] when it is positive. Otherwise
 			// enemies use the enemy leader skill, cosmos gets no skill and an empty name, and
 			// players use the skill chosen by Action % 4 of the first order.
-			magicData = ((m_bIsEnemy ? (((m_Ar as BattleAI.EnemyComboResult).magic_effect_pairs[0] > 0) ? GameData._GAMEDATA_<uint, GameData._MAGICDATA_>.GetData((uint)(m_Ar as BattleAI.EnemyComboResult).magic_effect_pairs[0]) : m_BattleWnd.m_EnemyLeaderSkill) : (((m_Ar as BattleAI.ComboResult).magic_effect_pairs[0] > 0) ? GameData._GAMEDATA_<uint, GameData._MAGICDATA_>.GetData((uint)(m_Ar as BattleAI.ComboResult).magic_effect_pairs[0]) : (m_bIsCosmos ? null : m_BattleWnd.m_AdventurerOrders[0].m_Skills[m_BattleWnd.m_BattleAI.Action % 4].m_MagicData))));
+			magicData = ((m_bIsEnemy ? (((m_Ar as BattleAI.EnemyComboResult).magic_effect_pairs[0] > 0) ? TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._MAGICDATA_>.GetData((uint)(m_Ar as BattleAI.EnemyComboResult).magic_effect_pairs[0]) : m_BattleWnd.m_EnemyLeaderSkill) : (((m_Ar as BattleAI.ComboResult).magic_effect_pairs[0] > 0) ? TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._MAGICDATA_>.GetData((uint)(m_Ar as BattleAI.ComboResult).magic_effect_pairs[0]) : (m_bIsCosmos ? null : m_BattleWnd.m_AdventurerOrders[0].m_Skills[m_BattleWnd.m_BattleAI.Action % 4].m_MagicData))));
 			m_SetinName = Object.Instantiate(m_BattleWnd.m_CachedSetinName) as UILabel;
 			m_SetinName.text = ((magicData != null) ? magicData.pName : string.Empty);
 			m_SetinName.transform.parent = m_SetinPanel.transform;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TELRELIN.Network.Commands;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 

@@ -750,7 +750,7 @@ public class ExploreExpend : MonoBehaviour {
                 UIButtonMessage Tmessage = m_TargetMessage.GetComponent<UIButtonMessage>();
                 Tmessage.target = this.gameObject;
 
-                if(exploreData.type == _EXPLOREDATA_.Type.NORMAL)
+                if(exploreData.type == _EXPLOREDATA_.Type.CRYSTAL)
                 {
                     // Normal destinations show twice the adventurer level. Other types show the
                     // level itself.
@@ -1296,7 +1296,7 @@ public class ExploreExpend : MonoBehaviour {
 
         switch (exploreData.type)
         {
-        case _EXPLOREDATA_.Type.NORMAL:
+        case _EXPLOREDATA_.Type.CRYSTAL:
             // Crystal reward grows by 2% per level, with integer division, and then the bonus
             // multiplier is applied. For example param 500 at level 10 gives 500*120/100 = 600.
             readyGetGold = exploreData.nParam[0] * (100 + data.cLevel * 2) / 100;
@@ -1305,9 +1305,9 @@ public class ExploreExpend : MonoBehaviour {
             readyGetGold = (int)(readyGetGold * GData.PlayerParams.GetExploreBonusUp());
             n_GetType = 1;
             break;
-        case _EXPLOREDATA_.Type.ADVENTURE:
-        case _EXPLOREDATA_.Type.SEARCH:
-        case _EXPLOREDATA_.Type.CATACOMB:
+        case _EXPLOREDATA_.Type.SNAKE_BOSS:
+        case _EXPLOREDATA_.Type.EGG:
+        case _EXPLOREDATA_.Type.ITEM:
             readyGetGold = 0;
             // Eggs are counted in thousandths: each full 1000 gives one egg, and the remainder is
             // one chance out of 1000. For example 2350 gives 2 eggs plus a 350/1000 chance of a
@@ -1332,7 +1332,7 @@ public class ExploreExpend : MonoBehaviour {
 
             // Catacomb rewards go to item storage (type 2). The other egg types count against the
             // adventurer limit (type 1).
-            if(exploreData.type == _EXPLOREDATA_.Type.CATACOMB)
+            if(exploreData.type == _EXPLOREDATA_.Type.ITEM)
                 n_GetType = 2;
             else
                 n_GetType = 1;

@@ -4,7 +4,6 @@ using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.GlobalServer;
 
 /// <summary>
 /// One row of the friend list, which tracks the energy-gift state and a "new" marker.
@@ -35,7 +34,7 @@ public class FriendControll : MonoBehaviour {
         m_Data = data;
         m_FriendName.text = data.pFriendName;
         m_FriendLevel.text = "LV." + data.cLevel.ToString();
-        GameData._ADVENTURERDATA_ adventurerData = GameData._GAMEDATA_<uint, GameData._ADVENTURERDATA_>.GetData(data.Leader.uAdventurerID);
+        TELRELIN.GameData._ADVENTURERDATA_ adventurerData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._ADVENTURERDATA_>.GetData(data.Leader.uAdventurerID);
         if (adventurerData != null)
         {
             NGUITools.SetActive(m_LeaderIcon.gameObject, true);
@@ -51,11 +50,11 @@ public class FriendControll : MonoBehaviour {
             // Unlike AddFriendControll, lLoginTime is read here as an absolute tick timestamp.
             DateTime lastLoginTime = new DateTime(data.lLoginTime);
             TimeSpan spend = System.DateTime.Now - lastLoginTime;
-            m_FriendLoginTime.text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1).pString + TimeCal(spend.TotalSeconds);
+            m_FriendLoginTime.text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1).pString + TimeCal(spend.TotalSeconds);
         }
 		else
         {
-            m_FriendLoginTime.text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1).pString + TimeCal(0);
+            m_FriendLoginTime.text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1).pString + TimeCal(0);
         }
 		DateTime FriendSendTime = new DateTime(data.lFriendSendTime);
 		DateTime UserRecieveTime = new DateTime(data.lUserRecieveTime);
@@ -104,19 +103,19 @@ public class FriendControll : MonoBehaviour {
         string text = string.Empty;
         if (time > 3600 * 24)
         {
-            text = ((int)(time / (3600 * 24))).ToString() + GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(5).pString;
+            text = ((int)(time / (3600 * 24))).ToString() + TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(5).pString;
         }
         else if (time > 3600)
         {
-            text = ((int)(time / 3600)).ToString() + GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(4).pString;
+            text = ((int)(time / 3600)).ToString() + TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(4).pString;
         }
         else if (time > 60)
         {
-            text = ((int)(time / 60)).ToString() + GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(3).pString;
+            text = ((int)(time / 60)).ToString() + TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(3).pString;
         }
         else
         {
-            text = ((int)time).ToString() + GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(2).pString;
+            text = ((int)time).ToString() + TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(2).pString;
         }
         return text;
     }

@@ -111,11 +111,11 @@ public class FriendInformation : MonoBehaviour {
         {
             // 冒险家数据
             TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DB_ADVENTURER_DATA adventurerData = data.adventurerData;
-            GameData._ADVENTURERDATA_ cmaData = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(adventurerData.uAdventurerID);
+            TELRELIN.GameData._ADVENTURERDATA_ cmaData = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(adventurerData.uAdventurerID);
             // cmaData is dereferenced before the peculiarity check, so an unknown uAdventurerID is
             // not guarded here.
-            GameData._ATTRIBDATA_ _AdventurerAttributeData = cmaData.GetAttr((int)adventurerData.cLevel, adventurerData.cRank);
-            GameData._PECULIARITYDATA_ peculiarityData = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(adventurerData.uPecuiliarity);
+            TELRELIN.GameData._ATTRIBDATA_ _AdventurerAttributeData = cmaData.GetAttr((int)adventurerData.cLevel, adventurerData.cRank);
+            TELRELIN.GameData._PECULIARITYDATA_ peculiarityData = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(adventurerData.uPecuiliarity);
             if (peculiarityData == null)
             {
                 initAdventurer();
@@ -138,7 +138,7 @@ public class FriendInformation : MonoBehaviour {
                 m_AdventurerFeeling.text = adventurerData.uFeeling.ToString();
                 // Boss races show an animated model that uses the "fight" frames; the others show
                 // a static "head1" picture.
-                if (cmaData.cRace == GameData._GAMEDATA_.Race.Boss || cmaData.cRace == GameData._GAMEDATA_.Race.FreeBoss)
+                if (cmaData.cRace == TELRELIN.GameData._GAMEDATA_.Race.RACE_BOSS || cmaData.cRace == TELRELIN.GameData._GAMEDATA_.Race.FreeBoss)
                 {
                     NGUITools.SetActive(m_Pic, false);
                     NGUITools.SetActive(m_Model, true);
@@ -169,7 +169,7 @@ public class FriendInformation : MonoBehaviour {
                 }
                 m_PeculiartyArri.spriteName = "PecuiliarityArri" + peculiarityData.cWeek.ToString();
                 {
-                    GameData._MAGICDATA_ magicInfo;
+                    TELRELIN.GameData._MAGICDATA_ magicInfo;
                     for (int i = 0; i < m_SkillNum; i++)
                     {
                         magicInfo = _GAMEDATA_<uint, _MAGICDATA_>.GetData(adventurerData.uSkills[i]);

@@ -6,11 +6,7 @@ using System;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
-using TELRELIN.Network.Protocols.GameServer.MasterServer;
-using FY.GameLogic;
-using FY.Define;
 using TELRELIN.Network;
-using TELRELIN.Network.Core;
 /// <summary>
 /// Drives the social screen. m_NowScene picks which panel Back and ChangeScene act on. m_MenuLock
 /// lets only one leave transition or server request run at a time.

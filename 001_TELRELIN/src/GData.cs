@@ -78,7 +78,7 @@ public static class GData
         set;
     }
 
-    public static FY.Data.PlayerParams PlayerParams
+    public static TELRELIN.Data.PlayerParams PlayerParams
     {
         get;
         set;
@@ -342,7 +342,12 @@ public static class GData
         JP_TEST = 6,
         JP = 7,
         CN_TEST = 8,
-        CN = 9
+        CN = 9,
+        TL_EUR = 10,
+        TL_SEA = 11,
+        TL_EUR_TEST = 12,
+        TL_SEA_TEST = 13,
+        TL_SEA_TEST_TEST = 14
     }
 
     public enum SettingType
@@ -351,7 +356,11 @@ public static class GData
         LOCAL_JP,
         LOCAL_CN,
         LOCAL_JP_COSMOS,
-        Patch
+        Patch,
+        LOCAL_CN_FENVETO,
+        LOCAL_CN_FUTURE,
+        LOCAL_CN_365,
+        LOCAL_CN_PHONEGAP
     }
 
 }

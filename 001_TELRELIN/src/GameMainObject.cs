@@ -7,9 +7,7 @@ using Newtonsoft.Json;
 using TELRELIN.Tasks;
 using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
-using TELRELIN.NetworkTasks.Events.Core;
 using Oblefen.Tasks;
-using Oblefen.Utility;
 using System.Collections.Generic;
 
 public class GameMainObject : MonoBehaviour
@@ -44,19 +42,19 @@ public class GameMainObject : MonoBehaviour
 
     private void Awake()
     {
-        FY.Native.Init(m_bMyCard);
+        TELRELIN.Native.Init(m_bMyCard);
 
         // OS 設定
         if (g_ServerType == GData.SERVERTYPE.JP || g_ServerType == GData.SERVERTYPE.JP_TEST)
         {
-            FY.Native.setJPSDK();
+            TELRELIN.Native.setJPSDK();
         }
         else if (g_ServerType == GData.SERVERTYPE.CN || g_ServerType == GData.SERVERTYPE.CN_TEST)
         {
-            FY.Native.setCNSDK();
+            TELRELIN.Native.setCNSDK();
         }
 
-        FY.Utility.Initialize();
+        TELRELIN.Utility.Initialize();
         Application.runInBackground = true;
 
         GData.gameMainObject = this;
@@ -316,7 +314,7 @@ public class GameMainObject : MonoBehaviour
         GData.taskScheduler = new TaskScheduler(this);
         GData.taskScheduler.Awake();
 
-        GData.PlayerParams = new FY.Data.PlayerParams();
+        GData.PlayerParams = new TELRELIN.Data.PlayerParams();
 
         GData.taskScheduler.Start();
         GData.AddTask(new NetworkTask(50));

@@ -171,7 +171,7 @@ public class HelpControl : MonoBehaviour
 		m_NowScene = Scene.MAIN;
 		
 		// String 702 is the main title text.
-		m_MainTitleLabel.text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(702u).pString;
+		m_MainTitleLabel.text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(702u).pString;
 		
 		LoadMain();
 		
@@ -289,7 +289,7 @@ public class HelpControl : MonoBehaviour
 	{
 		string strBigTitle = string.Empty;
 		string strSmallTitle = string.Empty;
-		foreach(GameData._STRINGDATA_ data in GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.RangeData(801u, 1000u))
+		foreach(TELRELIN.GameData._STRINGDATA_ data in TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.RangeData(801u, 1000u))
 		{
 			// Odd entries with fewer than two parts leave the previous titles in place and are
 			// skipped.

@@ -18,7 +18,7 @@ public class InviteCodeControl : MonoBehaviour
 
     void Start()
     {
-        m_Title.text = string.Format(GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData((uint)_STRING.InputInviteCode).pString, GData.PlayerParams.m_pInviteId);
+        m_Title.text = string.Format(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)_STRING.InputInviteCode).pString, GData.PlayerParams.m_pInviteId);
     }
 
     void OnDestroy()
@@ -39,7 +39,7 @@ public class InviteCodeControl : MonoBehaviour
 
         C2MSendInviteCode.pInvite = m_InputCode.text;
 
-        NetworkTasks.NetworkTask.PostPacket(C2MSendInviteCode, this);
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(C2MSendInviteCode, this);
     }
 
     void NoSend()
@@ -58,7 +58,7 @@ public class InviteCodeControl : MonoBehaviour
         C2MModifyFlag.add = (uint)_FLAGSTYPE.HIGHVIP;
         C2MModifyFlag.del = 0;
 
-        NetworkTasks.NetworkTask.PostPacket(C2MModifyFlag, this);
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(C2MModifyFlag, this);
     }
 
     public void Response(M2C_SendInviteCode protocol)
@@ -69,20 +69,20 @@ public class InviteCodeControl : MonoBehaviour
             C2MFlag.add = (uint)_FLAGSTYPE.HIGHVIP;
             C2MFlag.del = 0;
 
-            NetworkTasks.NetworkTask.PostPacket(C2MFlag);
+            TELRELIN.NetworkTasks.NetworkTask.PostPacket(C2MFlag);
 
             // Bit 1 of the local flag is set right away so the client state agrees before the
             // server confirms it.
             GData.PlayerParams.m_uFlag |= 1;
 
             CommonAskWnd.CreateCommonAskWnd(
-            GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData((uint)_STRING.InputSuccess).pString,
+            TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)_STRING.InputSuccess).pString,
             protocol.pMsg, Success, Success);
         }
         else
         {
             CommonAskWnd.CreateCommonAskWnd(
-            GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData((uint)_STRING.InputFail).pString,
+            TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)_STRING.InputFail).pString,
             protocol.pMsg, Fail, Fail);
         }
     }

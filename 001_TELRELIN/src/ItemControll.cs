@@ -84,7 +84,7 @@ public class ItemControll : MonoBehaviour {
         m_ItemIcon.atlas = GData.dataLoadManager.LoadObject(itemData.pAtlas).GetComponent<UIAtlas>();
         m_ItemIcon.spriteName = itemData.pSprite;
 
-		if (itemData.type == TELRELIN.GameData._ITEMDATA_.Type.Equip || itemData.type == TELRELIN.GameData._ITEMDATA_.Type.weapon) {
+		if (itemData.type == TELRELIN.GameData._ITEMDATA_.Type.AMULET || itemData.type == TELRELIN.GameData._ITEMDATA_.Type.WEAPON) {
 			m_ItemRank.gameObject.SetActive(true);
 			m_ItemRankLabel.gameObject.SetActive(true);
 			m_ItemRankLabel.text = data.cReinforce.ToString();

@@ -41,7 +41,7 @@ public class ItemDetailWnd : MonoBehaviour {
         // Cleared because showItemData appends, and it stays empty for non-equipment items.
         m_InfoLabel.text = "";
 
-		if (itemData.type == TELRELIN.GameData._ITEMDATA_.Type.Equip || itemData.type == TELRELIN.GameData._ITEMDATA_.Type.weapon) {
+		if (itemData.type == TELRELIN.GameData._ITEMDATA_.Type.AMULET || itemData.type == TELRELIN.GameData._ITEMDATA_.Type.WEAPON) {
 			showItemData(data);
 		}
 

@@ -691,7 +691,7 @@ public class ItemWorkShopControll : MonoBehaviour {
 
 
         // Only these two ore types show the reinforce count badge.
-        if (itemData.type == _ITEMDATA_.Type.MATERIAL_VIT_ORE || itemData.type == _ITEMDATA_.Type.MATERIAL_CRYSTALLITE_ORE)
+        if (itemData.type == _ITEMDATA_.Type.AMULET || itemData.type == _ITEMDATA_.Type.WEAPON)
         {
             m_ItemRank.gameObject.SetActive(true);
             m_ItemRankLabel.gameObject.SetActive(true);

@@ -683,12 +683,12 @@ public class MaidWndControll : MonoBehaviour
 
                 // Only the four servant talkers get a portrait. MASTER shows the player's name;
                 // any other talker shows an empty caller name.
-                if (DialogData.cTalker != TELRELIN.GameData._MDIALOGDATA_.Talker.WITCH2 &&
-                    DialogData.cTalker != TELRELIN.GameData._MDIALOGDATA_.Talker.WITCH1 &&
-                    DialogData.cTalker != TELRELIN.GameData._MDIALOGDATA_.Talker.MAID2 &&
-                    DialogData.cTalker != TELRELIN.GameData._MDIALOGDATA_.Talker.MAID1)
+                if (DialogData.cTalker != TELRELIN.GameData._MDIALOGDATA_.Talker.SERISU &&
+                    DialogData.cTalker != TELRELIN.GameData._MDIALOGDATA_.Talker.ETIYA &&
+                    DialogData.cTalker != TELRELIN.GameData._MDIALOGDATA_.Talker.FERUMI &&
+                    DialogData.cTalker != TELRELIN.GameData._MDIALOGDATA_.Talker.FENIEVI)
                 {
-                    if (DialogData.cTalker == TELRELIN.GameData._MDIALOGDATA_.Talker.MASTER)
+                    if (DialogData.cTalker == TELRELIN.GameData._MDIALOGDATA_.Talker.USER)
                     {
                         m_Caller.text = GData.PlayerParams.m_pName;
                     }
@@ -728,22 +728,22 @@ public class MaidWndControll : MonoBehaviour
                     {
                         CharacterSprite = CharacterObj.GetComponent<UISprite>();
                         CharacterSprite.atlas = GData.dataLoadManager.LoadObject("THSGUIEx/Texture/atlas1").GetComponent<UIAtlas>();
-                        // The WITCH2 case maps to sprite "witch1" and WITCH1 to "witch2", crossed,
+                        // The SERISU case maps to sprite "witch1" and ETIYA to "witch2", crossed,
                         // while the maid cases match by name. Any change here must also be made in
                         // the switch for new portraits below, so a reused portrait keeps the same
                         // sprite.
                         switch (DialogData.cTalker)
                         {
-                            case TELRELIN.GameData._MDIALOGDATA_.Talker.WITCH2:
+                            case TELRELIN.GameData._MDIALOGDATA_.Talker.SERISU:
                                 CharacterSprite.spriteName = "witch1";
                                 break;
-                            case TELRELIN.GameData._MDIALOGDATA_.Talker.WITCH1:
+                            case TELRELIN.GameData._MDIALOGDATA_.Talker.ETIYA:
                                 CharacterSprite.spriteName = "witch2";
                                 break;
-                            case TELRELIN.GameData._MDIALOGDATA_.Talker.MAID1:
+                            case TELRELIN.GameData._MDIALOGDATA_.Talker.FENIEVI:
                                 CharacterSprite.spriteName = "maid1";
                                 break;
-                            case TELRELIN.GameData._MDIALOGDATA_.Talker.MAID2:
+                            case TELRELIN.GameData._MDIALOGDATA_.Talker.FERUMI:
                                 CharacterSprite.spriteName = "maid2";
                                 break;
                             default:
@@ -797,16 +797,16 @@ public class MaidWndControll : MonoBehaviour
                         CharacterSprite.atlas = GData.dataLoadManager.LoadObject("THSGUIEx/Texture/atlas1").GetComponent<UIAtlas>();
                         switch (DialogData.cTalker)
                         {
-                            case TELRELIN.GameData._MDIALOGDATA_.Talker.WITCH2:
+                            case TELRELIN.GameData._MDIALOGDATA_.Talker.SERISU:
                                 CharacterSprite.spriteName = "witch1";
                                 break;
-                            case TELRELIN.GameData._MDIALOGDATA_.Talker.WITCH1:
+                            case TELRELIN.GameData._MDIALOGDATA_.Talker.ETIYA:
                                 CharacterSprite.spriteName = "witch2";
                                 break;
-                            case TELRELIN.GameData._MDIALOGDATA_.Talker.MAID1:
+                            case TELRELIN.GameData._MDIALOGDATA_.Talker.FENIEVI:
                                 CharacterSprite.spriteName = "maid1";
                                 break;
-                            case TELRELIN.GameData._MDIALOGDATA_.Talker.MAID2:
+                            case TELRELIN.GameData._MDIALOGDATA_.Talker.FERUMI:
                                 CharacterSprite.spriteName = "maid2";
                                 break;
                             default:

@@ -1,6 +1,5 @@
 using System;
 using TELRELIN.GameData;
-using FY.General;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
@@ -316,7 +315,7 @@ public class MainScreenControll : MonoBehaviour
 		// A click goes through when another sub-screen is current, or when this one is current but
 		// not on its main scene. That case returns it to its root. The same rule applies to the
 		// other tab handlers below.
-		if (this.m_NowWnd != MainScreenControll.Wnd.MAID || (this.m_MaidWndControll != null && this.m_MaidWndControll.m_NowScene != MaidWndControll.Scene.MAIN))
+		if (this.m_NowWnd != MainScreenControll.Wnd.MAID || (this.m_MaidWndControll != null && this.m_MaidWndControll.m_NowScene != MaidWndControll.Scene.MAINMENU))
 		{
 			this.CallLeave("MaidWnd");
 		}
@@ -324,8 +323,8 @@ public class MainScreenControll : MonoBehaviour
 
 	private void VestigesOnClick()
 	{
-		// The ruins window counts as at its root when its scene is NONE, not MAIN.
-		if (this.m_NowWnd != MainScreenControll.Wnd.VESTIGES || (this.m_VestigesWndControll != null && this.m_VestigesWndControll.m_NowScene != VestigesWndControll.Scene.NONE))
+		// The ruins window counts as at its root when its scene is MAINMENU.
+		if (this.m_NowWnd != MainScreenControll.Wnd.VESTIGES || (this.m_VestigesWndControll != null && this.m_VestigesWndControll.m_NowScene != VestigesWndControll.Scene.MAINMENU))
 		{
 			this.CallLeave("VestigesWnd");
 		}
@@ -333,7 +332,7 @@ public class MainScreenControll : MonoBehaviour
 
 	private void AdventurerOnClick()
 	{
-		if (this.m_NowWnd != MainScreenControll.Wnd.ADVENTURER || (this.m_AdventurerWndControll != null && this.m_AdventurerWndControll.m_NowScene != AdventurerWndControll.Scene.MAIN))
+		if (this.m_NowWnd != MainScreenControll.Wnd.ADVENTURER || (this.m_AdventurerWndControll != null && this.m_AdventurerWndControll.m_NowScene != AdventurerWndControll.Scene.MAINMENU))
 		{
 			this.CallLeave("AdventurerWnd");
 		}
@@ -341,7 +340,7 @@ public class MainScreenControll : MonoBehaviour
 
 	private void FriendOnClick()
 	{
-		if (this.m_NowWnd != MainScreenControll.Wnd.FRIEND || (this.m_FriendWndControll != null && this.m_FriendWndControll.m_NowScene != FriendWndControll.Scene.MAIN))
+		if (this.m_NowWnd != MainScreenControll.Wnd.FRIEND || (this.m_FriendWndControll != null && this.m_FriendWndControll.m_NowScene != FriendWndControll.Scene.MAINMENU))
 		{
 			this.CallLeave("FriendWnd");
 		}
@@ -349,7 +348,7 @@ public class MainScreenControll : MonoBehaviour
 
 	private void ShopOnClick()
 	{
-		if (this.m_NowWnd != MainScreenControll.Wnd.SHOP || (this.m_ShopWndControll != null && this.m_ShopWndControll.m_NowSence != ShopWndControll.Sence.MAIN))
+		if (this.m_NowWnd != MainScreenControll.Wnd.SHOP || (this.m_ShopWndControll != null && this.m_ShopWndControll.m_NowSence != ShopWndControll.Scene.MAINMENU))
 		{
 			this.CallLeave("ShopWnd");
 		}

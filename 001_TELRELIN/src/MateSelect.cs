@@ -58,11 +58,11 @@ public class MateSelect : MonoBehaviour
 
             // The format string is chosen by member type, so string 218 plus cType must exist for
             // every cType sent; GetData is dereferenced without a null check.
-            m_MateLoginTime.text = string.Format(_GAMEDATA_< uint,_STRINGDATA_>.GetData(218 + members.cType).pString,TimeCal(TimeCount.TotalSeconds));
+            m_MateLoginTime.text = string.Format(_GAMEDATA_< uint,_STRINGDATA_>.GetData((uint)(218 + members.cType)).pString,TimeCal(TimeCount.TotalSeconds));
         }
         else
         {
-            m_MateLoginTime.text = string.Format(_GAMEDATA_<uint, _STRINGDATA_>.GetData(218+members.cType).pString, TimeCal(0));
+            m_MateLoginTime.text = string.Format(_GAMEDATA_<uint, _STRINGDATA_>.GetData((uint)(218+members.cType)).pString, TimeCal(0));
         }
         // Members from this overload never show a reputation bonus, unlike the friend overload.
         m_Reputation.gameObject.SetActive(false);

@@ -1,4 +1,3 @@
-using TELRELIN.Network.ProtocolProcessPipeline.ProtocolProcessorTask;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using System.Collections;

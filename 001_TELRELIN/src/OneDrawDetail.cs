@@ -120,7 +120,7 @@ public class OneDrawDetail : MonoBehaviour
 		m_DetailType.spriteName		 	= "SmallIcon_" + pAdventurerData.cType;
 		// Boss and soldier races show an animated fight model; every other race shows a head
 		// portrait.
-		if ( ( pAdventurerData.cRace == _GAMEDATA_.Race.BOSS ) || ( pAdventurerData.cRace == _GAMEDATA_.Race.SOLDIER ) ) 
+		if ( ( pAdventurerData.cRace == _GAMEDATA_.Race.RACE_BOSS ) || ( pAdventurerData.cRace == _GAMEDATA_.Race.SOLDIER ) ) 
 		{
 			m_DetailPhotoObj.SetActive( false );
 			m_DetailModolObj.SetActive( true );

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using THEDARK;
 using TELRELIN;
 using System.Collections.Generic;
 
@@ -462,8 +461,8 @@ public class Order : MonoBehaviour {
                 // get three buttons, from 1630 to 1632. Nothing here reactivates a hidden button.
                 if (m_nIndex == 0) // 装備
                 {
-                    m_OrderTypeBtn[0].GetComponentInChildren<UILabel>().text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1634).pString;
-                    m_OrderTypeBtn[1].GetComponentInChildren<UILabel>().text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1635).pString;
+                    m_OrderTypeBtn[0].GetComponentInChildren<UILabel>().text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1634).pString;
+                    m_OrderTypeBtn[1].GetComponentInChildren<UILabel>().text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1635).pString;
                     m_OrderTypeBtn[2].SetActive(false);
                     m_OrderTypeBtn[3].SetActive(false);
                     m_OrderTypeBtn[4].SetActive(false);
@@ -473,9 +472,9 @@ public class Order : MonoBehaviour {
                 }
                 else
                 {
-                    m_OrderTypeBtn[0].GetComponentInChildren<UILabel>().text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1630).pString;
-                    m_OrderTypeBtn[1].GetComponentInChildren<UILabel>().text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1631).pString;
-                    m_OrderTypeBtn[2].GetComponentInChildren<UILabel>().text = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(1632).pString;
+                    m_OrderTypeBtn[0].GetComponentInChildren<UILabel>().text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1630).pString;
+                    m_OrderTypeBtn[1].GetComponentInChildren<UILabel>().text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1631).pString;
+                    m_OrderTypeBtn[2].GetComponentInChildren<UILabel>().text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1632).pString;
                     m_OrderTypeBtn[3].SetActive(false);
                     m_OrderTypeBtn[4].SetActive(false);
                     m_OrderTypeBtn[5].SetActive(false);

@@ -6,7 +6,6 @@ using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.NetworkTasks;
-using FY.NetworkConst;
 using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using Newtonsoft.Json;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FY.UI.UpdateSystem;
 using TELRELIN.GameData;
 
 public class ServerSet : MonoBehaviour {

@@ -7,7 +7,7 @@ public class SetLabel : MonoBehaviour {
 	// Use this for initialization
 	void aWake () {
         // The label keeps its current text if the ID has no string entry.
-        GameData._STRINGDATA_ pString = GameData._GAMEDATA_<uint, GameData._STRINGDATA_>.GetData(m_uStringID);
+        TELRELIN.GameData._STRINGDATA_ pString = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(m_uStringID);
         if(pString == null)
         {
             return;

@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using TELRELIN;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.LoginServer;
 
 /// <summary>
 /// <para>设置界面控制</para>
@@ -78,9 +77,9 @@ public class SetWndControll : MonoBehaviour {
             {
                 case GData.SERVERTYPE.JP_TEST:
                 case GData.SERVERTYPE.JP:
-		            return GData._GAMEDATA_.GetData((UInt32)231).pString;
+		            return TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)231).pString;
                 default:
-                    return GData._GAMEDATA_.GetData((UInt32)231).pString;
+                    return TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)231).pString;
             }
         }
     }
@@ -93,9 +92,9 @@ public class SetWndControll : MonoBehaviour {
             {
                 case GData.SERVERTYPE.JP_TEST:
                 case GData.SERVERTYPE.JP:
-                    return GData._GAMEDATA_.GetData((UInt32)232).pString;
+                    return TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)232).pString;
                 default:
-                    return GData._GAMEDATA_.GetData((UInt32)232).pString;
+                    return TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)232).pString;
             }
         }
     }
@@ -459,9 +458,9 @@ public class SetWndControll : MonoBehaviour {
     {
         PlayerPrefs.SetString("Notify", "OFF");
        
-        Native.CancelEnergyNotify(GData._GAMEDATA_.GetData((uint)217).pString, GData._GAMEDATA_.GetData((uint)218).pString);
-        Native.CancelEggFactoryNotify(GData._GAMEDATA_.GetData((uint)213).pString, GData._GAMEDATA_.GetData((uint)214).pString,
-                                        GData._GAMEDATA_.GetData((uint)215).pString, GData._GAMEDATA_.GetData((uint)216).pString);
+        Native.CancelEnergyNotify(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)217).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)218).pString);
+        Native.CancelEggFactoryNotify(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)213).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)214).pString,
+                                        TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)215).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)216).pString);
     }
 	
     /// <summary>
@@ -472,12 +471,12 @@ public class SetWndControll : MonoBehaviour {
 		if (GData.g_pToken != string.Empty)
         {
             //用户已绑定账号，特此提示
-            CommonAskWnd.CreateCommonAskWnd(GData._GAMEDATA_.GetData((UInt32)1011).pString, GData._GAMEDATA_.GetData((UInt32)713).pString,
+            CommonAskWnd.CreateCommonAskWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)1011).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)713).pString,
                                             new CommonAskWnd.Func(IsCancel), new CommonAskWnd.Func(IsCancel));
         }
         else
         {
-			CommonAskWnd.CreateCommonYesNoWnd(GData._GAMEDATA_.GetData((UInt32)1011).pString, GData._GAMEDATA_.GetData((uint)715).pString,
+			CommonAskWnd.CreateCommonYesNoWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)1011).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)715).pString,
 			                                    new CommonAskWnd.Func(IsOK), new CommonAskWnd.Func(IsCancel));
         }
 	}
@@ -503,12 +502,12 @@ public class SetWndControll : MonoBehaviour {
 		if (GData.g_pToken != string.Empty)
         {
 			//用户已绑定账号，特此提示
-            CommonAskWnd.CreateCommonAskWnd(GData._GAMEDATA_.GetData((UInt32)1011).pString, GData._GAMEDATA_.GetData((UInt32)713).pString,
+            CommonAskWnd.CreateCommonAskWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)1011).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)713).pString,
                                             new CommonAskWnd.Func(IsCancel), new CommonAskWnd.Func(IsCancel));
         }
         else
         {
-			CommonAskWnd.CreateCommonYesNoWnd(GData._GAMEDATA_.GetData((UInt32)1011).pString, GData._GAMEDATA_.GetData((uint)718).pString,
+			CommonAskWnd.CreateCommonYesNoWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)1011).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)718).pString,
 			                                    new CommonAskWnd.Func(IsOK2), new CommonAskWnd.Func(IsCancel));
 		}
 	}
@@ -550,12 +549,12 @@ public class SetWndControll : MonoBehaviour {
 		if (GData.g_pToken != string.Empty)
         {
 			//用户已绑定账号，特此提示
-            CommonAskWnd.CreateCommonAskWnd(GData._GAMEDATA_.GetData((UInt32)1011).pString, GData._GAMEDATA_.GetData((UInt32)713).pString,
+            CommonAskWnd.CreateCommonAskWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)1011).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)713).pString,
                                             new CommonAskWnd.Func(IsCancel), new CommonAskWnd.Func(IsCancel));
         }
         else
         {
-			CommonAskWnd.CreateCommonYesNoWnd(GData._GAMEDATA_.GetData((UInt32)1011).pString, GData._GAMEDATA_.GetData((uint)727).pString, new CommonAskWnd.Func(IsOK3), new CommonAskWnd.Func(IsCancel));
+			CommonAskWnd.CreateCommonYesNoWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)1011).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)727).pString, new CommonAskWnd.Func(IsOK3), new CommonAskWnd.Func(IsCancel));
 		}
     }
 
@@ -579,18 +578,18 @@ public class SetWndControll : MonoBehaviour {
     //nType=1，带上oauth_token和oauth_verifier请求access token
     private void requestOAuthToken(int nType, string oauth_token2, string oauth_verifier)
     {
-        string requestToken = GData._GAMEDATA_.GetData((UInt32)233).pString;
-        string accessToken = GData._GAMEDATA_.GetData((UInt32)235).pString;
+        string requestToken = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)233).pString;
+        string accessToken = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)235).pString;
         string method = "GET";
         string signVS = string.Empty;
-        string oauth_consumer_key = GData._GAMEDATA_.GetData((UInt32)236).pString;
-        string signVS1 = GData._GAMEDATA_.GetData((UInt32)237).pString;
+        string oauth_consumer_key = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)236).pString;
+        string signVS1 = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)237).pString;
         string nonceMD5 = ToMD5((Utility.Time()).ToString() + Utility.GetRandomInt());
-        string oauth_signature_method = GData._GAMEDATA_.GetData((UInt32)238).pString;
+        string oauth_signature_method = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)238).pString;
         string oauth_timestamp = (Utility.Time()).ToString();
         string oauth_version = "1.0";
         string[] messages = new string[] { signVS, oauth_consumer_key, nonceMD5, oauth_signature_method, oauth_timestamp, oauth_version };
-        string message = string.Format(GData._GAMEDATA_.GetData((UInt32)240).pString, messages);
+        string message = string.Format(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)240).pString, messages);
         string strUrl1 = String.Empty;
         if (nType == 0)
         {
@@ -599,7 +598,7 @@ public class SetWndControll : MonoBehaviour {
         if (nType == 1)
         {
             strUrl1 = accessToken;
-            string addVS = string.Format(GData._GAMEDATA_.GetData((UInt32)241).pString, oauth_token2, oauth_verifier);
+            string addVS = string.Format(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)241).pString, oauth_token2, oauth_verifier);
             message += addVS;
         }
         string strSig = string.Empty;
@@ -621,7 +620,7 @@ public class SetWndControll : MonoBehaviour {
     {
         string sendUrl = String.Empty;
         string strHtml = string.Empty;
-        string authenticate_url = GData._GAMEDATA_.GetData((UInt32)234).pString;
+        string authenticate_url = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)234).pString;
 
         sendUrl = m_sendUrl;
         WWW myHttpWebRequest = new WWW(sendUrl);
@@ -757,7 +756,7 @@ public class SetWndControll : MonoBehaviour {
 
     public void InputVItemNo()
     {
-        CommonInputWnd.CreateCommonInputWnd(GData._GAMEDATA_.GetData((UInt32)1011).pString, GData._GAMEDATA_.GetData((uint)718).pString,
+        CommonInputWnd.CreateCommonInputWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)1011).pString, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((uint)718).pString,
 			                                    new  CommonInputWnd.Func(IsCancel), new CommonInputWnd.Func(IsCancel));
     }
 
@@ -819,7 +818,7 @@ public class SetWndControll : MonoBehaviour {
         m_MainScreenControll.m_ChatWnd = ((GameObject)Instantiate(Resources.Load("THSGUIEx/FriendWnd/ChatWnd"))).GetComponent<ChatWndControll>();
 
         m_MainScreenControll.m_ChatWnd.transform.parent = this.transform;
-        m_MainScreenControll.m_ChatWnd.m_Owner.text = string.Format(GData._GAMEDATA_.GetData((UInt32)524).pString, GData.PlayerParams.m_pName);
+        m_MainScreenControll.m_ChatWnd.m_Owner.text = string.Format(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData((UInt32)524).pString, GData.PlayerParams.m_pName);
         m_MainScreenControll.m_ChatWnd.m_pOwnerName = GData.PlayerParams.m_pName;
         m_MainScreenControll.m_ChatWnd.m_SetWndControll = this;
 

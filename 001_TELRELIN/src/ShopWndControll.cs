@@ -898,7 +898,7 @@ public class ShopWndControll : MonoBehaviour
 
         switch (drawType)
         {
-            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.POINT1:
+            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DrawComponent:
                 {
                     // Per-day draw counters use the same rule as energy: a stored day other than
                     // today restarts the count at 1.
@@ -918,7 +918,7 @@ public class ShopWndControll : MonoBehaviour
                 }
                 m_PointDrawControll.EggAnime(data.AdventurerList, drawType);
                 break;
-            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.POINT10:
+            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DrawTenComponent:
                 {
                     System.DateTime point10DrawDate = new System.DateTime(GData.PlayerParams.m_lPointTenDrawDate);
 
@@ -936,7 +936,7 @@ public class ShopWndControll : MonoBehaviour
                 m_PointDrawControll.EggAnime(data.AdventurerList, drawType);
                 break;
 
-            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.REPUTATION1:
+            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.ReputationType:
                 {
                     System.DateTime drawDate = new System.DateTime(GData.PlayerParams.m_lReputationOneDrawDate);
 
@@ -954,7 +954,7 @@ public class ShopWndControll : MonoBehaviour
                 m_ReputationDrawControll.EggAnime(data.AdventurerList, drawType);
                 break;
 
-            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.REPUTATION10:
+            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.ReputationTenType:
                 {
                     System.DateTime drawDate = new System.DateTime(GData.PlayerParams.m_lReputationTenDrawDate);
 
@@ -972,7 +972,7 @@ public class ShopWndControll : MonoBehaviour
                 m_ReputationDrawControll.EggAnime(data.AdventurerList, drawType);
                 break;
 
-            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.HIGHPOINT1:
+            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.HighPointDrawComponent:
                 {
                     // High-point draws share the point draw date and counters with the ordinary
                     // point draws.
@@ -992,7 +992,7 @@ public class ShopWndControll : MonoBehaviour
                 }
                 m_HighPointDrawControll.EggAnime(data.AdventurerList, drawType);
                 break;
-            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.HIGHPOINT10:
+            case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.HighPointDrawTenComponent:
                 {
                     System.DateTime point10DrawDate = new System.DateTime(GData.PlayerParams.m_lPointTenDrawDate);
 
@@ -1237,10 +1237,10 @@ public class ShopWndControll : MonoBehaviour
     // MyCard InAppBilling.
     private void MyCardInAppBilling()
     {
-        TELRELIN.Native.MyCardInAppBilling(  ProductPriceNo:    "90006",
-                                    ProductTransactionID: GData.PlayerParams.m_pInviteId,                // Client 端指定，用於判別商品已發送，注意不能重複。
-                                    UserTransactionID:    GData.PlayerParams.m_lLoginID.ToString(),    // 可放入玩家帳號等資訊，參數為自由格式。
-                                    MyInviteAccount:      "fy" );
+        TELRELIN.Native.MyCardInAppBilling(  product:              "90006",
+                                    facextra:             GData.PlayerParams.m_pInviteId,                // Client 端指定，用於判別商品已發送，注意不能重複。
+                                    userid:               GData.PlayerParams.m_lLoginID.ToString(),    // 可放入玩家帳號等資訊，參數為自由格式。
+                                    acctsrc:              "fy" );
 
     }
 
@@ -1257,7 +1257,7 @@ public class ShopWndControll : MonoBehaviour
 
         //为了更新祝福点数;
         
-        GData.PostMessage(TELRELIN.Tasks.Base.TaskType.NetworkTask, 20003);
+        GData.PostMessage(TELRELIN.Tasks.Base.TaskType.NetworkTask, 20003, null);
 
         TELRELIN.Network.Protocols.GameClient.GameServer.C2M_RequestPoint Proto = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_RequestPoint();
 

@@ -1,7 +1,6 @@
 ///--------------------------------------
 using UnityEngine;
 using TELRELIN.GameData;
-using FY.EFFECT;
 
 ///--------------------------------------
 ///技能顺序设置面板
@@ -241,20 +240,20 @@ public class SkillOrderSet : MonoBehaviour
 		// Ranges not listed keep the prefab's sprite name.
 		switch (m_MagicData.cRange)
 		{
-			case _MAGICDATA_.Range.SINGLE:
-			case _MAGICDATA_.Range.RANDOMSINGLE:
+			case _MAGICDATA_.Type.OurSingle:
+			case _MAGICDATA_.Type.EnemySingle:
 				skillRange.spriteName = "Skill_OurSingle";
 				break;
-			case _MAGICDATA_.Range.TOTAL:
-			case _MAGICDATA_.Range.VERSUS:
+			case _MAGICDATA_.Type.OurAll:
+			case _MAGICDATA_.Type.EnemyAll:
 				skillRange.spriteName = "Skill_All";
 				break;
-			case _MAGICDATA_.Range.RANDOMMULTI:
-			case _MAGICDATA_.Range.RANDOM2:
+			case _MAGICDATA_.Type.OurRandom:
+			case _MAGICDATA_.Type.EnemyRandom:
 				skillRange.spriteName = "Skill_Random";
 				break;
-			case _MAGICDATA_.Range.POSITION:
-			case _MAGICDATA_.Range.INORDER:
+			case _MAGICDATA_.Type.OurNext:
+			case _MAGICDATA_.Type.EnemyNext:
 				skillRange.spriteName = "Skill_Next";
 				break;
 			default:
@@ -267,9 +266,9 @@ public class SkillOrderSet : MonoBehaviour
 		// so on. An ATTRIBUTES rule can add up to four arrows.
 		for (int i = 0; i < 3; i ++)
 		{
-			if (m_MagicData.cRule[i] != _MAGICDATA_.Rule.NONE)
+			if (m_MagicData.cRule[i] != _MAGICDATA_.Rule.None)
 			{
-				if (m_MagicData.cRule[i] != _MAGICDATA_.Rule.ATTRIBUTES)
+				if (m_MagicData.cRule[i] != _MAGICDATA_.Rule.Buff)
 				{
 					UISprite rule = (UISprite)Instantiate(m_BattleWnd.m_CacheSkillSmallIcon);
 					rule.gameObject.transform.parent = m_SkillIconList.transform;

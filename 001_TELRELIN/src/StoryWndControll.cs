@@ -217,22 +217,22 @@ public class StoryWndControll : UnityEngine.MonoBehaviour {
 
         //取得可能拿到的故事
         switch(StoryType){
-            case TELRELIN.GameData._GAMEDATA_.StoryType.MAIN:
+            case TELRELIN.GameData._GAMEDATA_.StoryType.MAIN_STORY:
                 GameData = TELRELIN.GameData._STORYDATA_.GetMainStory(GData.PlayerParams.m_cServant);
                 GameObject = m_MainStoryNumber;
                 UILabel = m_MainStoryNumberLabel;
                 break;
-            case TELRELIN.GameData._GAMEDATA_.StoryType.ADV:  
+            case TELRELIN.GameData._GAMEDATA_.StoryType.ADVENTURER_STORY:  
                 GameData = TELRELIN.GameData._STORYDATA_.GetAdventurerStory();
                 GameObject = m_AdvStoryNumber;
                 UILabel = m_AdvStoryNumberLabel;
                 break;
-            case TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT:
+            case TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT_STORY:
                 GameData = TELRELIN.GameData._STORYDATA_.GetConnectStory();
                 GameObject = m_ConStoryNumber;
                 UILabel = m_ConStoryNumberLabel;
                 break;
-            case TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY: 
+            case TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY_STORY: 
                 GameData = TELRELIN.GameData._STORYDATA_.GetActivityStory(GData.PlayerParams.m_cServant);
                 GameObject = m_ActivityStoryNumber;
                 UILabel = m_ActivityStoryNumberLabel;
@@ -351,8 +351,8 @@ public class StoryWndControll : UnityEngine.MonoBehaviour {
         }
 
         //取得要顯示的故事
-        GetShowStory(TELRELIN.GameData._GAMEDATA_.StoryType.MAIN);
-        LoadStory(TELRELIN.GameData._GAMEDATA_.StoryType.MAIN);
+        GetShowStory(TELRELIN.GameData._GAMEDATA_.StoryType.MAIN_STORY);
+        LoadStory(TELRELIN.GameData._GAMEDATA_.StoryType.MAIN_STORY);
 
         //位置移位
         foreach (UnityEngine.GameObject Gameobject in m_Story) {
@@ -372,8 +372,8 @@ public class StoryWndControll : UnityEngine.MonoBehaviour {
         }
 
         //取得要顯示的故事
-        GetShowStory(TELRELIN.GameData._GAMEDATA_.StoryType.ADV);
-        LoadStory(TELRELIN.GameData._GAMEDATA_.StoryType.ADV);
+        GetShowStory(TELRELIN.GameData._GAMEDATA_.StoryType.ADVENTURER_STORY);
+        LoadStory(TELRELIN.GameData._GAMEDATA_.StoryType.ADVENTURER_STORY);
 
         //位置移位
         foreach (UnityEngine.GameObject Gameobject in m_Story) {
@@ -393,8 +393,8 @@ public class StoryWndControll : UnityEngine.MonoBehaviour {
         }
 
         //取得要顯示的故事
-        GetShowStory(TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT);
-        LoadStory(TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT);
+        GetShowStory(TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT_STORY);
+        LoadStory(TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT_STORY);
 
         //位置移位
         foreach (UnityEngine.GameObject Gameobject in m_Story) {
@@ -414,8 +414,8 @@ public class StoryWndControll : UnityEngine.MonoBehaviour {
         }
 
         //取得要顯示的故事
-        GetShowStory(TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY);
-        LoadStory(TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY);
+        GetShowStory(TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY_STORY);
+        LoadStory(TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY_STORY);
 
         //位置移位
         foreach (UnityEngine.GameObject Gameobject in m_Story) {
@@ -516,10 +516,10 @@ public class StoryWndControll : UnityEngine.MonoBehaviour {
         m_ShowStoryList.Clear();
         System.Collections.Generic.SortedList<uint, TELRELIN.GameData._STORYDATA_> TempArray = new System.Collections.Generic.SortedList<uint, TELRELIN.GameData._STORYDATA_>();
         switch(StoryType){
-            case TELRELIN.GameData._GAMEDATA_.StoryType.MAIN: TempArray = TELRELIN.GameData._STORYDATA_.GetMainStory(GData.PlayerParams.m_cServant); break;
-            case TELRELIN.GameData._GAMEDATA_.StoryType.ADV: TempArray = TELRELIN.GameData._STORYDATA_.GetAdventurerStory(); break;
-            case TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT: TempArray = TELRELIN.GameData._STORYDATA_.GetConnectStory(); break;
-            case TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY: TempArray = TELRELIN.GameData._STORYDATA_.GetActivityStory(GData.PlayerParams.m_cServant); break;
+            case TELRELIN.GameData._GAMEDATA_.StoryType.MAIN_STORY: TempArray = TELRELIN.GameData._STORYDATA_.GetMainStory(GData.PlayerParams.m_cServant); break;
+            case TELRELIN.GameData._GAMEDATA_.StoryType.ADVENTURER_STORY: TempArray = TELRELIN.GameData._STORYDATA_.GetAdventurerStory(); break;
+            case TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT_STORY: TempArray = TELRELIN.GameData._STORYDATA_.GetConnectStory(); break;
+            case TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY_STORY: TempArray = TELRELIN.GameData._STORYDATA_.GetActivityStory(GData.PlayerParams.m_cServant); break;
             default: return;
         }
 
@@ -572,7 +572,7 @@ public class StoryWndControll : UnityEngine.MonoBehaviour {
         for (int i = 0; i < m_ShowStoryList.Count; ++i) {
             // MAIN, CONNECT and ACTIVITY share the MainStory prefab. Every other type uses the
             // AdventurerStory prefab.
-            if(StoryType == TELRELIN.GameData._GAMEDATA_.StoryType.MAIN || StoryType == TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT || StoryType == TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY){
+            if(StoryType == TELRELIN.GameData._GAMEDATA_.StoryType.MAIN_STORY || StoryType == TELRELIN.GameData._GAMEDATA_.StoryType.CONNECT_STORY || StoryType == TELRELIN.GameData._GAMEDATA_.StoryType.ACTIVITY_STORY){
                 UnityEngine.GameObject Temp = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("THSGUIEx/MaidWnd/MainStory")) as UnityEngine.GameObject;
                 Temp.transform.parent = m_StoryTran;
                 // Row i sits at y = i × -130. The open and leave staggers divide clipRange.y by

@@ -5,10 +5,6 @@ using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using System.Collections.Generic;
-using FY.Global;
-using FY.Utility;
-using FY.Global.Json;
-using Plat.PlatformSys;
 
 public class TeamBossCallControl : MonoBehaviour
 {

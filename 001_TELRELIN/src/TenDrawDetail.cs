@@ -3,18 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using FY.Utility;
-using FY.SceneMgr;
-using FY.Animation;
-using FY.Player;
-using FY.UI.Effect;
-using FY.TableReader;
-using FY.TableDefine;
-using FY.ArtNumberDefine;
-using FY.UI.Control;
-using FY.UI.GUIEditor;
-using FY.UI.Tutorial;
-using FY.UI.UpdateSystem;
 
 /// <summary>
 /// Result screen for a ten-pull draw. Slot lists are indexed 0 to 9 in parallel, so every list and

@@ -6,7 +6,6 @@ using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using FY.Resource;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Tasks.Base;
 

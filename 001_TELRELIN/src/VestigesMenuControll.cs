@@ -18,7 +18,7 @@ public class VestigesMenuControll : MonoBehaviour
 	{
 		if (m_Degree == 39u)
 		{
-			NetworkTasks.NetworkTask.PostPacket(new C2M_RequestTerritory());
+			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_RequestTerritory());
 		}
 		else
 		{

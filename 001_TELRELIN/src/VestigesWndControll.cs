@@ -2106,8 +2106,8 @@ public class VestigesWndControll : MonoBehaviour
             _MDIALOGDATA_ Dialog = m_MDialogDataList.Values[m_nDialgoCount];
 
             //由旅團長或女僕角色發聲時對Caller取名，顯示Name
-            if (Dialog.cTalker == _MDIALOGDATA_.Talker.ADVENTURER1 || Dialog.cTalker == _MDIALOGDATA_.Talker.ADVENTURER2
-                || Dialog.cTalker == _MDIALOGDATA_.Talker.MAID1 || Dialog.cTalker == _MDIALOGDATA_.Talker.MAID2)
+            if (Dialog.cTalker == _MDIALOGDATA_.Talker.FERUMI || Dialog.cTalker == _MDIALOGDATA_.Talker.FENIEVI
+                || Dialog.cTalker == _MDIALOGDATA_.Talker.SERISU || Dialog.cTalker == _MDIALOGDATA_.Talker.ETIYA)
             {
                 // Speaker name string ids are the talker enum value plus 514.
                 _STRINGDATA_ NameStr = _GAMEDATA_<uint, _STRINGDATA_>.GetData((uint)Dialog.cTalker + 514);
@@ -2127,16 +2127,16 @@ public class VestigesWndControll : MonoBehaviour
                     tempSprite.atlas = GData.dataLoadManager.LoadObject("THSGUIEx/Texture/atlas1").GetComponent<UIAtlas>();
                     switch (Dialog.cTalker)
                     {
-                        case _MDIALOGDATA_.Talker.MAID1:
+                        case _MDIALOGDATA_.Talker.SERISU:
                             tempSprite.spriteName = "witch1";
                             break;
-                        case _MDIALOGDATA_.Talker.MAID2:
+                        case _MDIALOGDATA_.Talker.ETIYA:
                             tempSprite.spriteName = "witch2";
                             break;
-                        case _MDIALOGDATA_.Talker.ADVENTURER2:
+                        case _MDIALOGDATA_.Talker.FENIEVI:
                             tempSprite.spriteName = "maid1";
                             break;
-                        case _MDIALOGDATA_.Talker.ADVENTURER1:
+                        case _MDIALOGDATA_.Talker.FERUMI:
                             tempSprite.spriteName = "maid2";
                             break;
                         default:
@@ -2182,16 +2182,16 @@ public class VestigesWndControll : MonoBehaviour
                     tempSprite.atlas = GData.dataLoadManager.LoadObject("THSGUIEx/Texture/atlas1").GetComponent<UIAtlas>();
                     switch (Dialog.cTalker)
                     {
-                        case _MDIALOGDATA_.Talker.MAID1:
+                        case _MDIALOGDATA_.Talker.SERISU:
                             tempSprite.spriteName = "witch1";
                             break;
-                        case _MDIALOGDATA_.Talker.MAID2:
+                        case _MDIALOGDATA_.Talker.ETIYA:
                             tempSprite.spriteName = "witch2";
                             break;
-                        case _MDIALOGDATA_.Talker.ADVENTURER2:
+                        case _MDIALOGDATA_.Talker.FENIEVI:
                             tempSprite.spriteName = "maid1";
                             break;
-                        case _MDIALOGDATA_.Talker.ADVENTURER1:
+                        case _MDIALOGDATA_.Talker.FERUMI:
                             tempSprite.spriteName = "maid2";
                             break;
                         default:
@@ -2234,7 +2234,7 @@ public class VestigesWndControll : MonoBehaviour
             }
             else
             {
-                if (Dialog.cTalker == _MDIALOGDATA_.Talker.TALKER1)
+                if (Dialog.cTalker == _MDIALOGDATA_.Talker.USER)
                 {
                     m_Caller.text = GData.PlayerParams.m_pName;
                 }

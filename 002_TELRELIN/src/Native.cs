@@ -172,7 +172,7 @@ namespace TELRELIN
         public static bool startOauth(string SendObject, int nLoginType, int nSrcType)
         {
             bool result = false;
-            Debug.Log(SendObject + " - " + nLoginType + " - " + nSrcType);
+            UnityEngine.Debug.Log(SendObject + " - " + nLoginType + " - " + nSrcType);
             using (AndroidJavaClass ajcUnityActivity = Native.GetUnityPlayerActivity())
             {
                 using (AndroidJavaObject ajoCurrentActivity = Native.GetCurrentActivity(ajcUnityActivity))

@@ -93,7 +93,7 @@ public class VestigesBattle : BattleAI
                 {
                     tempdata.nParam[0] = Convert.ToInt32(monsterDatas[i].pShields);
                     battler.m_nOldShield = tempdata.nParam[0];
-                    List<Battler> targets = m_RangeFuncs[tempdata.cRange](battler);
+                    List<Battler> targets = m_RangeFuncs[(int)tempdata.cRange](battler);
                     if (targets.Count > 0)
                     {
                         BaseMagic.CastMagic(this, battler, tempdata, tempdata.uGroup, targets, true);
@@ -195,7 +195,7 @@ public class VestigesBattle : BattleAI
             {
                 battler.m_pName = string.Empty;
 
-                battler.m_Type = _GAMEDATA_.AtkType.None;
+                battler.m_Type = _GAMEDATA_.AtkType.NONE;
 
                 battler.m_InitAttr = new _ATTRIBDATA_();
             }

@@ -231,7 +231,7 @@ public class PVPBattle : VestigesBattle
                 // A fighter without data still gets a Battler, with an empty name, no type and
                 // zeroed attributes.
                 b.m_pName = "";
-                b.m_Type = _GAMEDATA_.AtkType.None;
+                b.m_Type = _GAMEDATA_.AtkType.NONE;
                 b.m_InitAttr = new _ATTRIBDATA_();
             }
 

@@ -8,6 +8,7 @@ namespace TELRELIN.GameData
             MyCard,
             IOS,
             PP,
+            Alipay,
         }
 		
         /// <summary>

@@ -1023,6 +1023,12 @@ namespace TELRELIN.Network
         A2M_PlayerAdventurer = 1097024720u,
 
         /// <summary>
+        /// A push with no body that tells the client a new version is out (NetworkTask resets the
+        /// connection on it).
+        /// </summary>
+        M2C_NoticeVerUp = 1000001u,
+
+        /// <summary>
         /// Version is an ordinary identifier like the others. Its value must match what the peer
         /// expects, and it says nothing about the numbering of the other members.
         /// </summary>

@@ -2153,7 +2153,7 @@ namespace Oblefen.Tasks
             if (m_MainScreenControll.m_FriendWndControll != null
             )
             {
-                if (m_MainScreenControll.m_FriendWndControll.m_NowScene == FriendWndControll.Scene.MAIN)
+                if (m_MainScreenControll.m_FriendWndControll.m_NowScene == FriendWndControll.Scene.MAINMENU)
                 {
                     m_MainScreenControll.m_FriendWndControll.IntoRank();
                 }

@@ -81,17 +81,17 @@ namespace Oblefen.Tasks
                     ProtocolBase protocol = msg.Param as ProtocolBase;
                     switch (protocol.ID)
                     {
-                        case ProtocolID.ID_M2C_MapLogin:
+                        case ProtocolID.M2C_MapLogin:
                             var Protocol_M2C_MapLogin = new M2C_MapLogin();
                             Protocol_M2C_MapLogin.Unpack(protocol.Data);
                             M2C_ResponseMapLogin(Protocol_M2C_MapLogin);
                             break;
-                        case ProtocolID.ID_A2C_EntryWorld:
+                        case ProtocolID.A2C_EntryWorld:
                             var Protocol_A2C_EntryWorld = new A2C_EntryWorld();
                             Protocol_A2C_EntryWorld.Unpack(protocol.Data);
                             A2C_EntryWorld(Protocol_A2C_EntryWorld);
                             break;
-                        case ProtocolID.ID_A2C_NameRepeat:
+                        case ProtocolID.A2C_NameRepeat:
                             A2C_NameRepeat Protocol_A2C_NameRepeat = new A2C_NameRepeat();
                             Protocol_A2C_NameRepeat.Unpack(protocol.Data);
                             if (m_NowLoading != null)
@@ -100,7 +100,7 @@ namespace Oblefen.Tasks
                             // window was never shown.
                             m_CreateCharacterControll.Close(Protocol_A2C_NameRepeat.bIsRepeat);
                             break;
-                        case ProtocolID.ID_A2C_CreateCharacter:
+                        case ProtocolID.A2C_CreateCharacter:
                             A2C_CreateCharacter Protocol_A2C_CreateCharacter = new A2C_CreateCharacter();
                             Protocol_A2C_CreateCharacter.Unpack(protocol.Data);
                             // An empty account in the reply marks a failed creation. The failure
@@ -127,13 +127,13 @@ namespace Oblefen.Tasks
                                 }
                             }
                             break;
-                        case ProtocolID.ID_A2C_Login:
+                        case ProtocolID.A2C_Login:
                             if (GData.g_pToken == string.Empty)
                                 ShowCreateCharacterWnd();
                             else
                                 ShowCreateCharacterWnd();
                             break;
-                        case ProtocolID.ID_A2C_Note:
+                        case ProtocolID.A2C_Note:
                             var Protocol_A2C_Note = new A2C_Note();
                             Protocol_A2C_Note.Unpack(protocol.Data);
 

@@ -860,7 +860,7 @@ namespace TELRELIN.Data
 			
 			// Only story types from MAINSTORY up to, but not including, SIDESTORY get a list.
 			// Stories of any other type, or missing from the table, are dropped.
-			for (byte i = (byte)_GAMEDATA_.StoryType.MAINSTORY; i < (byte)_GAMEDATA_.StoryType.SIDESTORY; i ++)
+			for (byte i = (byte)_GAMEDATA_.StoryType.MAIN_STORY; i < (byte)_GAMEDATA_.StoryType.SIDESTORY; i ++)
 			{
 				m_StoryList.Add((_GAMEDATA_.StoryType)i, new List<uint>());
 			}
@@ -1310,9 +1310,9 @@ namespace TELRELIN.Data
 				SortedList<long, M2C_DB_FRIEND_DATA> melee = new SortedList<long, M2C_DB_FRIEND_DATA>();
 				SortedList<long, M2C_DB_FRIEND_DATA> magical = new SortedList<long, M2C_DB_FRIEND_DATA>();
 				SortedList<long, M2C_DB_FRIEND_DATA> range = new SortedList<long, M2C_DB_FRIEND_DATA>();
-				atkType.Add(_GAMEDATA_.AtkType.MELEE, melee);
-				atkType.Add(_GAMEDATA_.AtkType.MAGICAL, magical);
-				atkType.Add(_GAMEDATA_.AtkType.RANGE, range);
+				atkType.Add(_GAMEDATA_.AtkType.ADVENTURE_TYPE_MELEE, melee);
+				atkType.Add(_GAMEDATA_.AtkType.ADVENTURE_TYPE_MAGIC, magical);
+				atkType.Add(_GAMEDATA_.AtkType.ADVENTURE_TYPE_RANGER, range);
 				for (int k0 = 0; k0 < count; k0 ++)
 				{
 					_ADVENTURERDATA_ advData = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(m_FriendList.Values.ElementAt(k0).Leader.uAdventurerID);
@@ -1322,7 +1322,7 @@ namespace TELRELIN.Data
 					}
 					atkType[advData.cType].Add(m_FriendList.Values.ElementAt(k0).lUniqueID, m_FriendList.Values.ElementAt(k0));
 				}
-				for (byte k1 = (byte)_GAMEDATA_.AtkType.MELEE; k1 < (byte)_GAMEDATA_.AtkType.RANGE + 1; k1 ++)
+				for (byte k1 = (byte)_GAMEDATA_.AtkType.ADVENTURE_TYPE_MELEE; k1 < (byte)_GAMEDATA_.AtkType.ADVENTURE_TYPE_RANGER + 1; k1 ++)
 				{
 					for (int k2 = 0; k2 < atkType[(_GAMEDATA_.AtkType)k1].Values.Count; k2 ++)
 					{
@@ -1669,9 +1669,9 @@ namespace TELRELIN.Data
 				SortedList<long, M2C_DB_ADVENTURER_DATA> melee = new SortedList<long, M2C_DB_ADVENTURER_DATA>();
 				SortedList<long, M2C_DB_ADVENTURER_DATA> magical = new SortedList<long, M2C_DB_ADVENTURER_DATA>();
 				SortedList<long, M2C_DB_ADVENTURER_DATA> range = new SortedList<long, M2C_DB_ADVENTURER_DATA>();
-				atkType.Add(_GAMEDATA_.AtkType.MELEE, melee);
-				atkType.Add(_GAMEDATA_.AtkType.MAGICAL, magical);
-				atkType.Add(_GAMEDATA_.AtkType.RANGE, range);
+				atkType.Add(_GAMEDATA_.AtkType.ADVENTURE_TYPE_MELEE, melee);
+				atkType.Add(_GAMEDATA_.AtkType.ADVENTURE_TYPE_MAGIC, magical);
+				atkType.Add(_GAMEDATA_.AtkType.ADVENTURE_TYPE_RANGER, range);
 				for (int k0 = 0; k0 < count; k0 ++)
 				{
 					M2C_DB_ADVENTURER_DATA tmpData = m_AdventurerList.Values.ElementAt(k0);
@@ -1682,7 +1682,7 @@ namespace TELRELIN.Data
 					}
 					atkType[advData.cType].Add(tmpData.lUniqueID, tmpData);
 				}
-                for (byte k1 = (byte)_GAMEDATA_.AtkType.MELEE; k1 < (byte)_GAMEDATA_.AtkType.RANGE + 1; k1++)
+                for (byte k1 = (byte)_GAMEDATA_.AtkType.ADVENTURE_TYPE_MELEE; k1 < (byte)_GAMEDATA_.AtkType.ADVENTURE_TYPE_RANGER + 1; k1++)
 				{
 					for (int k2 = 0; k2 < atkType[(_GAMEDATA_.AtkType)k1].Values.Count; k2 ++)
 					{

@@ -437,13 +437,13 @@ namespace TELRELIN.NetworkTasks
 				switch (protocolBase.ID)
 				{
 					// 以下のメッセージのみ、NowLoadingを撤去しない
-					case (ProtocolID)HashID.M2C_SelfData:
-					case (ProtocolID)HashID.M2C_MapLogin:
-					case (ProtocolID)HashID.M2C_Reconnect:
+					case (ProtocolID)ProtocolID.M2C_SelfData:
+					case (ProtocolID)ProtocolID.M2C_MapLogin:
+					case (ProtocolID)ProtocolID.M2C_Reconnect:
 					// Raw protocol IDs listed here keep the loading overlay up as well, so those
 					// replies do not count as the answer the player is waiting for.
-					case (ProtocolID)(-873534990):
-					case (ProtocolID)(-1868736582):
+					case unchecked((ProtocolID)(-873534990)):
+					case unchecked((ProtocolID)(-1868736582)):
 					{
 						break;
 					}
@@ -454,7 +454,7 @@ namespace TELRELIN.NetworkTasks
 						// out. Any other reply removes the overlay without calling the screen.
 						if (m_NowLoading.m_Target != null)
 						{
-							if (protocolBase.ID == (ProtocolID)HashID.M2C_Note)
+							if (protocolBase.ID == (ProtocolID)ProtocolID.M2C_Note)
 							{
 								m_NowLoading.m_Target.SendMessage ("OnTimeout");
 							}
@@ -474,7 +474,7 @@ namespace TELRELIN.NetworkTasks
 			MainTask main = GData.GetTask(TaskType.MainTask) as MainTask;
 			switch (protocolBase.ID)
 			{
-				case (ProtocolID)HashID.M2C_CreateCharacterResult:
+				case (ProtocolID)ProtocolID.M2C_CreateCharacterResult:
 				{
 					if (main != null)
 					{
@@ -483,7 +483,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SelfData:
+				case (ProtocolID)ProtocolID.M2C_SelfData:
 				{
 					if (main != null)
 					{
@@ -492,7 +492,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ResponseChannelSpeak:
+				case (ProtocolID)ProtocolID.M2C_ResponseChannelSpeak:
 				{
 					if (main != null)
 					{
@@ -501,7 +501,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_Resources:
+				case (ProtocolID)ProtocolID.M2C_Resources:
 				{
 					if (main != null)
 					{
@@ -510,7 +510,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SkipBattle:
+				case (ProtocolID)ProtocolID.M2C_SkipBattle:
 				{
 					if (main != null)
 					{
@@ -519,7 +519,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_Note:
+				case (ProtocolID)ProtocolID.M2C_Note:
 				{
 					if (main != null)
 					{
@@ -528,7 +528,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_Heros:
+				case (ProtocolID)ProtocolID.M2C_Heros:
 				{
 					if (main != null)
 					{
@@ -537,7 +537,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_HeroSelToAdv:
+				case (ProtocolID)ProtocolID.M2C_HeroSelToAdv:
 				{
 					if (main != null)
 					{
@@ -546,7 +546,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_FireHero:
+				case (ProtocolID)ProtocolID.M2C_FireHero:
 				{
 					if (main != null)
 					{
@@ -555,7 +555,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_StatusRebuildHero:
+				case (ProtocolID)ProtocolID.M2C_StatusRebuildHero:
 				{
 					if (main != null)
 					{
@@ -564,7 +564,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_QuestStatus:
+				case (ProtocolID)ProtocolID.M2C_QuestStatus:
 				{
 					if (main != null)
 					{
@@ -573,7 +573,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_MapLogin:
+				case (ProtocolID)ProtocolID.M2C_MapLogin:
 				{
 					M2C_MapLogin mapLoginCls = new M2C_MapLogin();
 					mapLoginCls.Unpack(protocolBase.Data);
@@ -601,7 +601,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_CreateBattle:
+				case (ProtocolID)ProtocolID.M2C_CreateBattle:
 				{
 					if (main != null)
 					{
@@ -610,7 +610,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_BattleFinish:
+				case (ProtocolID)ProtocolID.M2C_BattleFinish:
 				{
 					if (main != null)
 					{
@@ -619,13 +619,13 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_Reconnect:
+				case (ProtocolID)ProtocolID.M2C_Reconnect:
 				{
 					M2C_Reconnect(protocolBase, main);
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_CheckReceiverEx:
+				case (ProtocolID)ProtocolID.M2C_CheckReceiverEx:
 				{
 					if (main != null)
 					{
@@ -634,7 +634,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_CheckReceiver:
+				case (ProtocolID)ProtocolID.M2C_CheckReceiver:
 				{
 					if (main != null)
 					{
@@ -643,7 +643,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_UpdatePlayerAcheivement:
+				case (ProtocolID)ProtocolID.M2C_UpdatePlayerAcheivement:
 				{
 					if (main != null)
 					{
@@ -652,7 +652,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ItemReinforce:
+				case (ProtocolID)ProtocolID.M2C_ItemReinforce:
 				{
 					if (main != null)
 					{
@@ -661,7 +661,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_Government:
+				case (ProtocolID)ProtocolID.M2C_Government:
 				{
 					if (main != null)
 					{
@@ -670,7 +670,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_FriendIDSearch:
+				case (ProtocolID)ProtocolID.M2C_FriendIDSearch:
 				{
 					if (main != null)
 					{
@@ -679,7 +679,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_AddFriendApply:
+				case (ProtocolID)ProtocolID.M2C_AddFriendApply:
 				{
 					if (main != null)
 					{
@@ -688,7 +688,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_CheckAdd:
+				case (ProtocolID)ProtocolID.M2C_CheckAdd:
 				{
 					if (main != null)
 					{
@@ -697,7 +697,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_DelFriend:
+				case (ProtocolID)ProtocolID.M2C_DelFriend:
 				{
 					if (main != null)
 					{
@@ -706,7 +706,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_EnergyResume:
+				case (ProtocolID)ProtocolID.M2C_EnergyResume:
 				{
 					if (main != null)
 					{
@@ -715,7 +715,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_FenceExpand:
+				case (ProtocolID)ProtocolID.M2C_FenceExpand:
 				{
 					if (main != null)
 					{
@@ -724,7 +724,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_RequestFriendInfo:
+				case (ProtocolID)ProtocolID.M2C_RequestFriendInfo:
 				{
 					if (main != null)
 					{
@@ -733,7 +733,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_RequestMember:
+				case (ProtocolID)ProtocolID.M2C_RequestMember:
 				{
 					if (main != null)
 					{
@@ -742,7 +742,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_RequestTerritory:
+				case (ProtocolID)ProtocolID.M2C_RequestTerritory:
 				{
 					if (main != null)
 					{
@@ -751,7 +751,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_StrengthenAdventurer:
+				case (ProtocolID)ProtocolID.M2C_StrengthenAdventurer:
 				{
 					if (main != null)
 					{
@@ -760,7 +760,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetStory:
+				case (ProtocolID)ProtocolID.M2C_GetStory:
 				{
 					if (main != null)
 					{
@@ -769,7 +769,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_Organize:
+				case (ProtocolID)ProtocolID.M2C_Organize:
 				{
 					if (main != null)
 					{
@@ -778,7 +778,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_RankUpAdventurer:
+				case (ProtocolID)ProtocolID.M2C_RankUpAdventurer:
 				{
 					if (main != null)
 					{
@@ -787,7 +787,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_UPdateFriendNumber:
+				case (ProtocolID)ProtocolID.M2C_UPdateFriendNumber:
 				{
 					if (main != null)
 					{
@@ -796,7 +796,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SkillDelet:
+				case (ProtocolID)ProtocolID.M2C_SkillDelet:
 				{
 					if (main != null)
 					{
@@ -805,7 +805,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SaveAward:
+				case (ProtocolID)ProtocolID.M2C_SaveAward:
 				{
 					if (main != null)
 					{
@@ -814,7 +814,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetAward:
+				case (ProtocolID)ProtocolID.M2C_GetAward:
 				{
 					if (main != null)
 					{
@@ -823,7 +823,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SendInviteCode:
+				case (ProtocolID)ProtocolID.M2C_SendInviteCode:
 				{
 					if (main != null)
 					{
@@ -832,7 +832,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_InAppBilling:
+				case (ProtocolID)ProtocolID.M2C_InAppBilling:
 				{
 					if (main != null)
 					{
@@ -841,7 +841,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_AccountLock:
+				case (ProtocolID)ProtocolID.M2C_AccountLock:
 				{
 					if (main != null)
 					{
@@ -850,7 +850,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetNotifyData:
+				case (ProtocolID)ProtocolID.M2C_GetNotifyData:
 				{
 					if (main != null)
 					{
@@ -859,7 +859,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_InAppBillingForIOS:
+				case (ProtocolID)ProtocolID.M2C_InAppBillingForIOS:
 				{
 					if (main != null)
 					{
@@ -868,7 +868,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GettAdventurerBookBonus:
+				case (ProtocolID)ProtocolID.M2C_GettAdventurerBookBonus:
 				{
 					if (main != null)
 					{
@@ -877,7 +877,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SelfMember:
+				case (ProtocolID)ProtocolID.M2C_SelfMember:
 				{
 					if (main != null)
 					{
@@ -886,7 +886,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GuildContribution:
+				case (ProtocolID)ProtocolID.M2C_GuildContribution:
 				{
 					if (main != null)
 					{
@@ -895,7 +895,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_CancelApply:
+				case (ProtocolID)ProtocolID.M2C_CancelApply:
 				{
 					if (main != null)
 					{
@@ -904,7 +904,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_MemberTypeSet:
+				case (ProtocolID)ProtocolID.M2C_MemberTypeSet:
 				{
 					if (main != null)
 					{
@@ -913,7 +913,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_MemberEditTitle:
+				case (ProtocolID)ProtocolID.M2C_MemberEditTitle:
 				{
 					if (main != null)
 					{
@@ -922,7 +922,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetGuildMsg:
+				case (ProtocolID)ProtocolID.M2C_GetGuildMsg:
 				{
 					if (main != null)
 					{
@@ -931,7 +931,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_PostGuildMsg:
+				case (ProtocolID)ProtocolID.M2C_PostGuildMsg:
 				{
 					if (main != null)
 					{
@@ -940,7 +940,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_DelMsg:
+				case (ProtocolID)ProtocolID.M2C_DelMsg:
 				{
 					if (main != null)
 					{
@@ -949,7 +949,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_DelMember:
+				case (ProtocolID)ProtocolID.M2C_DelMember:
 				{
 					if (main != null)
 					{
@@ -958,7 +958,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GuildApplyCheck:
+				case (ProtocolID)ProtocolID.M2C_GuildApplyCheck:
 				{
 					if (main != null)
 					{
@@ -967,7 +967,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GuildDelete:
+				case (ProtocolID)ProtocolID.M2C_GuildDelete:
 				{
 					if (main != null)
 					{
@@ -976,7 +976,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GuildLevelUp:
+				case (ProtocolID)ProtocolID.M2C_GuildLevelUp:
 				{
 					if (main != null)
 					{
@@ -985,7 +985,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ExploreAcce:
+				case (ProtocolID)ProtocolID.M2C_ExploreAcce:
 				{
 					if (main != null)
 					{
@@ -994,7 +994,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ExploreCancel:
+				case (ProtocolID)ProtocolID.M2C_ExploreCancel:
 				{
 					if (main != null)
 					{
@@ -1003,7 +1003,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_AddContribution:
+				case (ProtocolID)ProtocolID.M2C_AddContribution:
 				{
 					if (main != null)
 					{
@@ -1012,7 +1012,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_FastSaveAward:
+				case (ProtocolID)ProtocolID.M2C_FastSaveAward:
 				{
 					if (main != null)
 					{
@@ -1021,7 +1021,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetBoss:
+				case (ProtocolID)ProtocolID.M2C_GetBoss:
 				{
 					if (main != null)
 					{
@@ -1030,7 +1030,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetTeamBossAward:
+				case (ProtocolID)ProtocolID.M2C_GetTeamBossAward:
 				{
 					if (main != null)
 					{
@@ -1039,7 +1039,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_UpdatePVPMember:
+				case (ProtocolID)ProtocolID.M2C_UpdatePVPMember:
 				{
 					if (main != null)
 					{
@@ -1048,7 +1048,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetPVPEnemyData:
+				case (ProtocolID)ProtocolID.M2C_GetPVPEnemyData:
 				{
 					if (main != null)
 					{
@@ -1057,7 +1057,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SavePVPInfo:
+				case (ProtocolID)ProtocolID.M2C_SavePVPInfo:
 				{
 					if (main != null)
 					{
@@ -1066,7 +1066,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_PVPResume:
+				case (ProtocolID)ProtocolID.M2C_PVPResume:
 				{
 					if (main != null)
 					{
@@ -1075,7 +1075,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetPVPRank:
+				case (ProtocolID)ProtocolID.M2C_GetPVPRank:
 				{
 					if (main != null)
 					{
@@ -1084,7 +1084,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetSwitch:
+				case (ProtocolID)ProtocolID.M2C_GetSwitch:
 				{
 					if (main != null)
 					{
@@ -1093,7 +1093,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SellItem:
+				case (ProtocolID)ProtocolID.M2C_SellItem:
 				{
 					if (main != null)
 					{
@@ -1102,7 +1102,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ItemEquip:
+				case (ProtocolID)ProtocolID.M2C_ItemEquip:
 				{
 					if (main != null)
 					{
@@ -1111,7 +1111,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetGuild:
+				case (ProtocolID)ProtocolID.M2C_GetGuild:
 				{
 					if (main != null)
 					{
@@ -1120,7 +1120,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SellAdventurers:
+				case (ProtocolID)ProtocolID.M2C_SellAdventurers:
 				{
 					if (main != null)
 					{
@@ -1130,7 +1130,7 @@ namespace TELRELIN.NetworkTasks
 				}
 				
 				// ギルド関連 ＜-----
-				case (ProtocolID)HashID.M2C_GetGuildMember:
+				case (ProtocolID)ProtocolID.M2C_GetMember:
 				{
 					if (main != null)
 					{
@@ -1143,16 +1143,16 @@ namespace TELRELIN.NetworkTasks
 				// SendMessage. Two of them also appear in the overlay keep-list above.
 				case (ProtocolID)1492687562:
 				case (ProtocolID)1947531600:
-				case (ProtocolID)(-1924754922):
-				case (ProtocolID)(-1868736582):
-				case (ProtocolID)(-1404395536):
-				case (ProtocolID)(-873534990):
+				case unchecked((ProtocolID)(-1924754922)):
+				case unchecked((ProtocolID)(-1868736582)):
+				case unchecked((ProtocolID)(-1404395536)):
+				case unchecked((ProtocolID)(-873534990)):
 				{
 					global::GData.PostMessage(TaskType.TitleTask, 20000, protocolBase);
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_DrawCard:
+				case (ProtocolID)ProtocolID.M2C_DrawCard:
 				{
 					if (main != null)
 					{
@@ -1161,7 +1161,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetMail:
+				case (ProtocolID)ProtocolID.M2C_PlayerMail:
 				{
 					if (main != null)
 					{
@@ -1170,7 +1170,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ReadMail:
+				case (ProtocolID)ProtocolID.M2C_ReadMail:
 				{
 					if (main != null)
 					{
@@ -1179,7 +1179,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ReadPost:
+				case (ProtocolID)ProtocolID.M2C_ReadPost:
 				{
 					if (main != null)
 					{
@@ -1188,7 +1188,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetMailStatus:
+				case (ProtocolID)ProtocolID.M2C_MailStatus:
 				{
 					if (main != null)
 					{
@@ -1197,7 +1197,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetFriend:
+				case (ProtocolID)ProtocolID.M2C_GetFriend:
 				{
 					if (main != null)
 					{
@@ -1206,7 +1206,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetApply:
+				case (ProtocolID)ProtocolID.M2C_GetApply:
 				{
 					if (main != null)
 					{
@@ -1215,7 +1215,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_CreateGuild:
+				case (ProtocolID)ProtocolID.M2C_CreateGuild:
 				{
 					if (main != null)
 					{
@@ -1224,7 +1224,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_GuildApply:
+				case (ProtocolID)ProtocolID.M2C_GuildApply:
 				{
 					if (main != null)
 					{
@@ -1233,7 +1233,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_GuildLeavel:
+				case (ProtocolID)ProtocolID.M2C_GuildLeavel:
 				{
 					if (main != null)
 					{
@@ -1242,7 +1242,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_UpdateAdventurerBook:
+				case (ProtocolID)ProtocolID.M2C_UpdateAdventurerBook:
 				{
 					if (main != null)
 					{
@@ -1251,7 +1251,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_RequestMate:
+				case (ProtocolID)ProtocolID.M2C_RequestMate:
 				{
 					if (main != null)
 					{
@@ -1260,7 +1260,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_StatusUpgrade:
+				case (ProtocolID)ProtocolID.M2C_Alchemy_StatusUpgrade:
 				{
 					if (main != null)
 					{
@@ -1269,7 +1269,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SkillFusion:
+				case (ProtocolID)ProtocolID.M2C_Alchemy_SkillFusion:
 				{
 					if (main != null)
 					{
@@ -1278,7 +1278,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SkillRemove:
+				case (ProtocolID)ProtocolID.M2C_Alchemy_SkillRemove:
 				{
 					if (main != null)
 					{
@@ -1287,7 +1287,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_HeroRankUp:
+				case (ProtocolID)ProtocolID.M2C_Alchemy_HeroRankUp:
 				{
 					if (main != null)
 					{
@@ -1296,7 +1296,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SkillUpgrade:
+				case (ProtocolID)ProtocolID.M2C_Alchemy_SkillUpgrade:
 				{
 					if (main != null)
 					{
@@ -1305,7 +1305,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_PVPBattleFinish:
+				case (ProtocolID)ProtocolID.M2C_PVPBattleFinish:
 				{
 					if (main != null)
 					{
@@ -1314,7 +1314,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_BattleGetAdventurer:
+				case (ProtocolID)ProtocolID.M2C_BattleGetAdventurer:
 				{
 					if (main != null)
 					{
@@ -1323,7 +1323,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SkillCombine:
+				case (ProtocolID)ProtocolID.M2C_SkillCombine:
 				{
 					if (main != null)
 					{
@@ -1331,7 +1331,7 @@ namespace TELRELIN.NetworkTasks
 					}
 					break;
 				}
-				case (ProtocolID)HashID.M2C_CallBoss:
+				case (ProtocolID)ProtocolID.M2C_CallBoss:
 				{
 					if (main != null)
 					{
@@ -1340,7 +1340,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_CheckBoss:
+				case (ProtocolID)ProtocolID.M2C_CheckBoss:
 				{
 					if (main != null)
 					{
@@ -1349,7 +1349,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_AddTeamBossPoint:
+				case (ProtocolID)ProtocolID.M2C_AddTeamBossPoint:
 				{
 					if (main != null)
 					{
@@ -1358,7 +1358,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_PVPRefreshEnemy:
+				case (ProtocolID)ProtocolID.M2C_PVPRefreshEnemy:
 				{
 					if (main != null)
 					{
@@ -1367,7 +1367,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GetActivity:
+				case (ProtocolID)ProtocolID.M2C_GetActivity:
 				{
 					if (main != null)
 					{
@@ -1376,7 +1376,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_HeroSelection:
+				case (ProtocolID)ProtocolID.M2C_HeroSelection:
 				{
 					if (main != null)
 					{
@@ -1385,7 +1385,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_TeamBossBattleResult:
+				case (ProtocolID)ProtocolID.M2C_TeamBossBattleResult:
 				{
 					if (main != null)
 					{
@@ -1394,7 +1394,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_CheckFriend:
+				case (ProtocolID)ProtocolID.M2C_GetCheckFriend:
 				{
 					if (main != null)
 					{
@@ -1403,7 +1403,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SelfAdventurer:
+				case (ProtocolID)ProtocolID.M2C_UpdateAdventurerList:
 				{
 					if (main != null)
 					{
@@ -1412,7 +1412,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ClearTeam:
+				case (ProtocolID)ProtocolID.M2C_ClearTeam:
 				{
 					if (main != null)
 					{
@@ -1421,7 +1421,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_AdventurerPeculiarity:
+				case (ProtocolID)ProtocolID.M2C_PeculiarityChange:
 				{
 					if (main != null)
 					{
@@ -1431,7 +1431,7 @@ namespace TELRELIN.NetworkTasks
 				}
 
 				// 探検 ＜-----
-				case (ProtocolID)HashID.M2C_GetTerritoryResult:
+				case (ProtocolID)ProtocolID.M2C_GetTerritoryResult:
 				{
 					if (main != null)
 					{
@@ -1440,7 +1440,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_AdventurerGoExplore:
+				case (ProtocolID)ProtocolID.M2C_AdventurerGoExplore:
 				{
 					if (main != null)
 					{
@@ -1449,7 +1449,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_ExploreResume:
+				case (ProtocolID)ProtocolID.M2C_ExploreResume:
 				{
 					if (main != null)
 					{
@@ -1458,7 +1458,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_GetExploreResult:
+				case (ProtocolID)ProtocolID.M2C_GetExploreResult:
 				{
 					if (main != null)
 					{
@@ -1467,7 +1467,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_RequestCrystalChange:
+				case (ProtocolID)ProtocolID.M2C_CrystalChange:
 				{
 					if (main != null)
 					{
@@ -1476,7 +1476,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_Talk:
+				case (ProtocolID)ProtocolID.M2C_Talk:
 				{
 					if (main != null)
 					{
@@ -1485,7 +1485,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SummonHero:
+				case (ProtocolID)ProtocolID.M2C_SummonHero:
 				{
 					if (main != null)
 					{
@@ -1494,7 +1494,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_SummonKey:
+				case (ProtocolID)ProtocolID.M2C_SendEnergy:
 				{
 					if (main != null)
 					{
@@ -1503,7 +1503,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ReciveEnergy:
+				case (ProtocolID)ProtocolID.M2C_ReciveEnergy:
 				{
 					if (main != null)
 					{
@@ -1512,7 +1512,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_ModifyFlag:
+				case (ProtocolID)ProtocolID.M2C_ModifyFlag:
 				{
 					if (main != null)
 					{
@@ -1521,7 +1521,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_UpdateMessage:
+				case (ProtocolID)ProtocolID.M2C_UpdateMessage:
 				{
 					if (main != null)
 					{
@@ -1530,7 +1530,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_GetRankingUserList:
+				case (ProtocolID)ProtocolID.M2C_GetRank:
 				{
 					if (main != null)
 					{
@@ -1539,7 +1539,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_HeroStatus:
+				case (ProtocolID)ProtocolID.M2C_HeroStatus:
 				{
 					if (main != null)
 					{
@@ -1548,7 +1548,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-                case (ProtocolID)HashID.M2C_SaveTeamBossAward:
+                case (ProtocolID)ProtocolID.M2C_SaveTeamBossAward:
                 {
                     if (main != null)
                     {
@@ -1557,7 +1557,7 @@ namespace TELRELIN.NetworkTasks
                 	break;
                 }
 
-                case (ProtocolID)HashID.M2C_SavePVPBattleLog:
+                case (ProtocolID)ProtocolID.M2C_SavePVPBattleLog:
                 {
                     if (main != null)
                     {
@@ -1566,7 +1566,7 @@ namespace TELRELIN.NetworkTasks
                 	break;
                 }
 
-                case (ProtocolID)HashID.M2C_SaveStory:
+                case (ProtocolID)ProtocolID.M2C_SaveStory:
                 {
                     if (main != null)
                     {
@@ -1575,7 +1575,7 @@ namespace TELRELIN.NetworkTasks
                 	break;
                 }
 
-                case (ProtocolID)HashID.M2C_FastSaveStory:
+                case (ProtocolID)ProtocolID.M2C_FastSaveStory:
                 {
                     if (main != null)
                     {
@@ -1584,7 +1584,7 @@ namespace TELRELIN.NetworkTasks
                 	break;
                 }
 
-                case (ProtocolID)HashID.M2C_BattleResult:
+                case (ProtocolID)ProtocolID.M2C_BattleResult:
                 {
 					if (main != null)
 					{
@@ -1594,7 +1594,7 @@ namespace TELRELIN.NetworkTasks
                     break;
                 }
 				
-				case (ProtocolID)HashID.M2C_GetVItemForCardNo:
+				case (ProtocolID)ProtocolID.M2C_GetVItemForCardNo:
 				{
 					if (main != null)
 					{
@@ -1603,7 +1603,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_TechLevel:
+				case (ProtocolID)ProtocolID.M2C_TechLevel:
 				{
 					if (main != null)
 					{
@@ -1612,7 +1612,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_MakeWeapon:
+				case (ProtocolID)ProtocolID.M2C_MakeWeapon:
 				{
 					if (main != null)
 					{
@@ -1621,7 +1621,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_UpdatePoint:
+				case (ProtocolID)ProtocolID.M2C_UpdatePoint:
 				{
 					if (main != null)
 					{
@@ -1630,7 +1630,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_MasterChange:
+				case (ProtocolID)ProtocolID.M2C_MasterChange:
 				{
 					if (main != null)
 					{
@@ -1639,7 +1639,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_Items:
+				case (ProtocolID)ProtocolID.M2C_Items:
 				{
 					if (main != null)
 					{
@@ -1648,7 +1648,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 
-				case (ProtocolID)HashID.M2C_Item:
+				case (ProtocolID)ProtocolID.M2C_Item:
 				{
 					if (main != null)
 					{
@@ -1657,7 +1657,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_LockAdventurer:
+				case (ProtocolID)ProtocolID.M2C_LockAdventurer:
 				{
 					if (main != null)
 					{
@@ -1666,7 +1666,7 @@ namespace TELRELIN.NetworkTasks
 					break;
 				}
 				
-				case (ProtocolID)HashID.M2C_GuildJoinClose:
+				case (ProtocolID)ProtocolID.M2C_GoToGuild:
 				{
 					if (main != null)
 					{
@@ -1678,7 +1678,7 @@ namespace TELRELIN.NetworkTasks
 				// A version-up notice rebuilds the endpoint through the message queue rather than
 				// here, so the current endpoint is not replaced while it is still delivering this
 				// packet.
-				case (ProtocolID)HashID.M2C_NoticeVerUp:
+				case (ProtocolID)ProtocolID.M2C_NoticeVerUp:
 				{
 					GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_ResetConnect, null);
 					break;

@@ -42,7 +42,7 @@ namespace TELRELIN.Network.Protocols
                 /// <summary>
                 /// Base members are written first so that a subclass payload always follows
                 /// whatever the base class packs. By the widths in the method names, this adds 8 +
-                /// 2 + 8 + 1 + 2 = 21 bytes after the base part.
+                /// 2 + 8 + 2 + 2 = 22 bytes after the base part (a byte goes out as 2).
                 /// </summary>
                 public override void PackMembers(ref BinaryPacker packer)
                 {

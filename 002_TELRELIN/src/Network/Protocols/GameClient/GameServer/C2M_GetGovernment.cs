@@ -1,5 +1,4 @@
 using System;
-using TELRELIN.Network.Core;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

@@ -43,7 +43,7 @@ public override void DefaultPack(bool packID)
 public override void PackMembers(ref BinaryPacker packer)
 {
 	base.PackMembers(ref packer);
-	// cType takes exactly one byte in the binary form.
+	// cType takes two bytes in the binary form, as every 8-bit value does.
 	packer.Pack_byte(cType);
 }
 

@@ -1,5 +1,4 @@
 using System;
-using Config;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

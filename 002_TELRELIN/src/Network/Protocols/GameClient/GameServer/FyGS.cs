@@ -11,7 +11,7 @@ public class M2C_HeroStatus : ProtocolBase{
 	/// writes first when packID is true.
 	/// </summary>
 	public M2C_HeroStatus(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_HeroStatus;
+		ID = ProtocolID.M2C_HeroStatus;
 	}
 
 	/// <summary>
@@ -93,7 +93,7 @@ public class M2C_MailStatus : ProtocolBase{
 	public  int[] nMailCount;
 
 	public M2C_MailStatus(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_MailStatus;
+		ID = ProtocolID.M2C_MailStatus;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -111,7 +111,7 @@ public class M2C_MailStatus : ProtocolBase{
 	/// </summary>
 	public override void PackMembers(ref BinaryPacker packer){
 		base.PackMembers(ref packer);
-		packer.PackProtocolBase((TELRELIN.Network.Protocols.ProtocolBase)dbMailData);
+		packer.PackProtocolBase((ProtocolBase)dbMailData);
 		packer.PackArray((Int32[])nMailCount);
 	}
 
@@ -171,7 +171,7 @@ public class A2M_MailStatus : ProtocolBase
 	public  TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DB_MAIL_DATA dbMailData;
 
 	public A2M_MailStatus(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.A2M_MailStatus;
+		ID = ProtocolID.A2M_MailStatus;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -189,7 +189,7 @@ public class A2M_MailStatus : ProtocolBase
 	public override void PackMembers(ref BinaryPacker packer){
 		base.PackMembers(ref packer);
 		packer.Pack_int64(login_id);
-		packer.PackProtocolBase((TELRELIN.Network.Protocols.ProtocolBase)dbMailData);
+		packer.PackProtocolBase((ProtocolBase)dbMailData);
 	}
 
 	public override void DefaultUnpack(byte[] UnpackData, bool unpackID){
@@ -246,7 +246,7 @@ public class M2C_MallStatus : ProtocolBase
 	public  TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DB_MALL_DATA dbMallData;
 
 	public M2C_MallStatus(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_MallStatus;
+		ID = ProtocolID.M2C_MallStatus;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -260,7 +260,7 @@ public class M2C_MallStatus : ProtocolBase
 
 	public override void PackMembers(ref BinaryPacker packer){
 		base.PackMembers(ref packer);
-		packer.PackProtocolBase((TELRELIN.Network.Protocols.ProtocolBase)dbMallData);
+		packer.PackProtocolBase((ProtocolBase)dbMallData);
 	}
 
 	public override void DefaultUnpack(byte[] UnpackData, bool unpackID){
@@ -311,7 +311,7 @@ public class M2C_Heros : ProtocolBase
 	public  TELRELIN.Network.Protocols.GameClient.GameServer.M2C_HERO_DATA[] dbHeroDatas;
 
 	public M2C_Heros(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_Heros;
+		ID = ProtocolID.M2C_Heros;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -329,7 +329,7 @@ public class M2C_Heros : ProtocolBase
 	/// </summary>
 	public override void PackMembers(ref BinaryPacker packer){
 		base.PackMembers(ref packer);
-		packer.PackArray((TELRELIN.Network.Protocols.ProtocolBase[])dbHeroDatas);
+		packer.PackArray((ProtocolBase[])dbHeroDatas);
 	}
 
 	public override void DefaultUnpack(byte[] UnpackData, bool unpackID){
@@ -392,7 +392,7 @@ public class C2M_CreateBattle : ProtocolBase
 	public  Int64 lTotalHurt;
 
 	public C2M_CreateBattle(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.C2M_CreateBattle;
+		ID = ProtocolID.C2M_CreateBattle;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -497,7 +497,7 @@ public class M2C_CreateBattle : ProtocolBase
 	public  TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DB_ADVENTURER_DATA[] enemys = new TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DB_ADVENTURER_DATA[0];
 
 	public M2C_CreateBattle(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_CreateBattle;
+		ID = ProtocolID.M2C_CreateBattle;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -518,11 +518,11 @@ public class M2C_CreateBattle : ProtocolBase
 		base.PackMembers(ref packer);
 		packer.Pack_uint32(point);
 		packer.Pack_int32(seed);
-		packer.PackArray((TELRELIN.Network.Protocols.ProtocolBase[])adventurers);
-		packer.PackProtocolBase((TELRELIN.Network.Protocols.ProtocolBase)ActivityData);
+		packer.PackArray((ProtocolBase[])adventurers);
+		packer.PackProtocolBase((ProtocolBase)ActivityData);
 		packer.Pack_int32(own);
 		packer.Pack_boolean(bPVPMode);
-		packer.PackArray((TELRELIN.Network.Protocols.ProtocolBase[])enemys);
+		packer.PackArray((ProtocolBase[])enemys);
 	}
 
 	public override void DefaultUnpack(byte[] UnpackData, bool unpackID){
@@ -612,7 +612,7 @@ public class M2C_BattleResult : ProtocolBase
 	public  uint[] uDropItems = new uint[0];
 
 	public M2C_BattleResult(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_BattleResult;
+		ID = ProtocolID.M2C_BattleResult;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -640,7 +640,7 @@ public class M2C_BattleResult : ProtocolBase
 		packer.PackArray((UInt32[])uDropAdventurers);
 		packer.PackArray((Byte[])cDropRanks);
 		packer.PackArray((UInt32[])uPec);
-		packer.PackProtocolBase((TELRELIN.Network.Protocols.ProtocolBase)PlayerData);
+		packer.PackProtocolBase((ProtocolBase)PlayerData);
 		packer.Pack_byte(cLevelUp);
 		packer.PackArray((UInt32[])uDropItems);
 	}
@@ -744,7 +744,7 @@ public class M2C_BattleFinish : ProtocolBase
 	
 
 	public M2C_BattleFinish(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_BattleFinish;
+		ID = ProtocolID.M2C_BattleFinish;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -813,7 +813,7 @@ public class M2C_DB_GOVERNMENT_DATA : ProtocolBase
 	public  uint uPic;
 
 	public M2C_DB_GOVERNMENT_DATA(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_DB_GOVERNMENT_DATA;
+		ID = ProtocolID.M2C_DB_GOVERNMENT_DATA;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -903,7 +903,7 @@ public class C2M_Government : ProtocolBase
 	
 
 	public C2M_Government(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.C2M_Government;
+		ID = ProtocolID.C2M_Government;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -964,7 +964,7 @@ public class M2C_Government : ProtocolBase
 	public  TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DB_GOVERNMENT_DATA[] governmentlist;
 
 	public M2C_Government(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.M2C_Government;
+		ID = ProtocolID.M2C_Government;
 	}
 
 	public override void DefaultPack(bool packID){
@@ -978,7 +978,7 @@ public class M2C_Government : ProtocolBase
 
 	public override void PackMembers(ref BinaryPacker packer){
 		base.PackMembers(ref packer);
-		packer.PackArray((TELRELIN.Network.Protocols.ProtocolBase[])governmentlist);
+		packer.PackArray((ProtocolBase[])governmentlist);
 	}
 
 	public override void DefaultUnpack(byte[] UnpackData, bool unpackID){
@@ -1029,7 +1029,7 @@ public class C2M_UpdateGovernment : ProtocolBase
 	public  Int64 lgovernment;
 
 	public C2M_UpdateGovernment(){
-		ID = TELRELIN.Network.Protocols.ProtocolID.C2M_UpdateGovernment;
+		ID = ProtocolID.C2M_UpdateGovernment;
 	}
 
 	public override void DefaultPack(bool packID){

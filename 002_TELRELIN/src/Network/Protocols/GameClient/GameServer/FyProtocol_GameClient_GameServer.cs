@@ -429,8 +429,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     }
 
     /// <summary>
-    /// Client request to make a weapon. The wire order is two 8-byte ids, then two single bytes,
-    /// for a body of 18 bytes after the base members.
+    /// Client request to make a weapon. The wire order is two 8-byte ids, then two byte fields of 2 bytes each,
+    /// for a body of 20 bytes after the base members.
     /// </summary>
     public class C2M_MakeWeapon : ProtocolBase
     {
@@ -860,7 +860,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         {
             base.UnpackMembers(ref Unpacker);
            
-            // The read order must match PackMembers: one byte, then eight bytes.
+            // The read order must match PackMembers: a byte (2 bytes on the wire), then eight bytes.
             cPayType =  Unpacker.Get_byte();
             lItemUniqID = Unpacker.Get_int64();
         }

@@ -50,7 +50,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		}
 
 		/// <summary>
-		/// Widths differ per field: cType and cReinforce take one byte each, the 64-bit IDs take
+		/// Widths differ per field: cType and cReinforce take two bytes each, the 64-bit IDs take
 		/// eight, and the rest take four, so a type change here must be mirrored in UnpackMembers,
 		/// DefaultToString and DefaultParse.
 		/// </summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using TELRELIN.GameLogic;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

@@ -2,11 +2,6 @@ using System;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.GameCenter;
-using TELRELIN.Network.Protocols.GameBase;
-using TELRELIN.Network.Protocols.GameServerBack.All;
-using TELRELIN.Network.Protocols.GameServerBack.Main;
-using TELRELIN.Network.Protocols.GameServerBack.DBServer;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
@@ -245,7 +240,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		{
 			BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
 			if (unpackID)
-				ID = ((TELRELIN.Network.Protocols.ProtocolID)(unpacker.GetU32()));
+				ID = ((ProtocolID)(unpacker.GetU32()));
 			UnpackMembers(ref unpacker);
 			// Records how many bytes this message used. A caller can use it to find where the next
 			// data starts in a shared buffer.

@@ -105,7 +105,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                 }
             }
             // A failure here makes the whole parse fail; fields already set keep their new values.
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseBool(ref p,ref this.bOnline)) 
+            if(!ProtocolBase.ParseBool(ref p,ref this.bOnline)) 
             {
                 return false;
             }
@@ -200,11 +200,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pName)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pName)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseLong(ref p,ref this.lLoginID)) 
+            if(!ProtocolBase.ParseLong(ref p,ref this.lLoginID)) 
             {
                 return false;
             }
@@ -221,7 +221,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /// Packed inline with no type ID of its own, since it is written with packID false and read
         /// back with the same flag.
         /// </summary>
-        public TELRELIN.Region.DB_ITEM_DATA dbItemData;
+        public DB_ITEM_DATA dbItemData;
         public M2A_SaveItem()
         {
             this.ID = ProtocolID.M2A_SaveItem;
@@ -258,7 +258,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public override void UnpackMembers(ref BinaryUnpacker Unpacker)
         {
             base.UnpackMembers(ref Unpacker);
-            this.dbItemData = Unpacker.GetProtocolBase<TELRELIN.Region.DB_ITEM_DATA>(false);
+            this.dbItemData = Unpacker.GetProtocolBase<DB_ITEM_DATA>(false);
         }
         public override String DefaultToString()
         {
@@ -290,7 +290,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseProtocol<TELRELIN.Region.DB_ITEM_DATA>(ref p, out this.dbItemData)) 
+            if(!ProtocolBase.ParseProtocol<DB_ITEM_DATA>(ref p, out this.dbItemData)) 
             {
                 return false;
             }
@@ -307,7 +307,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /// Packed as an array of nested records; PackArray and GetArray_ProtocolBase have to agree
         /// on the count and element layout.
         /// </summary>
-        public TELRELIN.Region.DB_ITEM_DATA[] dbItemDatas;
+        public DB_ITEM_DATA[] dbItemDatas;
         public M2A_SaveItems()
         {
             this.ID = ProtocolID.M2A_SaveItems;
@@ -342,7 +342,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public override void UnpackMembers(ref BinaryUnpacker Unpacker)
         {
             base.UnpackMembers(ref Unpacker);
-            this.dbItemDatas = Unpacker.GetArray_ProtocolBase<TELRELIN.Region.DB_ITEM_DATA>();
+            this.dbItemDatas = Unpacker.GetArray_ProtocolBase<DB_ITEM_DATA>();
         }
         public override String DefaultToString()
         {
@@ -352,7 +352,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                 ret = "{" + ret + "}," ;
             }
             // ArrayToString produces the text that ParseArray reads back.
-            ret = ret + TELRELIN.FYProtocol.ProtocolBase.ArrayToString(this.dbItemDatas) + "," ;
+            ret = ret + ProtocolBase.ArrayToString(this.dbItemDatas) + "," ;
             return ret;
         }
         public override Boolean DefaultParse(ref String p)
@@ -374,7 +374,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseArray<TELRELIN.Region.DB_ITEM_DATA>(ref p, out this.dbItemDatas)) 
+            if(!ProtocolBase.ParseArray<DB_ITEM_DATA>(ref p, out this.dbItemDatas)) 
             {
                 return false;
             }
@@ -390,7 +390,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /// <summary>
         /// A nested mall record, packed with no ID of its own.
         /// </summary>
-        public TELRELIN.Region.M2C_DB_MALL_DATA dbMallData;
+        public M2C_DB_MALL_DATA dbMallData;
         public M2A_SaveMall()
         {
             this.ID = ProtocolID.M2A_SaveMall;
@@ -426,7 +426,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public override void UnpackMembers(ref BinaryUnpacker Unpacker)
         {
             base.UnpackMembers(ref Unpacker);
-            this.dbMallData = Unpacker.GetProtocolBase<TELRELIN.Region.M2C_DB_MALL_DATA>(false);
+            this.dbMallData = Unpacker.GetProtocolBase<M2C_DB_MALL_DATA>(false);
         }
         public override String DefaultToString()
         {
@@ -457,7 +457,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseProtocol<TELRELIN.Region.M2C_DB_MALL_DATA>(ref p, out this.dbMallData)) 
+            if(!ProtocolBase.ParseProtocol<M2C_DB_MALL_DATA>(ref p, out this.dbMallData)) 
             {
                 return false;
             }
@@ -539,7 +539,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseULong(ref p,ref this.EndPointID)) 
+            if(!ProtocolBase.ParseULong(ref p,ref this.EndPointID)) 
             {
                 return false;
             }
@@ -609,7 +609,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             }
             ret = ret + this.uNoteID.ToString("x") + "," ;
             // Array text is produced by ArrayToString so that ParseArray can read it back.
-            ret = ret + TELRELIN.FYProtocol.ProtocolBase.ArrayToString(this.Params) + "," ;
+            ret = ret + ProtocolBase.ArrayToString(this.Params) + "," ;
             return ret;
         }
         public override Boolean DefaultParse(ref String p)
@@ -631,11 +631,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseUInt(ref p,ref this.uNoteID)) 
+            if(!ProtocolBase.ParseUInt(ref p,ref this.uNoteID)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseArray(ref p, out this.Params)) 
+            if(!ProtocolBase.ParseArray(ref p, out this.Params)) 
             {
                 return false;
             }
@@ -723,11 +723,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseLong(ref p,ref this.login_id)) 
+            if(!ProtocolBase.ParseLong(ref p,ref this.login_id)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseInt(ref p,ref this.points)) 
+            if(!ProtocolBase.ParseInt(ref p,ref this.points)) 
             {
                 return false;
             }
@@ -823,19 +823,19 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseLong(ref p,ref this.login_id)) 
+            if(!ProtocolBase.ParseLong(ref p,ref this.login_id)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseShort(ref p,ref this.actType)) 
+            if(!ProtocolBase.ParseShort(ref p,ref this.actType)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseInt(ref p,ref this.nPoint)) 
+            if(!ProtocolBase.ParseInt(ref p,ref this.nPoint)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseLong(ref p,ref this.lSpTime)) 
+            if(!ProtocolBase.ParseLong(ref p,ref this.lSpTime)) 
             {
                 return false;
             }
@@ -851,7 +851,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /// <summary>
         /// A nested record with no ID prefix, since both sides use false.
         /// </summary>
-        public TELRELIN.Region.M2C_DB_EVALUATION_DATA dbEvaluationData;
+        public M2C_DB_EVALUATION_DATA dbEvaluationData;
         public M2A_SaveEvaluation()
         {
             this.ID = ProtocolID.M2A_SaveEvaluation;
@@ -886,7 +886,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public override void UnpackMembers(ref BinaryUnpacker Unpacker)
         {
             base.UnpackMembers(ref Unpacker);
-            this.dbEvaluationData = Unpacker.GetProtocolBase<TELRELIN.Region.M2C_DB_EVALUATION_DATA>(false);
+            this.dbEvaluationData = Unpacker.GetProtocolBase<M2C_DB_EVALUATION_DATA>(false);
         }
         public override String DefaultToString()
         {
@@ -917,7 +917,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseProtocol<TELRELIN.Region.M2C_DB_EVALUATION_DATA>(ref p, out this.dbEvaluationData)) 
+            if(!ProtocolBase.ParseProtocol<M2C_DB_EVALUATION_DATA>(ref p, out this.dbEvaluationData)) 
             {
                 return false;
             }
@@ -1040,43 +1040,43 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseLong(ref p,ref this.login_id)) 
+            if(!ProtocolBase.ParseLong(ref p,ref this.login_id)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pResult)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pResult)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pIdentifier)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pIdentifier)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pPurchaseDate)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pPurchaseDate)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pOriginalTransactionID)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pOriginalTransactionID)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pOriginalTransactionDate)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pOriginalTransactionDate)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pBundleID)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pBundleID)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pClientVrs)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pClientVrs)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pTransactionID)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pTransactionID)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pVersionExternalIdentifier)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pVersionExternalIdentifier)) 
             {
                 return false;
             }
@@ -1171,11 +1171,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseUInt(ref p,ref this.uAccountID)) 
+            if(!ProtocolBase.ParseUInt(ref p,ref this.uAccountID)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseByte(ref p,ref this.cSvrID)) 
+            if(!ProtocolBase.ParseByte(ref p,ref this.cSvrID)) 
             {
                 return false;
             }
@@ -1295,35 +1295,35 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseByte(ref p,ref this.cBuyClientType)) 
+            if(!ProtocolBase.ParseByte(ref p,ref this.cBuyClientType)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseLong(ref p,ref this.login_id)) 
+            if(!ProtocolBase.ParseLong(ref p,ref this.login_id)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pAskerName)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pAskerName)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseUInt(ref p,ref this.uMallStoreId)) 
+            if(!ProtocolBase.ParseUInt(ref p,ref this.uMallStoreId)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pIdentiCode)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pIdentiCode)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseLong(ref p,ref this.lBuyTime)) 
+            if(!ProtocolBase.ParseLong(ref p,ref this.lBuyTime)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseShort(ref p,ref this.uPointCount)) 
+            if(!ProtocolBase.ParseShort(ref p,ref this.uPointCount)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseString(ref p,ref this.pCastMoney)) 
+            if(!ProtocolBase.ParseString(ref p,ref this.pCastMoney)) 
             {
                 return false;
             }
@@ -1417,11 +1417,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                     p = p.Substring(index + 2);
                 }
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseUInt(ref p,ref this.uAccountID)) 
+            if(!ProtocolBase.ParseUInt(ref p,ref this.uAccountID)) 
             {
                 return false;
             }
-            if(!TELRELIN.FYProtocol.ProtocolBase.ParseByte(ref p,ref this.cSvrID)) 
+            if(!ProtocolBase.ParseByte(ref p,ref this.cSvrID)) 
             {
                 return false;
             }

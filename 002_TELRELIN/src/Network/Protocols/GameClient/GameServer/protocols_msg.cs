@@ -1,5 +1,3 @@
-using TELRELIN.Network.Protocols.StructData;
-using TELRELIN.Network.Protocols.StructData.Database;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

@@ -1,14 +1,15 @@
 using System;
 
 using FY.IO;
+using TELRELIN.GameData;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
     // 冒险者数据
-    public class M2C_DB_ADVENTURER_DATA
+    public class M2C_DB_ADVENTURER_DATA : ProtocolBase
     {
         /// <summary>
-        /// Records arrive as fields inside other messages, so this type has no protocol id and its
+        /// Records arrive as fields inside other messages, packed without their protocol id, and
         /// _Read returns nothing; the caller must read the fields in exactly this order.
         /// </summary>
         public Int64 lUniqueID;
@@ -54,7 +55,152 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 
         public UInt32 uTradeFreeTime;
 
+        /// <summary>
+        /// Skill ids in slot order, 0 for an empty slot. A new record has three slots.
+        /// </summary>
+        public UInt32[] uSkills = new UInt32[3];
 
+        public UInt32 uFeeling;
+
+        public Int64 lExp;
+
+        /// <summary>
+        /// The _EXPLOREDATA_ row of the exploration the adventurer is on; 0 when it is not out.
+        /// </summary>
+        public UInt32 uExplore;
+
+        /// <summary>
+        /// Ticks when the adventurer set out; GetExploreBackTime adds the exploration's minutes.
+        /// </summary>
+        public Int64 lExploreTime;
+
+        /// <summary>
+        /// Ticks when the adventurer comes back. The client fills it from GetExploreBackTime.
+        /// </summary>
+        public Int64 lExploreBackTime;
+
+        /// <summary>
+        /// Seed the explore report draws its eggs and feeling from, so it shows what the server
+        /// gave.
+        /// </summary>
+        public Int32 nSeed;
+
+        public Int64 lLoginID;
+
+        /// <summary>
+        /// A new blank record each time, so a caller may fill in the one it gets.
+        /// </summary>
+        public static M2C_DB_ADVENTURER_DATA Empty
+        {
+            get
+            {
+                return new M2C_DB_ADVENTURER_DATA();
+            }
+        }
+
+        public M2C_DB_ADVENTURER_DATA()
+        {
+            ID = ProtocolID.M2C_DB_ADVENTURER_DATA;
+        }
+
+        /// <summary>
+        /// A sleeping adventurer cannot be taken into a guild boss fight or the ruins that need
+        /// awake members. Its HP is then below zero; 0 is an untouched record.
+        /// </summary>
+        public bool IsSleep()
+        {
+            return cHP < 0;
+        }
+
+        /// <summary>
+        /// The time, in ticks, when the adventurer comes back from the exploration it is on. An
+        /// exploration missing from the table gives the start time.
+        /// </summary>
+        public Int64 GetExploreBackTime()
+        {
+            _EXPLOREDATA_ exploreData = _GAMEDATA_<uint, _EXPLOREDATA_>.GetData(uExplore);
+            if (exploreData == null)
+            {
+                return lExploreTime;
+            }
+            return lExploreTime + exploreData.uMinute * TimeSpan.TicksPerMinute;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.Pack_int64(lUniqueID);
+            packer.Pack_uint32(uSlot);
+            packer.Pack_uint32(uAdventurerID);
+            packer.Pack_byte(cRank);
+            packer.Pack_byte(cLevel);
+            packer.Pack_int16(cHP);
+            packer.Pack_uint32(uExp);
+            packer.Pack_int64(lQuestID);
+            packer.Pack_byte(cCompound);
+            packer.Pack_uint32(uFlag);
+            packer.Pack_uint32(uWeapon);
+            packer.Pack_uint32(uDefine);
+            packer.Pack_uint32(uPecuiliarity);
+            packer.Pack_uint32(uTradeFreeTime);
+            packer.PackArray(uSkills);
+            packer.Pack_uint32(uFeeling);
+            packer.Pack_int64(lExp);
+            packer.Pack_uint32(uExplore);
+            packer.Pack_int64(lExploreTime);
+            packer.Pack_int64(lExploreBackTime);
+            packer.Pack_int32(nSeed);
+            packer.Pack_int64(lLoginID);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            lUniqueID = Unpacker.Get_int64();
+            uSlot = Unpacker.Get_uint32();
+            uAdventurerID = Unpacker.Get_uint32();
+            cRank = Unpacker.Get_byte();
+            cLevel = Unpacker.Get_byte();
+            cHP = Unpacker.Get_int16();
+            uExp = Unpacker.Get_uint32();
+            lQuestID = Unpacker.Get_int64();
+            cCompound = Unpacker.Get_byte();
+            uFlag = Unpacker.Get_uint32();
+            uWeapon = Unpacker.Get_uint32();
+            uDefine = Unpacker.Get_uint32();
+            uPecuiliarity = Unpacker.Get_uint32();
+            uTradeFreeTime = Unpacker.Get_uint32();
+            uSkills = Unpacker.GetArray_uint32();
+            uFeeling = Unpacker.Get_uint32();
+            lExp = Unpacker.Get_int64();
+            uExplore = Unpacker.Get_uint32();
+            lExploreTime = Unpacker.Get_int64();
+            lExploreBackTime = Unpacker.Get_int64();
+            nSeed = Unpacker.Get_int32();
+            lLoginID = Unpacker.Get_int64();
+        }
 
         /// <summary>
         /// The field order here is the wire layout and must match _Read and the server:

@@ -1,0 +1,51 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Unlocks several stories at once.
+    /// </summary>
+    public class C2M_FastSaveStory : ProtocolBase
+    {
+        public uint[] Storys = new uint[0];
+
+        public C2M_FastSaveStory()
+        {
+            ID = ProtocolID.C2M_FastSaveStory;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.PackArray(Storys);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            Storys = Unpacker.GetArray_uint32();
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Collects what an adventurer brought back from exploring.
+    /// </summary>
+    public class C2M_GetExploreResult : ProtocolBase
+    {
+        public long lAdventurerID;
+
+        public C2M_GetExploreResult()
+        {
+            ID = ProtocolID.C2M_GetExploreResult;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.Pack_int64(lAdventurerID);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            lAdventurerID = Unpacker.Get_int64();
+        }
+    }
+}

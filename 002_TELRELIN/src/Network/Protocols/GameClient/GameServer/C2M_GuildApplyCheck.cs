@@ -1,0 +1,57 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Accepts or refuses an applicant.
+    /// </summary>
+    public class C2M_GuildApplyCheck : ProtocolBase
+    {
+        public long lGuildID;
+        public string pApplyInviteCode = string.Empty;
+        public bool bIsAgree;
+
+        public C2M_GuildApplyCheck()
+        {
+            ID = ProtocolID.C2M_GuildApplyCheck;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.Pack_int64(lGuildID);
+            packer.Pack_string(pApplyInviteCode);
+            packer.Pack_boolean(bIsAgree);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            lGuildID = Unpacker.Get_int64();
+            pApplyInviteCode = Unpacker.Get_string();
+            bIsAgree = Unpacker.Get_boolean();
+        }
+    }
+}

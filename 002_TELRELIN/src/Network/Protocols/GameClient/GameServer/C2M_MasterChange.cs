@@ -1,0 +1,54 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Hands the guild master's post to another member.
+    /// </summary>
+    public class C2M_MasterChange : ProtocolBase
+    {
+        public long lGuildID;
+        public string pNewMaster = string.Empty;
+
+        public C2M_MasterChange()
+        {
+            ID = ProtocolID.C2M_MasterChange;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.Pack_int64(lGuildID);
+            packer.Pack_string(pNewMaster);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            lGuildID = Unpacker.Get_int64();
+            pNewMaster = Unpacker.Get_string();
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Takes the energy a friend sent.
+    /// </summary>
+    public class C2M_ReciveEnergy : ProtocolBase
+    {
+        public string pReciverID = string.Empty;
+        public string pSenderID = string.Empty;
+
+        public C2M_ReciveEnergy()
+        {
+            ID = ProtocolID.C2M_ReciveEnergy;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.Pack_string(pReciverID);
+            packer.Pack_string(pSenderID);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            pReciverID = Unpacker.Get_string();
+            pSenderID = Unpacker.Get_string();
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Reply to C2M_EnergyResume.
+    /// </summary>
+    public class M2C_EnergyResume : ProtocolBase
+    {
+        public M2C_SelfData SelfData = new M2C_SelfData();
+
+        public M2C_EnergyResume()
+        {
+            ID = ProtocolID.M2C_EnergyResume;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.PackProtocolBase(SelfData, false);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            SelfData = Unpacker.GetProtocolBase<M2C_SelfData>(false);
+        }
+    }
+}

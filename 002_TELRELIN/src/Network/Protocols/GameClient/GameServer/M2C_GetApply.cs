@@ -1,0 +1,51 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Reply to C2M_GetApply.
+    /// </summary>
+    public class M2C_GetApply : ProtocolBase
+    {
+        public M2C_DB_GUILDMEMBER_DATA[] Applys = new M2C_DB_GUILDMEMBER_DATA[0];
+
+        public M2C_GetApply()
+        {
+            ID = ProtocolID.M2C_GetApply;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.PackArray(Applys);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            Applys = Unpacker.GetArray_ProtocolBase<M2C_DB_GUILDMEMBER_DATA>();
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Reply to C2M_GuildContribution.
+    /// </summary>
+    public class M2C_GuildContribution : ProtocolBase
+    {
+        public bool bIsSuccess;
+        public string pMsg = string.Empty;
+        public M2C_DB_GUILD_DATA Guild = new M2C_DB_GUILD_DATA();
+        public M2C_DB_GUILDMEMBER_DATA Member = new M2C_DB_GUILDMEMBER_DATA();
+        public long lDecCrystal;
+        public long lDecPoint;
+
+        public M2C_GuildContribution()
+        {
+            ID = ProtocolID.M2C_GuildContribution;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.Pack_boolean(bIsSuccess);
+            packer.Pack_string(pMsg);
+            packer.PackProtocolBase(Guild, false);
+            packer.PackProtocolBase(Member, false);
+            packer.Pack_int64(lDecCrystal);
+            packer.Pack_int64(lDecPoint);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            bIsSuccess = Unpacker.Get_boolean();
+            pMsg = Unpacker.Get_string();
+            Guild = Unpacker.GetProtocolBase<M2C_DB_GUILD_DATA>(false);
+            Member = Unpacker.GetProtocolBase<M2C_DB_GUILDMEMBER_DATA>(false);
+            lDecCrystal = Unpacker.Get_int64();
+            lDecPoint = Unpacker.Get_int64();
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    /// <summary>
+    /// Reply to C2M_GuildLevelUp.
+    /// </summary>
+    public class M2C_GuildLevelUp : ProtocolBase
+    {
+        public M2C_DB_GUILD_DATA Guild = new M2C_DB_GUILD_DATA();
+
+        public M2C_GuildLevelUp()
+        {
+            ID = ProtocolID.M2C_GuildLevelUp;
+        }
+
+        public override void DefaultPack(bool packID)
+        {
+            BinaryPacker packer = new BinaryPacker();
+            if (packID)
+            {
+                packer.PackU32((uint)ID);
+            }
+            PackMembers(ref packer);
+            Data = packer.GetBuffer();
+        }
+
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+            packer.PackProtocolBase(Guild, false);
+        }
+
+        public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+        {
+            BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+            if (unpackID)
+            {
+                ID = (ProtocolID)unpacker.GetU32();
+            }
+            UnpackMembers(ref unpacker);
+            UnpackedIndex = unpacker.Index;
+        }
+
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+            Guild = Unpacker.GetProtocolBase<M2C_DB_GUILD_DATA>(false);
+        }
+    }
+}

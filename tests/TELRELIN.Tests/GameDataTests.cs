@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Xml;
+using TELRELIN.GameData;
+using Xunit;
+
+namespace TELRELIN.Tests
+{
+    /// <summary>
+    /// The table loader on the shipped setting XML: keys, ranges, custom keys, missing tables.
+    /// The tables are loaded once per process, both halves on two threads as the patcher does,
+    /// because several tables register their rows in static lists that a second load would repeat.
+    /// </summary>
+    public class GameDataTests
+    {
+        static readonly object s_Lock = new object();
+        static bool s_Loaded;
+        static readonly List<string> s_Requested = new List<string>();
+
+        static string SettingFolder()
+        {
+            string local = Path.Combine(AppContext.BaseDirectory, "Resources", "setting");
+            if (Directory.Exists(local))
+                return local;
+            for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string repo = Path.Combine(dir.FullName, "001_TELRELIN", "Resources", "setting");
+                if (Directory.Exists(repo))
+                    return repo;
+            }
+            throw new DirectoryNotFoundException("Resources/setting");
+        }
+
+        /// <summary>
+        /// Reads setting/&lt;name&gt;.xml as GameMainObject.XmlReaderFunc does: null for "set" and for
+        /// a missing file.
+        /// </summary>
+        static XmlTextReader ReadSetting(string name)
+        {
+            lock (s_Requested)
+                s_Requested.Add(name);
+            if (name == "set")
+                return null;
+            string path = Path.Combine(SettingFolder(), name + ".xml");
+            if (!File.Exists(path))
+                return null;
+            return new XmlTextReader(new StringReader(File.ReadAllText(path)));
+        }
+
+        static void EnsureLoaded()
+        {
+            lock (s_Lock)
+            {
+                if (s_Loaded)
+                    return;
+                Exception error = null;
+                Thread second = new Thread(() =>
+                {
+                    try { _GAMEDATA_.LoadDataFromXML2(ReadSetting); }
+                    catch (Exception e) { error = e; }
+                });
+                second.Start();
+                _GAMEDATA_.LoadDataFromXML1(ReadSetting);
+                second.Join();
+                if (error != null)
+                    throw error;
+                s_Loaded = true;
+            }
+        }
+
+        [Fact]
+        public void ShippedTablesLoadAndGetDataFindsRowsById()
+        {
+            EnsureLoaded();
+
+            _CONNECTION_ server = _GAMEDATA_<uint, _CONNECTION_>.GetData(1);
+            Assert.Equal("127.0.0.1", server.pIP);
+            Assert.Equal((ushort)7000, server.wPort);
+            Assert.Equal((byte)1, server.cLocal);
+            Assert.Same(server, _GAMEDATA_<uint, _CONNECTION_>.GetByIndex(0));
+            Assert.Null(_GAMEDATA_<uint, _CONNECTION_>.GetByIndex(1));
+
+            Assert.Equal("Notice", _GAMEDATA_<uint, _STRINGDATA_>.GetData(1011).pString);
+            Assert.Equal(1011u, _STRINGDATA_.GetData(1011).id);
+            Assert.Null(_GAMEDATA_<uint, _STRINGDATA_>.GetData(999999));
+            Assert.True(_STRINGDATA_.IsFilterWord("a<b"));
+            Assert.False(_STRINGDATA_.IsFilterWord("Red Fox"));
+
+            _ADVENTURERDATA_ adventurer = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(1001);
+            Assert.Equal(_GAMEDATA_.AtkType.ADVENTURE_TYPE_MELEE, adventurer.cType);
+            Assert.Equal(_GAMEDATA_.Race.PHYSIQUE, adventurer.cRace);
+            Assert.Equal(1200, adventurer.Attr.nMaxHP);
+            Assert.Equal(6000, adventurer.Add.nMaxHP);
+
+            // Numbered columns start at 1: param1..param7.
+            _VIPDATA_ vip = _GAMEDATA_<uint, _VIPDATA_>.GetData(2);
+            Assert.Equal(new[] { 2, 2, 2, 1100, 1100, 1100, 1100 }, vip.nParam);
+            Assert.Equal(5, _GAMEDATA_<uint, _VIPDATA_>.GetMaxCount());
+
+            Assert.Equal(0L, _EXPDATA_.g_PlayerExp.GetExp(1));
+            Assert.Equal(99, _EXPDATA_.g_PlayerExp.GetMaxLevel());
+            Assert.Equal(30, _EXPDATA_.g_MallCost.GetMallCost(_EXPDATA_.MALL_DRAWCARDONE));
+
+            _STORYDATA_ story = _GAMEDATA_<uint, _STORYDATA_>.GetData(101);
+            Assert.Equal(_GAMEDATA_.StoryType.ADVENTURER_STORY, story.cType);
+            Assert.Equal(new uint[] { 1001 }, story.uFinterm1);
+            Assert.Empty(story.uFinterm2);
+            Assert.Equal(2, _STORYDATA_.GetMainStory(0).Count);
+        }
+
+        [Fact]
+        public void RangeDataGivesTheRowsBetweenBothKeysInKeyOrder()
+        {
+            EnsureLoaded();
+
+            List<_STRINGDATA_> sortNames = _GAMEDATA_<uint, _STRINGDATA_>.RangeData(1024, 1034);
+            Assert.Equal(11, sortNames.Count);
+            Assert.Equal(1024u, sortNames[0].id);
+            Assert.Equal(1034u, sortNames[10].id);
+            Assert.Equal("By date", sortNames[0].pString);
+
+            Assert.Single(_GAMEDATA_<uint, _STRINGDATA_>.RangeData(1011, 1011));
+            Assert.Empty(_GAMEDATA_<uint, _STRINGDATA_>.RangeData(2000, 2999));
+            Assert.Empty(_GAMEDATA_<uint, _STRINGDATA_>.RangeData(1034, 1024));
+        }
+
+        [Fact]
+        public void CustomKeyFuncTablesKeyTheirRowsAsTheirKeyFuncSays()
+        {
+            EnsureLoaded();
+
+            // Tutorial rows of one id take consecutive keys from id * 65536, in file order.
+            List<_TUTORIALDATA_> steps = _TUTORIALDATA_.Range(2);
+            Assert.Equal(2, steps.Count);
+            Assert.Equal(2u * 65536u, steps[0].id);
+            Assert.Equal(2u * 65536u + 1u, steps[1].id);
+            Assert.Equal(_TUTORIALDATA_.Type.SUMMARY, steps[0].cType);
+            Assert.Equal("Your first ruins are waiting.", steps[1].pParams[2]);
+            Assert.Single(_TUTORIALDATA_.Range(3));
+            Assert.Equal("500", _GAMEDATA_<uint, _TUTORIALDATA_>.GetData(3u * 65536u).pParams[0]);
+
+            // Rank-up rows are keyed by race * 65536 + atk_type * 256 + now_rank.
+            _RANKUPDATA_ rankUp = _GAMEDATA_<uint, _RANKUPDATA_>.GetData(1u * 65536u + 1u * 256u + 2u);
+            Assert.Equal(2000L, rankUp.lCrystal);
+            Assert.Equal(new[] { 1001, 1001, 0, 0, 0 }, rankUp.nMaterial);
+            Assert.Equal(3, _GAMEDATA_<uint, _RANKUPDATA_>.GetMaxCount());
+        }
+
+        [Fact]
+        public void MapTablesGroupPointsByVestigesAndVestigesByDegree()
+        {
+            EnsureLoaded();
+
+            SortedList<uint, _POINTDATA_> map = _POINTDATA_.GetMapData(1);
+            Assert.Equal(new uint[] { 1, 2 }, map.Keys);
+            Assert.Equal(new uint[] { 1, 2 }, map.Values[0].uMonsters);
+            Assert.Empty(_POINTDATA_.GetMapData(99));
+
+            Assert.Equal(new uint[] { 1 }, _VESTIGESDATA_.GetDegreeKind());
+            Assert.Equal(2, _VESTIGESDATA_.GetDegressDataList(1).Count);
+            Assert.Equal(1, _VESTIGESDATA_.GetDegreeLimitLV(1));
+
+            _PECULIARITYDATA_ pec = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(1);
+            Assert.Equal(10, pec.AttrRate.nATK);
+            Assert.Equal((byte)_GAMEDATA_.AtkType.ADVENTURE_TYPE_MELEE, pec.cRange);
+        }
+
+        [Fact]
+        public void MissingTablesAreSkippedAndKeepTheirRows()
+        {
+            EnsureLoaded();
+
+            // "set" is asked for and every reader answers null for it, so _SETDATA_ stays empty.
+            lock (s_Requested)
+                Assert.Contains("set", s_Requested);
+            Assert.Equal(0, _GAMEDATA_<uint, _SETDATA_>.GetMaxCount());
+            Assert.Null(_GAMEDATA_<uint, _SETDATA_>.GetData(1));
+
+            List<string> asked = new List<string>();
+            _GAMEDATA_.LoadDataFromXML1(delegate (string name)
+            {
+                asked.Add(name);
+                if (name != "randomname")
+                    return null;
+                return new XmlTextReader(new StringReader("<rows><row id=\"1\" first=\"New\" last=\"Name\"/></rows>"));
+            });
+
+            Assert.Contains("string", asked);
+            Assert.Equal("127.0.0.1", _GAMEDATA_<uint, _CONNECTION_>.GetData(1).pIP);
+            Assert.Equal("Notice", _STRINGDATA_.GetData(1011).pString);
+            Assert.Equal(1, _GAMEDATA_<uint, _RANDOMNAMEDATA_>.GetMaxCount());
+            Assert.Equal("New", _GAMEDATA_<uint, _RANDOMNAMEDATA_>.GetData(1).pFirst);
+
+            // Back to the shipped names.
+            _GAMEDATA_.LoadDataFromXML1(name => name == "randomname" ? ReadSetting(name) : null);
+            Assert.Equal(8, _GAMEDATA_<uint, _RANDOMNAMEDATA_>.GetMaxCount());
+        }
+    }
+}
