@@ -162,8 +162,8 @@ public class CreateCharacterControll : MonoBehaviour
         int iMaxCount = _GAMEDATA_<uint, _RANDOMNAMEDATA_>.GetMaxCount();
         // First and last parts are drawn independently, so they usually come from different rows;
         // both indices come from the same row count.
-        string pFirstName = _GAMEDATA_<uint, _RANDOMNAMEDATA_>.GetData((uint)TELRELIN.Utility.GetRandomInt(iMaxCount)).pFirst;
-        string pLastName = _GAMEDATA_<uint, _RANDOMNAMEDATA_>.GetData((uint)TELRELIN.Utility.GetRandomInt(iMaxCount)).pLast;
+        string pFirstName = _GAMEDATA_<uint, _RANDOMNAMEDATA_>.GetByIndex(TELRELIN.Utility.GetRandomInt(iMaxCount)).pFirst;
+        string pLastName = _GAMEDATA_<uint, _RANDOMNAMEDATA_>.GetByIndex(TELRELIN.Utility.GetRandomInt(iMaxCount)).pLast;
 
         m_CreateName.text = pFirstName + pLastName;
         // White marks the text as a usable name for the colour test in CheckNameRepeat.

@@ -124,7 +124,7 @@ public static class UIScreen
 
 	static IEnumerable<GameObject> SceneRoots()
 	{
-		return new GameObject[0];
+		return PlayerLoop.RootObjects();
 	}
 
 	/// <summary>The first component of that type in the scene, active or not.</summary>

@@ -145,17 +145,21 @@ namespace UnityEngine
 		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Layers.Length ? s_Layers[layer] : ""; }
 	}
 
-	/// <summary>A Java object on Android. There is no Java VM here: every call does nothing and returns the default value.</summary>
+	/// <summary>
+	/// A Java object on Android. There is no Java VM here: every call does nothing and returns the default value; a
+	/// Java object asked for (such as the current activity) is another such inert object.
+	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(); }
+		public T Get<T>(string fieldName) { return Default<T>(); }
 		public void Set<T>(string fieldName, T value) { }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return Default<T>(); }
+		static T Default<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T); }
 		public void SetStatic<T>(string fieldName, T value) { }
 		public void Dispose() { }
 	}

@@ -28,7 +28,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Resources.Load: a file Resources/&lt;path&gt;.xml/.txt/.bytes comes back as a TextAsset, an audio path as a blank
-	/// AudioClip, a texture request as a blank texture, anything else as a blank placeholder prefab named after the path's last part.
+	/// AudioClip, anything else as a blank placeholder prefab named after the path's last part.
 	/// </summary>
 	public static class Resources
 	{
@@ -36,35 +36,41 @@ namespace UnityEngine
 		static readonly string[] s_TextExtensions = { ".xml", ".txt", ".bytes" };
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		/// <summary>The same path gives the same asset each time (one prefab whatever type is asked for).</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (path == null) return null;
 			Type type = systemTypeInstance ?? typeof(Object);
-			string key = type.FullName + ":" + path;
+			string last = path.Substring(path.LastIndexOf('/') + 1);
 			lock (s_Loaded)
 			{
-				if (s_Loaded.TryGetValue(key, out Object o) && o != null) return o;
-				o = LoadNew(path, type);
-				if (o != null) s_Loaded[key] = o;
-				return o;
+				if (type == typeof(Object) || type == typeof(TextAsset))
+				{
+					Object text = Cached("text:" + path, () => LoadText(path, last));
+					if (text != null || type == typeof(TextAsset)) return text;
+				}
+				if (type == typeof(AudioClip) || (type == typeof(Object) && IsAudioPath(path)))
+					return Cached("audio:" + path, () => new AudioClip { name = last });
+				if (type != typeof(Object) && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return null;
+				GameObject prefab = (GameObject)Cached("prefab:" + path, () => Placeholders.NewPrefab(last));
+				return typeof(Component).IsAssignableFrom(type) ? prefab.GetComponent(type) : prefab;
 			}
 		}
 
-		static Object LoadNew(string path, Type type)
+		static Object Cached(string key, Func<Object> make)
 		{
-			string last = path.Substring(path.LastIndexOf('/') + 1);
-			if (type == typeof(Object) || type == typeof(TextAsset))
+			if (!s_Loaded.TryGetValue(key, out Object o) || (o is object && o == null)) s_Loaded[key] = o = make();
+			return o;
+		}
+
+		static TextAsset LoadText(string path, string name)
+		{
+			foreach (string ext in s_TextExtensions)
 			{
-				foreach (string ext in s_TextExtensions)
-				{
-					string file = FindFile(path + ext);
-					if (file != null) return new TextAsset(last, File.ReadAllBytes(file));
-				}
-				if (type == typeof(TextAsset)) return null;
+				string file = FindFile(path + ext);
+				if (file != null) return new TextAsset(name, File.ReadAllBytes(file));
 			}
-			if (type == typeof(AudioClip) || (type == typeof(Object) && IsAudioPath(path))) return new AudioClip { name = last };
-			if (type == typeof(Object) || type == typeof(GameObject)) return Placeholders.NewPrefab(last);
-			if (typeof(Component).IsAssignableFrom(type)) return Placeholders.NewPrefab(last).GetComponent(type);
 			return null;
 		}
 
@@ -144,24 +150,23 @@ namespace UnityEngine
 		{
 			string key = FindEntry(name);
 			if (key == null) return null;
-			string loadKey = key + ":" + type.FullName;
-			if (m_Loaded.TryGetValue(loadKey, out Object o) && o != null) return o;
-			o = Make(key, type);
-			if (o != null) m_Loaded[loadKey] = o;
-			return o;
-		}
-
-		Object Make(string key, Type type)
-		{
 			string last = Path.GetFileNameWithoutExtension(key);
 			bool isText = Array.IndexOf(s_TextExtensions, Path.GetExtension(key).ToLowerInvariant()) >= 0;
-			if (type == typeof(TextAsset) || (type == typeof(Object) && isText)) return new TextAsset(last, m_Entries[key]);
-			if (type == typeof(AudioClip)) return new AudioClip { name = last };
-			if (type == typeof(AnimationClip)) return new AnimationClip { name = last };
-			if (type == typeof(Material)) return new Material((Shader)null) { name = last };
-			if (type == typeof(Object) || type == typeof(GameObject)) return Placeholders.NewPrefab(last);
-			if (typeof(Component).IsAssignableFrom(type)) return Placeholders.NewPrefab(last).GetComponent(type);
-			return null;
+			string kind;
+			if (type == typeof(TextAsset) || (type == typeof(Object) && isText)) kind = "text";
+			else if (type == typeof(AudioClip) || type == typeof(AnimationClip) || type == typeof(Material)) kind = type.Name;
+			else if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) kind = "prefab";
+			else return null;
+			if (!m_Loaded.TryGetValue(kind + ":" + key, out Object o) || o == null)
+			{
+				if (kind == "text") o = new TextAsset(last, m_Entries[key]);
+				else if (kind == "prefab") o = Placeholders.NewPrefab(last);
+				else if (type == typeof(Material)) o = new Material((Shader)null);
+				else o = (Object)Activator.CreateInstance(type);
+				o.name = last;
+				m_Loaded[kind + ":" + key] = o;
+			}
+			return typeof(Component).IsAssignableFrom(type) ? ((GameObject)o).GetComponent(type) : o;
 		}
 
 		public Object[] LoadAll()
@@ -251,7 +256,9 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The placeholder prefabs that stand in for the engine's prefab files: blank objects to which asked-for components are
-	/// added, with the null engine/NGUI fields of the project's components filled by blank children.
+	/// added, with the null engine/NGUI fields of the project's components filled by blank children. A single field typed
+	/// as a project MonoBehaviour is filled only when the code neither stores a value into it nor tests it for null (so
+	/// only the prefab wires it): with the enclosing component of that type being filled, else a blank child carrying one.
 	/// </summary>
 	internal static class Placeholders
 	{
@@ -306,32 +313,53 @@ namespace UnityEngine
 		internal static void FillFields(Component c, int depth)
 		{
 			if (IsEngineType(c.GetType()) || depth >= MaxDepth) return;
-			foreach (FieldInfo f in Fields(c.GetType()))
+			s_Filling.Add(c);
+			try
 			{
-				if (!IsSerialized(f)) continue;
-				Type t = f.FieldType;
-				object value = f.GetValue(c);
-				Type element = ElementType(t);
-				if (element != null)
+				foreach (FieldInfo f in Fields(c.GetType()))
 				{
-					if (!IsObjectSlot(element)) continue;
-					if (t.IsArray)
+					if (!IsSerialized(f)) continue;
+					Type t = f.FieldType;
+					object value = f.GetValue(c);
+					Type element = ElementType(t);
+					if (element != null)
 					{
-						Array a = (Array)value;
-						if (a == null) { a = Array.CreateInstance(element, ListSize); f.SetValue(c, a); }
-						for (int i = 0; i < a.Length; i++)
-							if (a.GetValue(i) == null) a.SetValue(Blank(c, f.Name + "[" + i + "]", element, depth), i);
+						if (!IsObjectSlot(element)) continue;
+						if (t.IsArray)
+						{
+							Array a = (Array)value;
+							if (a == null) { a = Array.CreateInstance(element, ListSize); f.SetValue(c, a); }
+							for (int i = 0; i < a.Length; i++)
+								if (a.GetValue(i) == null) a.SetValue(Blank(c, f.Name + "[" + i + "]", element, depth), i);
+						}
+						else
+						{
+							IList list = (IList)value;
+							if (list == null) { list = (IList)Activator.CreateInstance(t); f.SetValue(c, list); }
+							if (list.Count == 0) for (int i = 0; i < ListSize; i++) list.Add(Blank(c, f.Name + "[" + i + "]", element, depth));
+						}
 					}
-					else
-					{
-						IList list = (IList)value;
-						if (list == null) { list = (IList)Activator.CreateInstance(t); f.SetValue(c, list); }
-						if (list.Count == 0) for (int i = 0; i < ListSize; i++) list.Add(Blank(c, f.Name + "[" + i + "]", element, depth));
-					}
+					else if (value == null && IsObjectSlot(t) && IsEngineType(t))
+						f.SetValue(c, Blank(c, f.Name, t, depth));
+					else if (value == null && typeof(MonoBehaviour).IsAssignableFrom(t) && CanAdd(t) && FieldUses.OnlyPrefabWired(f))
+						f.SetValue(c, Enclosing(t) ?? Blank(c, f.Name, t, depth));
 				}
-				else if (value == null && IsObjectSlot(t) && IsEngineType(t))
-					f.SetValue(c, Blank(c, f.Name, t, depth));
 			}
+			finally { s_Filling.RemoveAt(s_Filling.Count - 1); }
+		}
+
+		/// <summary>The components whose fields are being filled, outermost first (each blank child's owner chain).</summary>
+		static readonly List<Component> s_Filling = new List<Component>();
+
+		/// <summary>
+		/// A component of that type whose fields are being filled further up the chain: a field that points back to
+		/// the owning screen is wired to it, as in the prefab, instead of to a new blank.
+		/// </summary>
+		static Component Enclosing(Type t)
+		{
+			for (int i = s_Filling.Count - 2; i >= 0; i--)
+				if (t.IsInstanceOfType(s_Filling[i])) return s_Filling[i];
+			return null;
 		}
 
 		/// <summary>A blank placeholder child of the component's object, carrying a component of that type.</summary>

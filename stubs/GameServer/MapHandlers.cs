@@ -1,0 +1,165 @@
+// Stand-in for the game's map server: map login, the player's own data and the requests the main screen sends on start.
+using System;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		private void RegisterMapHandlers()
+		{
+			On<C2M_MapLogin>(C2M_MapLogin);
+			On<C2M_RequestSelfData>(C2M_RequestSelfData);
+			On<C2M_GetActivity>(C2M_GetActivity);
+			On<C2M_GetSwitch>(C2M_GetSwitch);
+			On<C2M_GetStory>(C2M_GetStory);
+			On<C2M_GetAward>(C2M_GetAward);
+			On<C2M_GetNotifyData>(C2M_GetNotifyData);
+			On<C2M_GetGovernment>((session, request) => SendGovernment(session));
+			On<C2M_Government>((session, request) => SendGovernment(session));
+			On<C2M_SelfMember>(C2M_SelfMember);
+		}
+
+		/// <summary>
+		/// A login id from A2C_EntryWorld binds this connection to its player.
+		/// </summary>
+		private void C2M_MapLogin(Session session, C2M_MapLogin request)
+		{
+			Player player;
+			M2C_MapLogin reply = new M2C_MapLogin();
+			reply.is_succeeded = Store.Logins.TryGetValue(request.login_id, out player);
+			if (reply.is_succeeded)
+				session.Player = player;
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// M2C_SelfData, then the player's adventurers in M2C_UpdateAdventurerList, since
+		/// PlayerParams.LoadSelfData does not read them from M2C_SelfData.
+		/// </summary>
+		private void C2M_RequestSelfData(Session session, C2M_RequestSelfData request)
+		{
+			Player player = session.Player;
+			if (player == null)
+				return;
+			session.Send(SelfData(player));
+
+			M2C_UpdateAdventurerList adventurers = new M2C_UpdateAdventurerList();
+			adventurers.adventurerData = player.Adventurers.ToArray();
+			session.Send(adventurers);
+		}
+
+		/// <summary>
+		/// The whole player as M2C_SelfData. Lists the store does not keep yet go out empty.
+		/// </summary>
+		public static M2C_SelfData SelfData(Player player)
+		{
+			M2C_SelfData data = new M2C_SelfData();
+			data.login_id = player.LoginID;
+			data.pName = player.Name;
+			data.cLevel = player.Level;
+			data.lExp = player.Exp;
+			data.uFlag = player.Flag;
+			data.cServant = player.Servant;
+			data.wServantFeeling = player.ServantFeeling;
+			data.lPoints = player.Points;
+			data.lFreePoints = player.FreePoints;
+			data.lCrystal = player.Crystal;
+			data.lReputation = player.Reputation;
+			data.pMap = player.MapString();
+			data.ResourcesData = new M2C_Resources();
+			data.ResourcesData.Energy = player.EnergySeconds();
+			data.QuestData = new DB_QUEST_DATA[0];
+			data.ItemData = player.Items.ToArray();
+			data.MallData = new M2C_DB_MALL_DATA[0];
+			data.pMessage = player.Message;
+			data.AcheivementData = new DB_ACHEIVEMENT_DATA();
+			data.pFormation = string.Empty;
+			data.EvaluationData = new M2C_DB_EVALUATION_DATA[0];
+			data.lgovernment = player.Government;
+			data.pInviteId = player.InviteId;
+			data.lFriendNumber = player.Friends.Count;
+			data.nAdventurerLimit = player.AdventurerLimit;
+			data.nItemLimit = player.ItemLimit;
+			data.lLeader = player.Leader;
+			data.cNewMail = player.NewMail;
+			data.uInviteNumber = player.InviteNumber;
+			data.pToken = player.Token;
+			data.FriendList = player.Friends.ToArray();
+			data.CheckCFriendList = new M2C_DB_CHECKFRIEND_DATA[0];
+			data.AdventurerList = player.Adventurers.ToArray();
+			data.ActivityLogData = new M2C_ACTIVITYLOG_DATA[0];
+			data.AdventurerBook = new M2C_DB_ADVENTURERBOOK_DATA[0];
+			data.PVPInfoData = new M2C_DB_PVPINFO_DATA();
+			data.PVPInfoData.pName = player.Name;
+			data.PVPBattleLogData = new M2C_DB_PVPBATTLELOG_DATA[0];
+			return data;
+		}
+
+		private void C2M_GetActivity(Session session, C2M_GetActivity request)
+		{
+			M2C_GetActivity reply = new M2C_GetActivity();
+			reply.uDegree = request.uDegree;
+			reply.activityData = Store.Activities.ToArray();
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// Every feature switch is on.
+		/// </summary>
+		private void C2M_GetSwitch(Session session, C2M_GetSwitch request)
+		{
+			M2C_GetSwitch reply = new M2C_GetSwitch();
+			reply.cIOSVitemSwitch = 1;
+			reply.cTeamBossSwitch = 1;
+			reply.cExploreSwitch = 1;
+			reply.cPVPSwitch = 1;
+			reply.cItemSwitch = 1;
+			reply.lAwardResetTime = Store.AwardResetTime.Ticks;
+			session.Send(reply);
+		}
+
+		private void C2M_GetStory(Session session, C2M_GetStory request)
+		{
+			M2C_GetStory reply = new M2C_GetStory();
+			reply.Story = session.Player.Stories.ToArray();
+			session.Send(reply);
+		}
+
+		private void C2M_GetAward(Session session, C2M_GetAward request)
+		{
+			M2C_GetAward reply = new M2C_GetAward();
+			reply.Award = session.Player.Awards.ToArray();
+			reply.ActivityAward = new DB_ACTIVITYAWARD_DATA[0];
+			reply.uInviteNumber = session.Player.InviteNumber;
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// No timed events are planned, so no reminder times.
+		/// </summary>
+		private void C2M_GetNotifyData(Session session, C2M_GetNotifyData request)
+		{
+			M2C_GetNotifyData reply = new M2C_GetNotifyData();
+			reply.uTimeDiffMinute = new uint[0];
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The news list, for C2M_GetGovernment (main screen) and C2M_Government (maid window).
+		/// </summary>
+		private void SendGovernment(Session session)
+		{
+			M2C_Government reply = new M2C_Government();
+			reply.governmentlist = Store.News.ToArray();
+			session.Send(reply);
+		}
+
+		private void C2M_SelfMember(Session session, C2M_SelfMember request)
+		{
+			M2C_SelfMember reply = new M2C_SelfMember();
+			reply.Member = session.Player.Member;
+			session.Send(reply);
+		}
+	}
+}

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using TELRELIN.GameData;
+using UnityEngine;
+using Xunit;
+
+// The game runs on static state (GData, the tables, the frame loop): no test may run beside it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TELRELIN.Tests
+{
+    /// <summary>
+    /// The game as the Player runs it, booted once per test process (the tables cannot be loaded
+    /// twice): the server stand-in on free loopback ports, a fresh PlayerPrefs file, the start path
+    /// (title, server choice, character creation, login) up to the main screen. Job tests join the
+    /// "Game" collection and drive Player commands from the main screen.
+    /// </summary>
+    public sealed class GameHarness : IDisposable
+    {
+        public const string Name = "Tester";
+
+        public GameServer.Server Server { get; } = new GameServer.Server();
+        public global::Player.Host Host { get; } = new global::Player.Host();
+        public string PrefsFile { get; } = Path.Combine(Path.GetTempPath(), "telrelin-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+        public GameHarness()
+        {
+            Server.Start(0, 0);
+            Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
+            Host.Boot(new string[0]);
+            _GAMEDATA_<uint, _CONNECTION_>.GetByIndex(0).wPort = (ushort)Server.AccountPort;
+            Run("wait 0.5",
+                "call TitleControll OpenServerMenu",
+                "call ServerSet ServerSelect",
+                "call TitleControll TitleClick",
+                "type CreateCharacterControll m_CreateName " + Name,
+                "call CreateCharacterControll CheckNameRepeat");
+            WaitFor(() => Host.Execute("call SelectServantControll SelectWitch") == string.Empty);
+            Run("call SelectServantControll TipOpen",
+                "call SelectServantControll TipEnter");
+            WaitFor(() => Host.Execute("call SelectAdventurerControll SelectAdventurer 1001 m_AdventurerList") == string.Empty);
+            Run("call SelectAdventurerControll SelectAdventurerEnter",
+                "call SelectAdventurerControll TipEnter");
+            WaitFor(() => GData.PlayerParams.m_pName == Name);
+        }
+
+        /// <summary>Runs Player commands; a command that answers with an error fails the test.</summary>
+        public string Run(params string[] lines)
+        {
+            string output = string.Empty;
+            foreach (string line in lines)
+            {
+                string answer = Host.Execute(line);
+                Assert.False(answer.StartsWith("error"), answer);
+                output += answer;
+            }
+            return output;
+        }
+
+        /// <summary>Runs frames until the condition holds (at most 10 seconds).</summary>
+        public void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 50 && !condition(); i++)
+                PlayerLoop.Run(0.2f);
+            Assert.True(condition(), "timed out; screen:\n" + Host.Screen());
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            File.Delete(PrefsFile);
+        }
+    }
+
+    [CollectionDefinition("Game")]
+    public class GameCollection : ICollectionFixture<GameHarness>
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using Xunit;
+
+namespace TELRELIN.Tests
+{
+    /// <summary>
+    /// The start path (title, server choice, character creation, account and map login) ends on the
+    /// main screen with the new player's data.
+    /// </summary>
+    [Collection("Game")]
+    public class StartPathTests
+    {
+        readonly GameHarness m_Game;
+
+        public StartPathTests(GameHarness game)
+        {
+            m_Game = game;
+        }
+
+        [Fact]
+        public void NewCharacterReachesTheMainScreen()
+        {
+            string screen = m_Game.Run("show");
+
+            Assert.Contains("/m_MainName label: " + GameHarness.Name + "\n", screen);
+            Assert.Contains("/m_MainLevel label: 1\n", screen);
+            Assert.Equal(GameHarness.Name, GData.PlayerParams.m_pName);
+            Assert.Equal(1, GData.PlayerParams.m_cLevel);
+            Assert.Equal(1, GData.PlayerParams.m_cServant);
+            Assert.Single(GData.PlayerParams.m_AdventurerList);
+            Assert.NotEqual(string.Empty, PlayerPrefs.GetString("Account"));
+        }
+    }
+}
