@@ -297,11 +297,11 @@ public class AdventurerDelet : MonoBehaviour
                 AdventurerSet tempSet = obj.GetComponent<AdventurerSet>();
                 tempSet.SetData(AdventurerList[n]);
                 tempSet.m_AdventurerDelet = this;
-                // Cards get the BtnClick2 handler only while bit 0x02 of the player flag is clear,
+                // Cards get the BtnClick handler only while bit 0x02 of the player flag is clear,
                 // and never for adventurer 4001.
                 if ((GData.PlayerParams.m_uFlag & 0x02) == 0 && AdventurerList[n].uAdventurerID != 4001)
                 {
-                    obj.GetComponent<UIButtonMessage>().functionName = "BtnClick2";
+                    obj.GetComponent<UIButtonMessage>().functionName = "BtnClick";
                 }
 				m_AdventurerSetData.Add(tempSet);
 				// The keys are exactly 0..Count-1, because n stays below AdventurerList.Count.

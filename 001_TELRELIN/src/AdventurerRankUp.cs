@@ -564,11 +564,11 @@ public class AdventurerRankUp : MonoBehaviour
 				Adventurer.m_AdventurerRankup = this;
 
 				// Unless player flag bit 2 is set, every adventurer except ID 3001 is routed to
-				// BtnClick2 instead of the prefab's default handler.
+				// BtnClick, the handler of the prefab's button.
 				if ((GData.PlayerParams.m_uFlag & 2u) == 0
 					&& temptList[nIndex_].uAdventurerID != 3001)
 				{
-					uiObject.GetComponent<UIButtonMessage>().functionName = "BtnClick2";
+					uiObject.GetComponent<UIButtonMessage>().functionName = "BtnClick";
 				}
 
 				// Keys are list indices, so m_AdventurerSetList[i] in AdventurerListUpdate reads

@@ -788,10 +788,11 @@ public class ExploreExpend : MonoBehaviour {
             TartmpPage.m_nPage = n;
             TartmpPage.m_ExploreExpend2 = this;
 
-            // Destination dots get a button message that calls onClickTarget.
+            // Destination dots get a button message that pages the destinations (PagePoint.OnClick) on press.
             TarBall.AddComponent<UIButtonMessage>();
             UIButtonMessage TarMessage = TarBall.GetComponent<UIButtonMessage>();
-            TarMessage.functionName = "onClickTarget";
+            TarMessage.functionName = "OnClick";
+            TarMessage.trigger = UIButtonMessage.Trigger.OnPress;
 
             m_TargetPageBtnList.Add(TartmpPage);
         }

@@ -53,7 +53,7 @@ public enum FLAG : uint
 }
 
 /// <summary>
-/// Bits of the player's m_uFlag: INVITE is set once an invite code was entered or skipped.
+/// Bits of the player's m_uFlag: INVITE is set once an invite code was entered.
 /// </summary>
 public enum SERV_PLAYERFLAG : uint
 {
@@ -61,11 +61,12 @@ public enum SERV_PLAYERFLAG : uint
 }
 
 /// <summary>
-/// Bits sent in C2M_ModifyFlag.add; HIGHVIP is the same bit as SERV_PLAYERFLAG.INVITE.
+/// Bits sent in C2M_ModifyFlag.add; HIGHVIP is the tutorial summary bit (C2M_ModifyFlag.FLAG_TUTORIAL_SUMMARY):
+/// the invite code window ends the summary where TutorialWnd.FinishSummary does not send 0x02 itself.
 /// </summary>
 public enum _FLAGSTYPE : uint
 {
-    HIGHVIP = 0x01,
+    HIGHVIP = 0x02,
 }
 
 /// <summary>

@@ -363,9 +363,9 @@ public class SkillCombine : MonoBehaviour {
 				advequip.m_SkillCombine = this;
 				
 				// If player flag bit 0x02 is clear, cells other than adventurers 3016 and 3001
-				// send BtnClick2 instead of the default message.
+				// send BtnClick, the cell's own handler.
 				if ((GData.PlayerParams.m_uFlag & 0x02) == 0 && tempList[nShowListIndex].uAdventurerID != 3016 && tempList[nShowListIndex].uAdventurerID != 3001) {
-					AdvObj.GetComponent<UIButtonMessage>().functionName = "BtnClick2";
+					AdvObj.GetComponent<UIButtonMessage>().functionName = "BtnClick";
 				}
 
 				m_AdventurerSetList.Add(nShowListIndex, advequip);

@@ -2378,7 +2378,7 @@ public class VestigesWndControll : MonoBehaviour
     public void setTutorialMap()
     {
         // Bit 2 of m_uFlag unset means the tutorial is still running. Every entry except PVP (36)
-        // is redirected to GoToMap2.
+        // is sent to GoToMap.
         if ((GData.PlayerParams.m_uFlag & 2) == 0)
         {
             VestigesMenuControll controll = null;
@@ -2388,7 +2388,7 @@ public class VestigesWndControll : MonoBehaviour
                 if (controll.m_Degree != 36)
                 {
                     UIButtonMessage message = item.Value.GetComponentInChildren<UIButtonMessage>();
-                    message.functionName = "GoToMap2";
+                    message.functionName = "GoToMap";
                 }
             }
         }

@@ -89,7 +89,7 @@ namespace GameServer
 			data.CheckCFriendList = new M2C_DB_CHECKFRIEND_DATA[0];
 			data.AdventurerList = player.Adventurers.ToArray();
 			data.ActivityLogData = new M2C_ACTIVITYLOG_DATA[0];
-			data.AdventurerBook = new M2C_DB_ADVENTURERBOOK_DATA[0];
+			data.AdventurerBook = player.BookData();
 			data.PVPInfoData = new M2C_DB_PVPINFO_DATA();
 			data.PVPInfoData.pName = player.Name;
 			data.PVPBattleLogData = new M2C_DB_PVPBATTLELOG_DATA[0];

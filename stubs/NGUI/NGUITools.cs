@@ -60,9 +60,13 @@ public static class NGUITools
 	/// <summary>The scene's AudioListener; one is made on a new object when the scene has none.</summary>
 	static AudioListener Listener()
 	{
-		if (s_Listener == null) s_Listener = UIScreen.FindFirst<AudioListener>();
-		if (s_Listener == null) s_Listener = new GameObject("AudioListener").AddComponent<AudioListener>();
-		return s_Listener;
+		if (s_Listener != null) return s_Listener;
+		foreach (GameObject root in PlayerLoop.RootObjects())
+		{
+			AudioListener[] found = root.GetComponentsInChildren<AudioListener>(true);
+			if (found.Length > 0) return s_Listener = found[0];
+		}
+		return s_Listener = new GameObject("AudioListener").AddComponent<AudioListener>();
 	}
 
 	/// <summary>The first T on the object or on one of its parents, or null. Nothing is added on the way.</summary>
@@ -87,7 +91,7 @@ public static class UIScreen
 	/// <summary>The dump of the scene's live root objects.</summary>
 	public static string Dump()
 	{
-		return Dump(SceneRoots());
+		return Dump(PlayerLoop.RootObjects());
 	}
 
 	/// <summary>The dump of the given root objects, each walked in child order.</summary>
@@ -120,21 +124,5 @@ public static class UIScreen
 			Transform child = t.GetChild(i);
 			Walk(child, path + "/" + child.name, sb);
 		}
-	}
-
-	static IEnumerable<GameObject> SceneRoots()
-	{
-		return PlayerLoop.RootObjects();
-	}
-
-	/// <summary>The first component of that type in the scene, active or not.</summary>
-	internal static T FindFirst<T>() where T : Component
-	{
-		foreach (GameObject root in SceneRoots())
-		{
-			T[] found = root.GetComponentsInChildren<T>(true);
-			if (found.Length > 0) return found[0];
-		}
-		return null;
 	}
 }

@@ -29,6 +29,42 @@ namespace UnityEngine
 			}
 		}
 
+		static readonly Dictionary<Assembly, HashSet<Type>> s_Added = new Dictionary<Assembly, HashSet<Type>>();
+
+		/// <summary>True when the type's own assembly adds it with AddComponent&lt;T&gt;: a component made at run time, which no prefab carries.</summary>
+		internal static bool AddedAtRunTime(Type t)
+		{
+			lock (s_Verdict)
+			{
+				if (!s_Added.TryGetValue(t.Assembly, out HashSet<Type> added))
+				{
+					s_Added[t.Assembly] = added = new HashSet<Type>();
+					Type[] types;
+					try { types = t.Assembly.GetTypes(); }
+					catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, x => x != null); }
+					foreach (Type type in types)
+						foreach (MethodBase m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						{
+							byte[] il;
+							try { il = m.GetMethodBody()?.GetILAsByteArray(); }
+							catch (Exception) { continue; }
+							if (il == null) continue;
+							foreach (Instruction ins in Decode(il))
+							{
+								if (ins.op != OpCodes.Call && ins.op != OpCodes.Callvirt) continue;
+								try
+								{
+									MethodBase callee = m.Module.ResolveMethod(ins.token);
+									if (callee.Name == "AddComponent" && callee.IsGenericMethod) added.Add(callee.GetGenericArguments()[0]);
+								}
+								catch (Exception) { }
+							}
+						}
+				}
+				return added.Contains(t);
+			}
+		}
+
 		struct Instruction
 		{
 			internal OpCode op;

@@ -258,14 +258,18 @@ namespace UnityEngine
 	/// The placeholder prefabs that stand in for the engine's prefab files: blank objects to which asked-for components are
 	/// added, with the null engine/NGUI fields of the project's components filled by blank children. A single field typed
 	/// as a project MonoBehaviour is filled only when the code neither stores a value into it nor tests it for null (so
-	/// only the prefab wires it): with the enclosing component of that type being filled, else a blank child carrying one.
+	/// only the prefab wires it): with the component of that type that the prefab holds (an enclosing one being filled, or
+	/// one already in the hierarchy where the filling started), else a blank child carrying one if its own fields can
+	/// still be filled (above the depth limit).
 	/// </summary>
 	internal static class Placeholders
 	{
 		/// <summary>Arrays and lists of objects get this many blank children.</summary>
 		const int ListSize = 16;
+		/// <summary>What a prefab holds that the code does not show, by "Type.field": the length of an array or list it fills (instead of ListSize), or, for a single field, that the prefab wires it although the code also tests it for null (1; -1 when its object starts inactive).</summary>
+		static readonly Dictionary<string, int> s_Prefab = new Dictionary<string, int> { { "BattleWnd.m_Adventurers", 3 }, { "BattleWnd.m_Enemys", 3 }, { "BattleWnd.m_AdventurerOrders", 3 }, { "SallyControll.m_TeamData", 0 }, { "VestigesWndControll.m_SallyControll", 1 }, { "VestigesWndControll.m_GuildVestigesControl", -1 }, { "BattleWnd.m_CachedYouWin", -1 }, { "BattleWnd.m_CachedYouLose", -1 }, { "BattleWnd.m_CachedTerritoryYouWin", -1 }, { "BattleWnd.m_CachedTerritoryYouLose", -1 }, { "BattleWnd.m_CachedTeamBossBossNoDead", -1 }, { "BattleWnd.m_CachedYouWinCN", -1 }, { "BattleWnd.m_CachedYouLoseCN", -1 }, { "BattleWnd.m_CachedTerritoryYouWinCN", -1 }, { "BattleWnd.m_CachedTerritoryYouLoseCN", -1 }, { "BattleWnd.m_CachedTeamBossBossNoDeadCN", -1 }, { "MaidWndControll.m_AwardControl", 1 }, { "ShopWndControll.m_BuyPointControll", 1 }, { "BuyPointControll.m_MenuList", 0 }, { "CrystalChangeControll.m_MenuList", 0 }, { "AdventurerDelet.m_SelectAdventurer", 10 } };
 		/// <summary>Project components on objects this many blank levels down keep their fields as they are.</summary>
-		const int MaxDepth = 2;
+		const int MaxDepth = 4;
 		static readonly Assembly s_Engine = typeof(Object).Assembly;
 
 		internal static GameObject NewPrefab(string name)
@@ -278,12 +282,13 @@ namespace UnityEngine
 
 		internal static bool IsEngineType(Type t) { return t.Assembly == s_Engine || t.Assembly.GetName().Name == "NGUI"; }
 
-		/// <summary>Whether GetComponent of that type may add it to a placeholder object.</summary>
+		/// <summary>Whether GetComponent of that type may add it to a placeholder object: not a project component that the code itself adds at run time.</summary>
 		internal static bool CanAdd(Type t)
 		{
 			if (t == typeof(Collider)) return true;
 			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
-				&& t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform);
+				&& t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform)
+				&& (IsEngineType(t) || !FieldUses.AddedAtRunTime(t));
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
@@ -328,7 +333,7 @@ namespace UnityEngine
 						if (t.IsArray)
 						{
 							Array a = (Array)value;
-							if (a == null) { a = Array.CreateInstance(element, ListSize); f.SetValue(c, a); }
+							if (a == null) { a = Array.CreateInstance(element, s_Prefab.TryGetValue(c.GetType().Name + "." + f.Name, out int n) ? n : ListSize); f.SetValue(c, a); }
 							for (int i = 0; i < a.Length; i++)
 								if (a.GetValue(i) == null) a.SetValue(Blank(c, f.Name + "[" + i + "]", element, depth), i);
 						}
@@ -336,29 +341,59 @@ namespace UnityEngine
 						{
 							IList list = (IList)value;
 							if (list == null) { list = (IList)Activator.CreateInstance(t); f.SetValue(c, list); }
-							if (list.Count == 0) for (int i = 0; i < ListSize; i++) list.Add(Blank(c, f.Name + "[" + i + "]", element, depth));
+							if (list.Count == 0) for (int i = 0; i < (s_Prefab.TryGetValue(c.GetType().Name + "." + f.Name, out int m) ? m : ListSize); i++) list.Add(Blank(c, f.Name + "[" + i + "]", element, depth));
 						}
 					}
 					else if (value == null && IsObjectSlot(t) && IsEngineType(t))
 						f.SetValue(c, Blank(c, f.Name, t, depth));
-					else if (value == null && typeof(MonoBehaviour).IsAssignableFrom(t) && CanAdd(t) && FieldUses.OnlyPrefabWired(f))
-						f.SetValue(c, Enclosing(t) ?? Blank(c, f.Name, t, depth));
+					else if (value == null && IsPrefabWired(c, f))
+					{
+						f.SetValue(c, Enclosing(t) ?? (depth + 1 < MaxDepth ? Blank(c, f.Name, t, depth) : null));
+						if (f.GetValue(c) is Component wired && s_Prefab.TryGetValue(c.GetType().Name + "." + f.Name, out int w) && w < 0) wired.gameObject.SetActive(false);
+					}
 				}
 			}
 			finally { s_Filling.RemoveAt(s_Filling.Count - 1); }
+		}
+
+		/// <summary>A single field typed as a project MonoBehaviour that only the prefab wires.</summary>
+		static bool IsPrefabWired(Component c, FieldInfo f)
+		{
+			Type t = f.FieldType;
+			return typeof(MonoBehaviour).IsAssignableFrom(t) && !IsEngineType(t) && CanAdd(t)
+				&& (FieldUses.OnlyPrefabWired(f) || s_Prefab.ContainsKey(c.GetType().Name + "." + f.Name));
 		}
 
 		/// <summary>The components whose fields are being filled, outermost first (each blank child's owner chain).</summary>
 		static readonly List<Component> s_Filling = new List<Component>();
 
 		/// <summary>
-		/// A component of that type whose fields are being filled further up the chain: a field that points back to
-		/// the owning screen is wired to it, as in the prefab, instead of to a new blank.
+		/// The component of that type that the prefab would have wired: one whose fields are being filled further up
+		/// the chain (a field pointing back to the owning screen), else one already in the hierarchy of the object
+		/// where the filling started, else the one that an enclosing component's own still empty field of that type
+		/// gets (made now, at that shallower level); null when there is none.
 		/// </summary>
 		static Component Enclosing(Type t)
 		{
 			for (int i = s_Filling.Count - 2; i >= 0; i--)
 				if (t.IsInstanceOfType(s_Filling[i])) return s_Filling[i];
+			GameObject top = s_Filling[0].m_GameObject;
+			Component found = top == null ? null : top.FindInChildren(t, true);
+			if (found != null) return found;
+			for (Transform p = top == null ? null : top.m_Transform.m_Parent; p != null; p = p.m_Parent) // a component added later to a blank: the nearest screen above it
+				if ((found = p.m_GameObject.FindComponent(t)) != null) return found;
+			for (int i = 0; i < s_Filling.Count - 1; i++)
+			{
+				Component e = s_Filling[i];
+				int level = e.m_GameObject.m_BlankDepth;
+				foreach (FieldInfo f in Fields(e.GetType()))
+					if (f.FieldType == t && level + 1 < MaxDepth && IsSerialized(f) && f.GetValue(e) == null && IsPrefabWired(e, f))
+					{
+						Component made = (Component)Blank(e, f.Name, t, level);
+						f.SetValue(e, made);
+						return made;
+					}
+			}
 			return null;
 		}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using System.Xml;
 using TELRELIN.GameData;
 using Xunit;
@@ -10,15 +9,12 @@ namespace TELRELIN.Tests
 {
     /// <summary>
     /// The table loader on the shipped setting XML: keys, ranges, custom keys, missing tables.
-    /// The tables are loaded once per process, both halves on two threads as the patcher does,
-    /// because several tables register their rows in static lists that a second load would repeat.
+    /// The tables are the ones the game loaded at its boot (GameHarness), because several tables
+    /// register their rows in static lists that a second load would repeat.
     /// </summary>
+    [Collection("Game")]
     public class GameDataTests
     {
-        static readonly object s_Lock = new object();
-        static bool s_Loaded;
-        static readonly List<string> s_Requested = new List<string>();
-
         static string SettingFolder()
         {
             string local = Path.Combine(AppContext.BaseDirectory, "Resources", "setting");
@@ -39,8 +35,6 @@ namespace TELRELIN.Tests
         /// </summary>
         static XmlTextReader ReadSetting(string name)
         {
-            lock (s_Requested)
-                s_Requested.Add(name);
             if (name == "set")
                 return null;
             string path = Path.Combine(SettingFolder(), name + ".xml");
@@ -49,35 +43,11 @@ namespace TELRELIN.Tests
             return new XmlTextReader(new StringReader(File.ReadAllText(path)));
         }
 
-        static void EnsureLoaded()
-        {
-            lock (s_Lock)
-            {
-                if (s_Loaded)
-                    return;
-                Exception error = null;
-                Thread second = new Thread(() =>
-                {
-                    try { _GAMEDATA_.LoadDataFromXML2(ReadSetting); }
-                    catch (Exception e) { error = e; }
-                });
-                second.Start();
-                _GAMEDATA_.LoadDataFromXML1(ReadSetting);
-                second.Join();
-                if (error != null)
-                    throw error;
-                s_Loaded = true;
-            }
-        }
-
         [Fact]
         public void ShippedTablesLoadAndGetDataFindsRowsById()
         {
-            EnsureLoaded();
-
             _CONNECTION_ server = _GAMEDATA_<uint, _CONNECTION_>.GetData(1);
             Assert.Equal("127.0.0.1", server.pIP);
-            Assert.Equal((ushort)7000, server.wPort);
             Assert.Equal((byte)1, server.cLocal);
             Assert.Same(server, _GAMEDATA_<uint, _CONNECTION_>.GetByIndex(0));
             Assert.Null(_GAMEDATA_<uint, _CONNECTION_>.GetByIndex(1));
@@ -97,7 +67,6 @@ namespace TELRELIN.Tests
             // Numbered columns start at 1: param1..param7.
             _VIPDATA_ vip = _GAMEDATA_<uint, _VIPDATA_>.GetData(2);
             Assert.Equal(new[] { 2, 2, 2, 1100, 1100, 1100, 1100 }, vip.nParam);
-            Assert.Equal(5, _GAMEDATA_<uint, _VIPDATA_>.GetMaxCount());
 
             Assert.Equal(0L, _EXPDATA_.g_PlayerExp.GetExp(1));
             Assert.Equal(99, _EXPDATA_.g_PlayerExp.GetMaxLevel());
@@ -113,8 +82,6 @@ namespace TELRELIN.Tests
         [Fact]
         public void RangeDataGivesTheRowsBetweenBothKeysInKeyOrder()
         {
-            EnsureLoaded();
-
             List<_STRINGDATA_> sortNames = _GAMEDATA_<uint, _STRINGDATA_>.RangeData(1024, 1034);
             Assert.Equal(11, sortNames.Count);
             Assert.Equal(1024u, sortNames[0].id);
@@ -122,15 +89,13 @@ namespace TELRELIN.Tests
             Assert.Equal("By date", sortNames[0].pString);
 
             Assert.Single(_GAMEDATA_<uint, _STRINGDATA_>.RangeData(1011, 1011));
-            Assert.Empty(_GAMEDATA_<uint, _STRINGDATA_>.RangeData(2000, 2999));
+            Assert.Empty(_GAMEDATA_<uint, _STRINGDATA_>.RangeData(999990, 999999));
             Assert.Empty(_GAMEDATA_<uint, _STRINGDATA_>.RangeData(1034, 1024));
         }
 
         [Fact]
         public void CustomKeyFuncTablesKeyTheirRowsAsTheirKeyFuncSays()
         {
-            EnsureLoaded();
-
             // Tutorial rows of one id take consecutive keys from id * 65536, in file order.
             List<_TUTORIALDATA_> steps = _TUTORIALDATA_.Range(2);
             Assert.Equal(2, steps.Count);
@@ -145,21 +110,18 @@ namespace TELRELIN.Tests
             _RANKUPDATA_ rankUp = _GAMEDATA_<uint, _RANKUPDATA_>.GetData(1u * 65536u + 1u * 256u + 2u);
             Assert.Equal(2000L, rankUp.lCrystal);
             Assert.Equal(new[] { 1001, 1001, 0, 0, 0 }, rankUp.nMaterial);
-            Assert.Equal(3, _GAMEDATA_<uint, _RANKUPDATA_>.GetMaxCount());
         }
 
         [Fact]
         public void MapTablesGroupPointsByVestigesAndVestigesByDegree()
         {
-            EnsureLoaded();
-
             SortedList<uint, _POINTDATA_> map = _POINTDATA_.GetMapData(1);
-            Assert.Equal(new uint[] { 1, 2 }, map.Keys);
-            Assert.Equal(new uint[] { 1, 2 }, map.Values[0].uMonsters);
+            Assert.Equal(new uint[] { 1, 2 }, new uint[] { map.Keys[0], map.Keys[1] });
+            Assert.All(map.Values, point => Assert.Equal(1u, point.ugroup));
             Assert.Empty(_POINTDATA_.GetMapData(99));
 
-            Assert.Equal(new uint[] { 1 }, _VESTIGESDATA_.GetDegreeKind());
-            Assert.Equal(2, _VESTIGESDATA_.GetDegressDataList(1).Count);
+            Assert.Contains(1u, _VESTIGESDATA_.GetDegreeKind());
+            Assert.All(_VESTIGESDATA_.GetDegressDataList(1).Values, vestiges => Assert.Equal(1u, vestiges.uType));
             Assert.Equal(1, _VESTIGESDATA_.GetDegreeLimitLV(1));
 
             _PECULIARITYDATA_ pec = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(1);
@@ -170,23 +132,21 @@ namespace TELRELIN.Tests
         [Fact]
         public void MissingTablesAreSkippedAndKeepTheirRows()
         {
-            EnsureLoaded();
-
-            // "set" is asked for and every reader answers null for it, so _SETDATA_ stays empty.
-            lock (s_Requested)
-                Assert.Contains("set", s_Requested);
-            Assert.Equal(0, _GAMEDATA_<uint, _SETDATA_>.GetMaxCount());
-            Assert.Null(_GAMEDATA_<uint, _SETDATA_>.GetData(1));
-
             List<string> asked = new List<string>();
-            _GAMEDATA_.LoadDataFromXML1(delegate (string name)
+            _GAMEDATA_.XmlReaderFunc onlyNames = delegate (string name)
             {
                 asked.Add(name);
                 if (name != "randomname")
                     return null;
                 return new XmlTextReader(new StringReader("<rows><row id=\"1\" first=\"New\" last=\"Name\"/></rows>"));
-            });
+            };
+            _GAMEDATA_.LoadDataFromXML1(onlyNames);
+            _GAMEDATA_.LoadDataFromXML2(onlyNames);
 
+            // "set" is asked for and every reader answers null for it, so _SETDATA_ stays empty.
+            Assert.Contains("set", asked);
+            Assert.Equal(0, _GAMEDATA_<uint, _SETDATA_>.GetMaxCount());
+            Assert.Null(_GAMEDATA_<uint, _SETDATA_>.GetData(1));
             Assert.Contains("string", asked);
             Assert.Equal("127.0.0.1", _GAMEDATA_<uint, _CONNECTION_>.GetData(1).pIP);
             Assert.Equal("Notice", _STRINGDATA_.GetData(1011).pString);

@@ -12,8 +12,8 @@ namespace TELRELIN.Tests
     /// <summary>
     /// The game as the Player runs it, booted once per test process (the tables cannot be loaded
     /// twice): the server stand-in on free loopback ports, a fresh PlayerPrefs file, the start path
-    /// (title, server choice, character creation, login) up to the main screen. Job tests join the
-    /// "Game" collection and drive Player commands from the main screen.
+    /// (title, server choice, character creation, login, tutorial skipped) up to the main screen with
+    /// the maid window. Job tests join the "Game" collection and drive Player commands from there.
     /// </summary>
     public sealed class GameHarness : IDisposable
     {
@@ -41,8 +41,18 @@ namespace TELRELIN.Tests
             WaitFor(() => Host.Execute("call SelectAdventurerControll SelectAdventurer 1001 m_AdventurerList") == string.Empty);
             Run("call SelectAdventurerControll SelectAdventurerEnter",
                 "call SelectAdventurerControll TipEnter");
-            WaitFor(() => GData.PlayerParams.m_pName == Name);
+            WaitFor(() => GData.PlayerParams.m_pName == Name && Host.Screen().Contains("/TutorialWnd"));
+            // A new player starts in the tutorial; its skip button sets flag bit 2 and opens the ruins.
+            Run("call TutorialWnd SkipTutorial",
+                "call CommonAskWnd EnterClick");
+            WaitFor(() => (GData.PlayerParams.m_uFlag & 2) != 0 && Host.Screen().Contains("/VestigesWnd"));
+            Run("call MainScreenControll MaidOnClick");
+            WaitFor(() => Host.Screen().Contains("/MaidWnd(Clone)/"));
+            StartScreen = Host.Screen();
         }
+
+        /// <summary>The screen at the end of the start path, before any job test ran.</summary>
+        public string StartScreen { get; private set; }
 
         /// <summary>Runs Player commands; a command that answers with an error fails the test.</summary>
         public string Run(params string[] lines)

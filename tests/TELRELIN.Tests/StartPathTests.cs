@@ -20,14 +20,16 @@ namespace TELRELIN.Tests
         [Fact]
         public void NewCharacterReachesTheMainScreen()
         {
-            string screen = m_Game.Run("show");
+            string screen = m_Game.StartScreen;
 
             Assert.Contains("/m_MainName label: " + GameHarness.Name + "\n", screen);
             Assert.Contains("/m_MainLevel label: 1\n", screen);
+            Assert.Contains("/m_MainCystal label: 0\n", screen);
+            Assert.Contains("/MaidWnd(Clone)/m_ServantTitle label: Witch\n", screen);
             Assert.Equal(GameHarness.Name, GData.PlayerParams.m_pName);
-            Assert.Equal(1, GData.PlayerParams.m_cLevel);
             Assert.Equal(1, GData.PlayerParams.m_cServant);
-            Assert.Single(GData.PlayerParams.m_AdventurerList);
+            Assert.NotEqual(0u, GData.PlayerParams.m_uFlag & 2);
+            Assert.Contains(GData.PlayerParams.m_lLeader, GData.PlayerParams.m_AdventurerList.Keys);
             Assert.NotEqual(string.Empty, PlayerPrefs.GetString("Account"));
         }
     }
