@@ -254,7 +254,8 @@ public class PatcherMainObject : MonoBehaviour
             return null;
         }));
         this.m_LoadSettingThread = secondThread;
-        this.m_LoadSettingThread.Priority = ThreadPriority.Highest;
+        // The second loader may already have ended; this runtime refuses a dead thread's priority.
+        try { this.m_LoadSettingThread.Priority = ThreadPriority.Highest; } catch (ThreadStateException) { }
     }
 
     private void LoadDataTheard2(object obj)

@@ -12,11 +12,6 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		/// <summary>
-		/// Runs a player can start in a day before buying more (the client shows 5 minus the count).
-		/// </summary>
-		public const int ExploreRunsPerDay = 5;
-
 		partial void RegisterExploreHandlers()
 		{
 			On<C2M_AdventurerGoExplore>(C2M_AdventurerGoExplore);
@@ -28,6 +23,18 @@ namespace GameServer
 			On<C2M_GetPVPEnemyData>(C2M_GetPVPEnemyData);
 			On<C2M_PVPRefreshEnemy>(C2M_PVPRefreshEnemy);
 			On<C2M_PVPResume>(C2M_PVPResume);
+
+			On<C2M_RequestTerritory>(C2M_RequestTerritory);
+			On<C2M_RequestMember>(C2M_RequestMember);
+			On<C2M_GetTerritoryResult>(C2M_GetTerritoryResult);
+
+			// C2M_GetGuild, which the boss call starts with, is answered by the friend tab's file.
+			On<C2M_CallBoss>(C2M_CallBoss);
+			On<C2M_GetBoss>(C2M_GetBoss);
+			On<C2M_CheckBoss>(C2M_CheckBoss);
+			On<C2M_AddTeamBossPoint>(C2M_AddTeamBossPoint);
+			On<C2M_GetTeamBossAward>(C2M_GetTeamBossAward);
+			On<C2M_SaveTeamBossAward>(C2M_SaveTeamBossAward);
 
 			// The vestiges file answers battles (C2M_CreateBattle, C2M_BattleResult); the arena's
 			// point and its results are taken here first, every other battle goes on to it.
@@ -64,6 +71,11 @@ namespace GameServer
 				CreatePVPBattle(session, request);
 				return true;
 			}
+			if (MapType(request.uPoint) == 39)
+			{
+				CreateTerritoryBattle(session, request);
+				return true;
+			}
 			return false;
 		}
 
@@ -76,6 +88,11 @@ namespace GameServer
 			if (battle != null && battle.bPVPMode)
 			{
 				PVPBattleResult(session, request);
+				return true;
+			}
+			if (battle != null && MapType(battle.point) == 39)
+			{
+				TerritoryBattleResult(session, request);
 				return true;
 			}
 			return false;
@@ -323,7 +340,7 @@ namespace GameServer
 		{
 			Player player = session.Player;
 			Player enemy = Store.FindPVP(player.PVP.lEnemyID);
-			if (enemy == null || PVPTeam(player)[0] == null)
+			if (enemy == null || PVPTeam(player)[0] == null || PVPEnemyTeam(enemy) == null)
 				return;
 			M2C_DB_PVPINFO_DATA info = player.PVP;
 			if (new DateTime(info.lPVPTimesTime).Date != DateTime.Now.Date)
@@ -338,7 +355,7 @@ namespace GameServer
 			reply.seed = m_SeedRandom.Next();
 			reply.bPVPMode = true;
 			reply.adventurers = Array.FindAll(PVPTeam(player), a => a != null);
-			reply.enemys = Array.ConvertAll(PVPTeam(enemy), a => a ?? new M2C_DB_ADVENTURER_DATA());
+			reply.enemys = PVPEnemyTeam(enemy);
 			reply.ActivityData = new DB_ACTIVITY_DATA();
 			player.Battle = reply;
 			player.BattleMate = null;
@@ -376,7 +393,7 @@ namespace GameServer
 			log.uID = (uint)Store.NewID();
 			log.lPlayerID = info.lPlayerID;
 			log.pEnemyName = enemy != null ? enemy.Name : string.Empty;
-			log.pEnemyMember = string.Join(",", Array.ConvertAll(Array.FindAll(battle.enemys, a => a.uAdventurerID != 0), a => a.uAdventurerID + "-" + a.cLevel));
+			log.pEnemyMember = string.Join(",", Array.ConvertAll(battle.enemys, a => a.uAdventurerID + "-" + a.cLevel));
 			log.cBonus = bonus;
 			log.lUpdateTime = DateTime.Now.Ticks;
 			player.PVPLog.Insert(0, log);
@@ -425,14 +442,37 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The opponent's side of a battle: the client shows three enemies, so empty slots of the
+		/// arena team are filled with the opponent's other adventurers, the leader first. Null
+		/// when the opponent has fewer than three.
+		/// </summary>
+		public static M2C_DB_ADVENTURER_DATA[] PVPEnemyTeam(Player player)
+		{
+			M2C_DB_ADVENTURER_DATA[] team = PVPTeam(player);
+			List<M2C_DB_ADVENTURER_DATA> others = player.Adventurers.FindAll(a => Array.IndexOf(team, a) < 0);
+			others.Sort((x, y) => (y.lUniqueID == player.Leader).CompareTo(x.lUniqueID == player.Leader));
+			for (int i = 0; i < team.Length; i++)
+			{
+				if (team[i] != null)
+					continue;
+				if (others.Count == 0)
+					return null;
+				team[i] = others[0];
+				others.RemoveAt(0);
+			}
+			return team;
+		}
+
+		/// <summary>
 		/// The opponent is kept in the player's record (lEnemyID) until the fight.
 		/// </summary>
 		private M2C_GetPVPEnemyData FindEnemy(Player player, byte cType)
 		{
+			Store.SeedArena();
 			Player found = null;
 			foreach (Player other in Store.Accounts.Values)
 			{
-				if (other == player || other.Name == string.Empty || PVPTeam(other)[0] == null)
+				if (other == player || other.Name == string.Empty || PVPEnemyTeam(other) == null)
 					continue;
 				if (found == null
 					|| (cType == 1 && other.PVP.uScore > found.PVP.uScore)
@@ -450,13 +490,13 @@ namespace GameServer
 				reply.playerPVPData = player.PVP;
 				return reply;
 			}
-			M2C_DB_ADVENTURER_DATA[] team = PVPTeam(found);
+			M2C_DB_ADVENTURER_DATA[] team = PVPEnemyTeam(found);
 			player.PVP.lEnemyID = found.PVP.lPlayerID;
 			reply.nResult = 1;
 			reply.nEnemyRank = PVPRank(found);
 			reply.uEnemyPecu = team[0].uPecuiliarity;
 			reply.pEnemyName = found.Name;
-			reply.uEnemyAdventurerID = Array.ConvertAll(team, a => a != null ? a.uAdventurerID : 0u);
+			reply.uEnemyAdventurerID = Array.ConvertAll(team, a => a.uAdventurerID);
 			reply.playerPVPData = player.PVP;
 			reply.enemyPVPData = found.PVP;
 			return reply;
@@ -472,10 +512,355 @@ namespace GameServer
 			return cRefreshTimes <= 2 ? 0 : cRefreshTimes <= 5 ? cost : cRefreshTimes <= 8 ? cost * 2 : cost * 3;
 		}
 		#endregion
+
+		#region Territory
+		/// <summary>
+		/// The first territory map (degree 39); M2C_RequestTerritory lists the maps from it in id order.
+		/// </summary>
+		public const uint FirstTerritory = 2001;
+
+		/// <summary>
+		/// Each territory map from 2001 on: who holds it, the player's guild's score there and the
+		/// leading score.
+		/// </summary>
+		private void C2M_RequestTerritory(Session session, C2M_RequestTerritory request)
+		{
+			Player player = session.Player;
+			LoadBattleTables();
+			SortedList<uint, _VESTIGESDATA_> maps = _VESTIGESDATA_.GetDegressDataList(39);
+			List<M2C_TerritoryData> datas = new List<M2C_TerritoryData>();
+			for (uint id = FirstTerritory; maps != null && maps.Count > 0 && id <= maps.Keys[maps.Count - 1]; id++)
+			{
+				M2C_TerritoryData data = new M2C_TerritoryData();
+				Store.Territory territory = Store.TerritoryOf(id);
+				M2C_DB_GUILD_DATA owner = Store.FindGuild(territory.Owner());
+				if (owner != null)
+				{
+					data.pOwnGuildName = owner.pName;
+					data.uOwnGuildPic = owner.uPic;
+				}
+				data.nSelfScore = territory.Score(player.Member.lGuildID);
+				data.nLeadScore = territory.Score(territory.Owner());
+				datas.Add(data);
+			}
+			M2C_RequestTerritory reply = new M2C_RequestTerritory();
+			reply.territoryDatas = datas.ToArray();
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The other members of the player's guild with their leaders, to fight beside.
+		/// </summary>
+		private void C2M_RequestMember(Session session, C2M_RequestMember request)
+		{
+			Player player = session.Player;
+			List<Player> members = new List<Player>();
+			foreach (Player other in Store.Accounts.Values)
+			{
+				if (other != player && player.Member.lGuildID != 0 && other.Member.lGuildID == player.Member.lGuildID && other.Member.cType != 0 && Leader(other) != null)
+					members.Add(other);
+			}
+			M2C_RequestMember reply = new M2C_RequestMember();
+			reply.pName = members.ConvertAll(p => p.Name).ToArray();
+			reply.pInviteID = members.ConvertAll(p => p.InviteId).ToArray();
+			reply.cLevel = members.ConvertAll(p => p.Level).ToArray();
+			reply.lLoginTime = members.ConvertAll(p => 0L).ToArray();
+			reply.cType = members.ConvertAll(p => p.Member.cType).ToArray();
+			reply.adventurers = members.ConvertAll(p => Leader(p)).ToArray();
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The degree (vestiges type) of the point's map, 0 for an unknown point.
+		/// </summary>
+		private static uint MapType(uint uPoint)
+		{
+			LoadBattleTables();
+			_POINTDATA_ point = _GAMEDATA_<uint, _POINTDATA_>.GetData(uPoint);
+			_VESTIGESDATA_ map = point == null ? null : _GAMEDATA_<uint, _VESTIGESDATA_>.GetData(point.ugroup);
+			return map == null ? 0 : map.uType;
+		}
+
+		/// <summary>
+		/// A territory point's battle, as a vestiges point's (the team, a guild member's leader
+		/// beside it, a new seed, the energy spent); own is -1 when the player's guild holds the
+		/// map, which makes it a TerritoryBattle.
+		/// </summary>
+		private void CreateTerritoryBattle(Session session, C2M_CreateBattle request)
+		{
+			Player player = session.Player;
+			_POINTDATA_ point = _GAMEDATA_<uint, _POINTDATA_>.GetData(request.uPoint);
+			List<M2C_DB_ADVENTURER_DATA> team = new List<M2C_DB_ADVENTURER_DATA>();
+			M2C_DB_ADVENTURER_DATA member = TeamMember(player, request.nTeam * 2);
+			if (member != null)
+				team.Add(member);
+			member = TeamMember(player, request.nTeam * 2 + 1);
+			if (member != null)
+				team.Add(member);
+			Player mate = string.IsNullOrEmpty(request.pInvite) ? null : Store.FindInvite(request.pInvite);
+			if (mate != null && (mate.Member.lGuildID != player.Member.lGuildID || Leader(mate) == null))
+				mate = null;
+			if (mate != null)
+				team.Insert(Math.Min(1, team.Count), Leader(mate));
+
+			M2C_CreateBattle reply = new M2C_CreateBattle();
+			reply.point = request.uPoint;
+			reply.seed = m_SeedRandom.Next();
+			reply.adventurers = team.ToArray();
+			reply.ActivityData = new DB_ACTIVITY_DATA();
+			reply.own = player.Member.lGuildID != 0 && Store.TerritoryOf(point.ugroup).Owner() == player.Member.lGuildID ? -1 : 0;
+			player.Battle = reply;
+			player.BattleMate = mate;
+			player.EnergyReference = player.EnergyReference.AddSeconds(point.uEnergy * Player.EnergySecondsPerPoint);
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// Replays the territory battle; a win adds the point's territory score to the guild's
+		/// score on the map and to the member's own.
+		/// </summary>
+		private void TerritoryBattleResult(Session session, C2M_BattleResult request)
+		{
+			Player player = session.Player;
+			M2C_CreateBattle battle = player.Battle;
+			player.Battle = null;
+			_POINTDATA_ point = _GAMEDATA_<uint, _POINTDATA_>.GetData(battle.point);
+			List<BattleAI.DropResult> drops;
+			bool win = Replay(point, battle, player, request.cOrders, out drops);
+
+			M2C_BattleResult reply = new M2C_BattleResult();
+			reply.degree = 39;
+			reply.ugroup = point.ugroup;
+			if (win && player.Member.lGuildID != 0)
+			{
+				Store.Territory territory = Store.TerritoryOf(point.ugroup);
+				territory.Scores[player.Member.lGuildID] = territory.Score(player.Member.lGuildID) + point.nTerritoryScore;
+				player.Member.nTerritoryScore += point.nTerritoryScore;
+				reply.nTerritoryScore = point.nTerritoryScore;
+			}
+			reply.PlayerData = player.FullSelfData();
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The guild's territory: the first map it holds (0 for none), since when, and its total
+		/// score over all maps.
+		/// </summary>
+		private void C2M_GetTerritoryResult(Session session, C2M_GetTerritoryResult request)
+		{
+			M2C_DB_GUILD_DATA guild = Store.FindGuild(request.lGuildID);
+			M2C_GetTerritoryResult reply = new M2C_GetTerritoryResult();
+			reply.pGuildName = guild != null ? guild.pName : string.Empty;
+			reply.lOccupyTime = DateTime.Now.Ticks;
+			foreach (KeyValuePair<uint, Store.Territory> item in Store.Territories)
+			{
+				reply.nGuildScore += item.Value.Score(request.lGuildID);
+				if (reply.uTerritory == 0 && request.lGuildID != 0 && item.Value.Owner() == request.lGuildID)
+				{
+					reply.uTerritory = item.Key;
+					reply.lOccupyTime = item.Value.OccupyTime.Ticks;
+				}
+			}
+			session.Send(reply);
+		}
+		#endregion
+
+		#region Team boss
+		/// <summary>
+		/// Boss fights a member has each day, and the most that can be bought on top.
+		/// </summary>
+		public const byte TeamBossPointsPerDay = 3;
+		public const byte TeamBossPointBuys = 5;
+
+		/// <summary>
+		/// The guild pays the point's contribution and the boss appears; a guild that cannot pay
+		/// gets a boss without a point, which the client reports as a failed call.
+		/// </summary>
+		private void C2M_CallBoss(Session session, C2M_CallBoss request)
+		{
+			Player player = session.Player;
+			LoadBattleTables();
+			M2C_DB_GUILD_DATA guild = Store.FindGuild(player.Member.lGuildID);
+			_POINTDATA_ point = _GAMEDATA_<uint, _POINTDATA_>.GetData(request.uPoint);
+			M2C_CallBoss reply = new M2C_CallBoss();
+			if (guild != null && guild.lUniqueID == request.lGuildID && player.Member.cType > 3 && point != null && guild.uContribution >= point.uContribution)
+			{
+				guild.uContribution -= point.uContribution;
+				reply.Boss.lCreateTime = Math.Max(DateTime.Now.Ticks, Store.TeamBosses.Count > 0 ? Store.TeamBosses[Store.TeamBosses.Count - 1].Boss.lCreateTime + 1 : 0);
+				reply.Boss.uPoint = point.id;
+				Store.TeamBosses.Add(new Store.TeamBoss { GuildID = guild.lUniqueID, Boss = reply.Boss });
+			}
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The guild's bosses that are still alive.
+		/// </summary>
+		private void C2M_GetBoss(Session session, C2M_GetBoss request)
+		{
+			M2C_GetBoss reply = new M2C_GetBoss();
+			reply.TeamBosses = Store.TeamBosses.FindAll(b => b.GuildID == session.Player.Member.lGuildID && b.GuildID != 0 && b.IsAlive()).ConvertAll(b => b.Boss).ToArray();
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The boss as it stands now, before a member fights it (only with a fight left today).
+		/// </summary>
+		private void C2M_CheckBoss(Session session, C2M_CheckBoss request)
+		{
+			Player player = session.Player;
+			Store.TeamBoss boss = Store.TeamBosses.Find(b => b.GuildID == player.Member.lGuildID && b.Boss.lCreateTime == request.lBossID);
+			if (boss == null || player.TeamBossPoints() == 0)
+				return;
+			M2C_CheckBoss reply = new M2C_CheckBoss();
+			reply.Boss = boss.Boss;
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// One more fight today for points: 50 for the first buy of the day, 50 more for each next.
+		/// </summary>
+		private void C2M_AddTeamBossPoint(Session session, C2M_AddTeamBossPoint request)
+		{
+			Player player = session.Player;
+			M2C_DB_GUILDMEMBER_DATA member = player.Member;
+			player.TeamBossPoints();
+			if (new DateTime(member.lTeamBossAddUpdateTime).Date != DateTime.Now.Date)
+				member.cTeamBossPoinAddTimes = 0;
+			long cost = (member.cTeamBossPoinAddTimes + 1) * 50;
+			if (member.cTeamBossPoinAddTimes >= TeamBossPointBuys || !player.SpendPoints(cost))
+				return;
+			member.cTeamBossPoinAddTimes++;
+			member.lTeamBossAddUpdateTime = DateTime.Now.Ticks;
+			member.cTeamBossPoint++;
+
+			M2C_AddTeamBossPoint reply = new M2C_AddTeamBossPoint();
+			reply.Member = member;
+			reply.lNeedPoint = cost;
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The member's finished boss fights, with what each gave.
+		/// </summary>
+		private void C2M_GetTeamBossAward(Session session, C2M_GetTeamBossAward request)
+		{
+			M2C_GetTeamBossAward reply = new M2C_GetTeamBossAward();
+			reply.MyBosses = session.Player.Member.MyTeamBosses;
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// Claims a finished fight once: the point's crystals and reputation, raised by the share
+		/// of the boss's life the member took as TeamBossAward shows it (over 5% x1.5, over 10%
+		/// x2, over 20% x2.5), and one new adventurer of the point's drop per egg.
+		/// </summary>
+		private void C2M_SaveTeamBossAward(Session session, C2M_SaveTeamBossAward request)
+		{
+			Player player = session.Player;
+			LoadBattleTables();
+			M2C_DB_MYTEAMBOSS fight = Array.Find(player.Member.MyTeamBosses, b => b.lCreateTime == request.lBossID);
+			_POINTDATA_ point = fight == null ? null : _GAMEDATA_<uint, _POINTDATA_>.GetData(fight.uPoint);
+			_MONSTERDATA_ boss = point == null ? null : _GAMEDATA_<uint, _MONSTERDATA_>.GetData(point.uBoss);
+			if (boss == null || fight.cGet != 0)
+				return;
+			float rate = (float)fight.lYourHurt / (float)boss.Attr.nMaxHP * 100;
+			float factor = rate > 20 ? 2.5f : rate > 10 ? 2f : rate > 5 ? 1.5f : 1f;
+			M2C_SaveTeamBossAward reply = new M2C_SaveTeamBossAward();
+			reply.uCrystal = (uint)(point.uOwnCrystal * factor);
+			reply.uReputation = (uint)(point.uOwnReputation * factor);
+			List<M2C_DB_ADVENTURER_DATA> eggs = new List<M2C_DB_ADVENTURER_DATA>();
+			for (int i = 0; i < fight.uEgg && point.nOwnDrop > 0; i++)
+				eggs.Add(Store.NewAdventurer(player, (uint)point.nOwnDrop));
+			reply.Adventurers = eggs.ToArray();
+			fight.cGet = 1;
+			player.Crystal += reply.uCrystal;
+			player.Reputation += reply.uReputation;
+			session.Send(reply);
+		}
+		#endregion
 	}
 
 	public partial class Store
 	{
+		/// <summary>
+		/// A boss a guild has called, until its life is taken.
+		/// </summary>
+		public class TeamBoss
+		{
+			public long GuildID;
+			public M2C_DB_TEAMBOSS Boss;
+
+			public bool IsAlive()
+			{
+				_POINTDATA_ point = _GAMEDATA_<uint, _POINTDATA_>.GetData(Boss.uPoint);
+				_MONSTERDATA_ monster = point == null ? null : _GAMEDATA_<uint, _MONSTERDATA_>.GetData(point.uBoss);
+				return monster != null && Boss.lTotalHurt < monster.Attr.nMaxHP;
+			}
+		}
+
+		public readonly List<TeamBoss> TeamBosses = new List<TeamBoss>();
+
+		/// <summary>
+		/// One territory map: each guild's score there; the highest holds it.
+		/// </summary>
+		public class Territory
+		{
+			public readonly Dictionary<long, int> Scores = new Dictionary<long, int>();
+			public DateTime OccupyTime = DateTime.Now;
+
+			public int Score(long lGuildID)
+			{
+				int score;
+				return Scores.TryGetValue(lGuildID, out score) ? score : 0;
+			}
+
+			/// <summary>
+			/// The guild with the highest score, 0 when nobody has scored.
+			/// </summary>
+			public long Owner()
+			{
+				long owner = 0;
+				foreach (KeyValuePair<long, int> item in Scores)
+				{
+					if (item.Value > Score(owner))
+						owner = item.Key;
+				}
+				return owner;
+			}
+		}
+
+		public readonly SortedList<uint, Territory> Territories = new SortedList<uint, Territory>();
+
+		public Territory TerritoryOf(uint uMapID)
+		{
+			Territory territory;
+			if (!Territories.TryGetValue(uMapID, out territory))
+			{
+				territory = new Territory();
+				Territories.Add(uMapID, territory);
+			}
+			return territory;
+		}
+
+		public const string DuelistAccount = "duelist";
+
+		/// <summary>
+		/// Duelist, an arena regular with a team of three, so that a new player finds an
+		/// opponent. Created as C2A_CreateCharacter creates a player, on the first search.
+		/// </summary>
+		public void SeedArena()
+		{
+			if (Accounts.ContainsKey(DuelistAccount))
+				return;
+			Player duelist = CreatePlayer(DuelistAccount, "Duelist", 2, 1002, string.Empty);
+			duelist.Flag |= 2;
+			duelist.Level = 5;
+			M2C_DB_ADVENTURER_DATA[] team = { duelist.Adventurers[0], NewAdventurer(duelist, 1003), NewAdventurer(duelist, 1005) };
+			for (int i = 0; i < team.Length; i++)
+				team[i].uFlag |= Server.PVPFlags[i];
+		}
+
 		/// <summary>
 		/// The player whose arena id (M2C_DB_PVPINFO_DATA.lPlayerID) this is, or null.
 		/// </summary>
@@ -499,6 +884,19 @@ namespace GameServer
 		public DateTime ExploreRunDate;
 		public uint ExploreBuys;
 		public DateTime ExploreBuyDate;
+
+		/// <summary>
+		/// Today's boss fights left: a new day starts again at TeamBossPointsPerDay.
+		/// </summary>
+		public byte TeamBossPoints()
+		{
+			if (new DateTime(Member.lTeamBossUpdateTime).Date != DateTime.Now.Date)
+			{
+				Member.cTeamBossPoint = Server.TeamBossPointsPerDay;
+				Member.lTeamBossUpdateTime = DateTime.Now.Ticks;
+			}
+			return Member.cTeamBossPoint;
+		}
 
 		public void CountExploreRun()
 		{

@@ -72,11 +72,14 @@ namespace GameServer
 				return;
 			Player rival = CreatePlayer(RivalAccount, "Rival", 1, 1001, string.Empty);
 			rival.InviteId = rival.Member.pInviteCode = RivalInviteId;
+			// Both have played through the tutorial (flag bit 2).
+			rival.Flag |= 2;
 			rival.Level = 12;
 			rival.Crystal = 30000;
 			rival.Message = "Looking for strong friends.";
 			Player visitor = CreatePlayer(VisitorAccount, "Visitor", 2, 1001, string.Empty);
 			visitor.InviteId = visitor.Member.pInviteCode = VisitorInviteId;
+			visitor.Flag |= 2;
 			visitor.Level = 8;
 			M2C_DB_GUILD_DATA seekers = CreateGuild(rival, SeekersName, "We look for lost ruins.", 3);
 			seekers.uContribution = 2100;
@@ -139,6 +142,39 @@ namespace GameServer
 			player.Member.pName = player.Name;
 			player.Member.pInviteCode = player.InviteId;
 			CountMembers(lGuildID);
+		}
+
+		/// <summary>
+		/// The guild and its board go; every member and applicant is freed.
+		/// </summary>
+		public void DissolveGuild(M2C_DB_GUILD_DATA guild)
+		{
+			Guilds.Remove(guild);
+			GuildBoards.Remove(guild.lUniqueID);
+			foreach (Player other in Accounts.Values.Where(p => p.Member.lGuildID == guild.lUniqueID).ToList())
+				ClearMember(other);
+		}
+
+		/// <summary>
+		/// Writes on the guild's board: a new thread (lPostID 0, the post id becomes its own id)
+		/// or a reply to thread lPostID.
+		/// </summary>
+		public M2C_DB_GUILDMSG_DATA Post(Player player, long lGuildID, long lPostID, string pTitle, string pContent)
+		{
+			M2C_DB_GUILDMSG_DATA msg = new M2C_DB_GUILDMSG_DATA();
+			msg.lUniqueID = NewID();
+			msg.lPostID = lPostID == 0 ? msg.lUniqueID : lPostID;
+			msg.pPostName = player.Name;
+			msg.uPic = player.LeaderAdventurer().uAdventurerID;
+			msg.pPostTitle = pTitle;
+			msg.pPostContent = pContent;
+			msg.lPostTime = DateTime.Now.Ticks;
+			GuildBoards[lGuildID].Add(msg);
+			if (lPostID == 0)
+				player.Member.uPost++;
+			else
+				player.Member.uReply++;
+			return msg;
 		}
 
 		public void CountMembers(long lGuildID)
@@ -898,10 +934,7 @@ namespace GameServer
 			M2C_GuildDelete reply = new M2C_GuildDelete();
 			if (guild != null && IsManager(player, request.lGuildID, 4))
 			{
-				Store.Guilds.Remove(guild);
-				Store.GuildBoards.Remove(guild.lUniqueID);
-				foreach (Player other in Store.Accounts.Values.Where(p => p.Member.lGuildID == guild.lUniqueID).ToList())
-					Store.ClearMember(other);
+				Store.DissolveGuild(guild);
 				reply.bIsSuccess = true;
 				reply.Guild = guild;
 			}
@@ -945,21 +978,8 @@ namespace GameServer
 				FriendNote(session, "This post no longer exists.");
 				return;
 			}
-			M2C_DB_GUILDMSG_DATA msg = new M2C_DB_GUILDMSG_DATA();
-			msg.lUniqueID = Store.NewID();
-			msg.lPostID = request.bIsPost ? msg.lUniqueID : request.lPostID;
-			msg.pPostName = player.Name;
-			msg.uPic = player.LeaderAdventurer().uAdventurerID;
-			msg.pPostTitle = request.pTitle;
-			msg.pPostContent = request.pContent;
-			msg.lPostTime = DateTime.Now.Ticks;
-			board.Add(msg);
-			if (request.bIsPost)
-				player.Member.uPost++;
-			else
-				player.Member.uReply++;
 			M2C_PostGuildMsg reply = new M2C_PostGuildMsg();
-			reply.GuildMsg = msg;
+			reply.GuildMsg = Store.Post(player, request.lGuildID, request.bIsPost ? 0 : request.lPostID, request.pTitle, request.pContent);
 			session.Send(reply);
 		}
 

@@ -384,14 +384,21 @@ namespace GameServer
 	public partial class Store
 	{
 		/// <summary>
-		/// The notices on the news board when the server starts.
+		/// The id of the newest notice on the board when the server starts. A new player has read
+		/// the board up to it, so the maid window opens the news by itself only for notices posted
+		/// later.
+		/// </summary>
+		public const long StartNewsID = 2;
+
+		/// <summary>
+		/// The notices on the news board when the server starts, ids 1 to StartNewsID.
 		/// </summary>
 		public void AddStartNews()
 		{
 			if (News.Count > 0)
 				return;
 			News.Add(NewNotice(1, "Welcome", "The town gate is open. Speak to your servant to begin.", 1));
-			News.Add(NewNotice(2, "Maintenance", "The server rests for one hour every Monday morning.", 2));
+			News.Add(NewNotice(StartNewsID, "Maintenance", "The server rests for one hour every Monday morning.", 2));
 		}
 
 		/// <summary>
@@ -460,6 +467,14 @@ namespace GameServer
 
 	public partial class Player
 	{
+		/// <summary>
+		/// A new player has read the notices that were on the board when the server started.
+		/// </summary>
+		public Player()
+		{
+			Government = Store.StartNewsID;
+		}
+
 		/// <summary>
 		/// The id of the newest mail on the player's own board that the player has read.
 		/// </summary>

@@ -1,6 +1,5 @@
 // Stand-in for the game's map server: the shop tab's requests (points, store receipts, crystal exchange, draws, energy refill, adventurer room).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using TELRELIN.GameData;
@@ -32,6 +31,11 @@ namespace GameServer
 		/// </summary>
 		public const uint NoteFailed = 38;
 
+		/// <summary>
+		/// The gift code that gives the free points and reputation the shop's jobs spend.
+		/// </summary>
+		public const string ShopGiftCode = "SHOP";
+
 		private readonly System.Random m_DrawRandom = new System.Random();
 
 		partial void RegisterShopHandlers()
@@ -42,6 +46,10 @@ namespace GameServer
 			On<C2M_DrawCard>(C2M_DrawCard);
 			On<C2M_EnergyResume>(C2M_EnergyResume);
 			On<C2M_FenceExpand>(C2M_FenceExpand);
+
+			// A gift code (settings tab) with free points and reputation for the shop's jobs; the
+			// points are free ones, nothing here is ever paid.
+			Store.GiftCodes[ShopGiftCode] = new M2C_GetVItemForCardNo { uPoint = 1000, uReputation = 2200 };
 		}
 
 		/// <summary>

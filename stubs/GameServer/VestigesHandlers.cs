@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using TELRELIN.GameData;
-using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;
 

@@ -152,7 +152,9 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
+		/// <summary>The void calls made on Java objects, as "method(arg, arg)" (the device services asked for; nothing answers them).</summary>
+		public static readonly List<string> Calls = new List<string>();
+		public void Call(string methodName, params object[] args) { lock (Calls) Calls.Add(methodName + "(" + string.Join(", ", args) + ")"); }
 		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(); }

@@ -267,7 +267,7 @@ namespace UnityEngine
 		/// <summary>Arrays and lists of objects get this many blank children.</summary>
 		const int ListSize = 16;
 		/// <summary>What a prefab holds that the code does not show, by "Type.field": the length of an array or list it fills (instead of ListSize), or, for a single field, that the prefab wires it although the code also tests it for null (1; -1 when its object starts inactive).</summary>
-		static readonly Dictionary<string, int> s_Prefab = new Dictionary<string, int> { { "BattleWnd.m_Adventurers", 3 }, { "BattleWnd.m_Enemys", 3 }, { "BattleWnd.m_AdventurerOrders", 3 }, { "SallyControll.m_TeamData", 0 }, { "VestigesWndControll.m_SallyControll", 1 }, { "VestigesWndControll.m_GuildVestigesControl", -1 }, { "BattleWnd.m_CachedYouWin", -1 }, { "BattleWnd.m_CachedYouLose", -1 }, { "BattleWnd.m_CachedTerritoryYouWin", -1 }, { "BattleWnd.m_CachedTerritoryYouLose", -1 }, { "BattleWnd.m_CachedTeamBossBossNoDead", -1 }, { "BattleWnd.m_CachedYouWinCN", -1 }, { "BattleWnd.m_CachedYouLoseCN", -1 }, { "BattleWnd.m_CachedTerritoryYouWinCN", -1 }, { "BattleWnd.m_CachedTerritoryYouLoseCN", -1 }, { "BattleWnd.m_CachedTeamBossBossNoDeadCN", -1 }, { "MaidWndControll.m_AwardControl", 1 }, { "ShopWndControll.m_BuyPointControll", 1 }, { "BuyPointControll.m_MenuList", 0 }, { "CrystalChangeControll.m_MenuList", 0 }, { "AdventurerDelet.m_SelectAdventurer", 10 } };
+		static readonly Dictionary<string, int> s_Prefab = new Dictionary<string, int> { { "BattleWnd.m_Adventurers", 3 }, { "BattleWnd.m_Enemys", 3 }, { "BattleWnd.m_AdventurerOrders", 3 }, { "SallyControll.m_TeamData", 0 }, { "VestigesWndControll.m_SallyControll", 1 }, { "VestigesWndControll.m_GuildVestigesControl", -1 }, { "BattleWnd.m_CachedYouWin", -1 }, { "BattleWnd.m_CachedYouLose", -1 }, { "BattleWnd.m_CachedTerritoryYouWin", -1 }, { "BattleWnd.m_CachedTerritoryYouLose", -1 }, { "BattleWnd.m_CachedTeamBossBossNoDead", -1 }, { "BattleWnd.m_CachedYouWinCN", -1 }, { "BattleWnd.m_CachedYouLoseCN", -1 }, { "BattleWnd.m_CachedTerritoryYouWinCN", -1 }, { "BattleWnd.m_CachedTerritoryYouLoseCN", -1 }, { "BattleWnd.m_CachedTeamBossBossNoDeadCN", -1 }, { "BattleWnd.m_AwardTipSet", -1 }, { "MaidWndControll.m_AwardControl", 1 }, { "ShopWndControll.m_BuyPointControll", 1 }, { "BuyPointControll.m_MenuList", 0 }, { "CrystalChangeControll.m_MenuList", 0 }, { "AdventurerDelet.m_SelectAdventurer", 10 }, { "ItemListControll.m_SellItemCheckWnd", -1 } };
 		/// <summary>Project components on objects this many blank levels down keep their fields as they are.</summary>
 		const int MaxDepth = 4;
 		static readonly Assembly s_Engine = typeof(Object).Assembly;
@@ -380,8 +380,7 @@ namespace UnityEngine
 			GameObject top = s_Filling[0].m_GameObject;
 			Component found = top == null ? null : top.FindInChildren(t, true);
 			if (found != null) return found;
-			for (Transform p = top == null ? null : top.m_Transform.m_Parent; p != null; p = p.m_Parent) // a component added later to a blank: the nearest screen above it
-				if ((found = p.m_GameObject.FindComponent(t)) != null) return found;
+			if (top != null && top.m_Transform.m_Parent != null && (found = top.m_Transform.m_Parent.m_GameObject.FindComponent(t)) != null) return found; // a component added later to a blank: the screen it belongs to
 			for (int i = 0; i < s_Filling.Count - 1; i++)
 			{
 				Component e = s_Filling[i];

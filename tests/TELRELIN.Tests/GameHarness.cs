@@ -10,10 +10,12 @@ using Xunit;
 namespace TELRELIN.Tests
 {
     /// <summary>
-    /// The game as the Player runs it, booted once per test process (the tables cannot be loaded
-    /// twice): the server stand-in on free loopback ports, a fresh PlayerPrefs file, the start path
-    /// (title, server choice, character creation, login, tutorial skipped) up to the main screen with
-    /// the maid window. Job tests join the "Game" collection and drive Player commands from there.
+    /// The game as the Player runs it, booted afresh for each test class (a class fixture): the
+    /// server stand-in on free loopback ports, a fresh PlayerPrefs file, the start path (title,
+    /// server choice, character creation, login, tutorial skipped) up to the main screen with the
+    /// maid window. Job tests drive Player commands from there. The tables cannot be loaded twice in
+    /// one process, so a later boot keeps the ones loaded first: it starts with the Patch setting
+    /// type, for which GameMainObject loads no local XML.
     /// </summary>
     public sealed class GameHarness : IDisposable
     {
@@ -27,7 +29,8 @@ namespace TELRELIN.Tests
         {
             Server.Start(0, 0);
             Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
-            Host.Boot(new string[0]);
+            Host.Boot(s_Booted ? new[] { "g_SettingType=Patch" } : new string[0]);
+            s_Booted = true;
             _GAMEDATA_<uint, _CONNECTION_>.GetByIndex(0).wPort = (ushort)Server.AccountPort;
             Run("wait 0.5",
                 "call TitleControll OpenServerMenu",
@@ -54,6 +57,18 @@ namespace TELRELIN.Tests
         /// <summary>The screen at the end of the start path, before any job test ran.</summary>
         public string StartScreen { get; private set; }
 
+        /// <summary>
+        /// Back on the main screen with the maid window, where every job test starts, whatever the
+        /// test before it left open.
+        /// </summary>
+        public void Home()
+        {
+            if (Host.Screen().Contains("/MaidWnd(Clone)/"))
+                return;
+            Run("call MainScreenControll MaidOnClick");
+            WaitFor(() => Host.Screen().Contains("/MaidWnd(Clone)/"));
+        }
+
         /// <summary>Runs Player commands; a command that answers with an error fails the test.</summary>
         public string Run(params string[] lines)
         {
@@ -75,15 +90,16 @@ namespace TELRELIN.Tests
             Assert.True(condition(), "timed out; screen:\n" + Host.Screen());
         }
 
+        static bool s_Booted;
+
+        /// <summary>Ends this game: its scene is destroyed and its server stopped.</summary>
         public void Dispose()
         {
+            foreach (GameObject root in PlayerLoop.RootObjects())
+                UnityEngine.Object.Destroy(root);
+            PlayerLoop.RunFrame();
             Server.Stop();
             File.Delete(PrefsFile);
         }
-    }
-
-    [CollectionDefinition("Game")]
-    public class GameCollection : ICollectionFixture<GameHarness>
-    {
     }
 }

@@ -7,8 +7,7 @@ namespace TELRELIN.Tests
     /// The start path (title, server choice, character creation, account and map login) ends on the
     /// main screen with the new player's data.
     /// </summary>
-    [Collection("Game")]
-    public class StartPathTests
+    public class StartPathTests : IClassFixture<GameHarness>
     {
         readonly GameHarness m_Game;
 

@@ -483,7 +483,7 @@ namespace Oblefen.Tasks
 
             // The version is compared as lowercase hex text. On a mismatch the player is sent to
             // the update page.
-            if (GData.m_PatcherMainObject != null && ((ProtocolID)866883097).ToString("x") != GData.m_PatcherMainObject.m_ProtocolVersion)
+            if (GData.m_PatcherMainObject != null && ((ProtocolID)866883097).ToString("x").ToLower() != GData.m_PatcherMainObject.m_ProtocolVersion)
             {
                 CommonAskWnd.CreateCommonAskWnd(_GAMEDATA_<uint, _STRINGDATA_>.GetData(1011).pString, _GAMEDATA_<uint, _STRINGDATA_>.GetData(208).pString, OnProtocolVersionOK, OnProtocolVersionOK);
 
