@@ -62,7 +62,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A battle of the arena (point PVPPoint); false for any other point.
+		/// A battle of the arena (point PVPPoint), the territory or the team boss; false for any other point.
 		/// </summary>
 		private bool CreateSwitchedBattle(Session session, C2M_CreateBattle request)
 		{
@@ -76,11 +76,16 @@ namespace GameServer
 				CreateTerritoryBattle(session, request);
 				return true;
 			}
+			if (MapType(request.uPoint) == TeamBossType)
+			{
+				CreateTeamBossBattle(session, request);
+				return true;
+			}
 			return false;
 		}
 
 		/// <summary>
-		/// The result of an arena battle; false for any other battle.
+		/// The result of an arena, territory or team boss battle; false for any other battle.
 		/// </summary>
 		private bool SwitchedBattleResult(Session session, C2M_BattleResult request)
 		{
@@ -93,6 +98,11 @@ namespace GameServer
 			if (battle != null && MapType(battle.point) == 39)
 			{
 				TerritoryBattleResult(session, request);
+				return true;
+			}
+			if (battle != null && MapType(battle.point) == TeamBossType)
+			{
+				TeamBossBattleResult(session, request);
 				return true;
 			}
 			return false;
@@ -119,7 +129,7 @@ namespace GameServer
 
 			M2C_AdventurerGoExplore reply = new M2C_AdventurerGoExplore();
 			reply.adventurerData = adventurer;
-			reply.PlayerData = player.FullSelfData();
+			reply.PlayerData = Server.SelfData(player);
 			session.Send(reply);
 		}
 
@@ -207,7 +217,7 @@ namespace GameServer
 			player.ExploreRuns--;
 
 			M2C_ExploreResume reply = new M2C_ExploreResume();
-			reply.SelfData = player.FullSelfData();
+			reply.SelfData = Server.SelfData(player);
 			session.Send(reply);
 		}
 
@@ -305,7 +315,7 @@ namespace GameServer
 
 			M2C_PVPRefreshEnemy reply = new M2C_PVPRefreshEnemy();
 			reply.PVPEnemyData = FindEnemy(player, (byte)request.nType);
-			reply.PlayerData = player.FullSelfData();
+			reply.PlayerData = Server.SelfData(player);
 			session.Send(reply);
 		}
 
@@ -327,7 +337,7 @@ namespace GameServer
 			info.cPVPTimes = 0;
 
 			M2C_PVPResume reply = new M2C_PVPResume();
-			reply.playerData = player.FullSelfData();
+			reply.playerData = Server.SelfData(player);
 			reply.pvpData = info;
 			session.Send(reply);
 		}
@@ -402,7 +412,7 @@ namespace GameServer
 			reply.degree = 36;
 			reply.ugroup = PVPMap;
 			reply.crystal = bonus;
-			reply.PlayerData = player.FullSelfData();
+			reply.PlayerData = Server.SelfData(player);
 			session.Send(reply);
 
 			M2C_SavePVPBattleLog logs = new M2C_SavePVPBattleLog();
@@ -638,7 +648,7 @@ namespace GameServer
 				player.Member.nTerritoryScore += point.nTerritoryScore;
 				reply.nTerritoryScore = point.nTerritoryScore;
 			}
-			reply.PlayerData = player.FullSelfData();
+			reply.PlayerData = Server.SelfData(player);
 			session.Send(reply);
 		}
 
@@ -673,6 +683,11 @@ namespace GameServer
 		public const byte TeamBossPointBuys = 5;
 
 		/// <summary>
+		/// The degree (vestiges type) of the team boss's maps.
+		/// </summary>
+		public const uint TeamBossType = 41;
+
+		/// <summary>
 		/// The guild pays the point's contribution and the boss appears; a guild that cannot pay
 		/// gets a boss without a point, which the client reports as a failed call.
 		/// </summary>
@@ -704,7 +719,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The boss as it stands now, before a member fights it (only with a fight left today).
+		/// The boss as it stands now, before a member fights it (only with a fight left today); the
+		/// member's next boss battle is against it.
 		/// </summary>
 		private void C2M_CheckBoss(Session session, C2M_CheckBoss request)
 		{
@@ -712,9 +728,123 @@ namespace GameServer
 			Store.TeamBoss boss = Store.TeamBosses.Find(b => b.GuildID == player.Member.lGuildID && b.Boss.lCreateTime == request.lBossID);
 			if (boss == null || player.TeamBossPoints() == 0)
 				return;
+			player.TeamBossFight = boss;
 			M2C_CheckBoss reply = new M2C_CheckBoss();
 			reply.Boss = boss.Boss;
 			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The fight against the boss the member checked last: the adventurers chosen (up to three),
+		/// the boss's life as the guild left it (own: the damage it has taken, which TeamBossBattle
+		/// takes off at setup); one of today's fights is used.
+		/// </summary>
+		private void CreateTeamBossBattle(Session session, C2M_CreateBattle request)
+		{
+			Player player = session.Player;
+			Store.TeamBoss boss = player.TeamBossFight;
+			if (boss == null || boss.GuildID != player.Member.lGuildID || boss.Boss.uPoint != request.uPoint || !boss.IsAlive() || player.TeamBossPoints() == 0)
+				return;
+			List<M2C_DB_ADVENTURER_DATA> team = new List<M2C_DB_ADVENTURER_DATA>();
+			foreach (long id in request.Adventurers)
+			{
+				M2C_DB_ADVENTURER_DATA adventurer = player.Adventurers.Find(a => a.lUniqueID == id);
+				if (id != 0 && adventurer != null && !team.Contains(adventurer) && team.Count < TeamSlots)
+					team.Add(adventurer);
+			}
+			if (team.Count == 0)
+				return;
+			player.Member.cTeamBossPoint--;
+
+			M2C_CreateBattle reply = new M2C_CreateBattle();
+			reply.point = request.uPoint;
+			reply.seed = m_SeedRandom.Next();
+			reply.adventurers = team.ToArray();
+			reply.ActivityData = new DB_ACTIVITY_DATA();
+			reply.own = (int)boss.Boss.lTotalHurt;
+			player.Battle = reply;
+			player.BattleMate = null;
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// Replays the boss fight with the orders played (the client sends them before it plays
+		/// the fight, and plays it when this reply comes): what the boss lost is added to the
+		/// guild's damage and to the member's share of the boss. A boss whose life is all taken is
+		/// finished: each member who fought it gets the fight to claim (MyTeamBosses), the one who
+		/// took the last of its life with the point's egg.
+		/// </summary>
+		private void TeamBossBattleResult(Session session, C2M_BattleResult request)
+		{
+			Player player = session.Player;
+			M2C_CreateBattle battle = player.Battle;
+			player.Battle = null;
+			Store.TeamBoss boss = player.TeamBossFight;
+			_POINTDATA_ point = _GAMEDATA_<uint, _POINTDATA_>.GetData(battle.point);
+			_MONSTERDATA_ monster = _GAMEDATA_<uint, _MONSTERDATA_>.GetData(point.uBoss);
+			long hurt = monster.Attr.nMaxHP - battle.own - ReplayBossHP(point, battle, player, request.cOrders);
+			// Another member may have hurt the boss since this fight began.
+			hurt = Math.Max(0, Math.Min(hurt, monster.Attr.nMaxHP - boss.Boss.lTotalHurt));
+			boss.Boss.lTotalHurt += hurt;
+			M2C_DB_MYTEAMBOSS mine = player.TeamBossShare(boss);
+			mine.lYourHurt += hurt;
+			mine.lGuildHurt = boss.Boss.lTotalHurt;
+			player.Member.uTeamBossTimes++;
+			if (hurt > 0 && !boss.IsAlive())
+				FinishTeamBoss(boss, player);
+
+			M2C_TeamBossBattleResult reply = new M2C_TeamBossBattleResult();
+			reply.lBossID = boss.Boss.lCreateTime;
+			reply.Boss = boss.Boss;
+			reply.MyBoss = mine;
+			reply.Member = player.Member;
+			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The boss's life at the end of the fight, played as BattleWnd plays it: each block of
+		/// orders (a skill-order byte per slot, then the slot-order byte) runs until the fight ends.
+		/// </summary>
+		private static int ReplayBossHP(_POINTDATA_ point, M2C_CreateBattle battle, Player player, byte[] orders)
+		{
+			M2C_DB_ADVENTURER_DATA[] team = battle.adventurers;
+			Array.Resize(ref team, TeamSlots);
+			DB_ITEM_DATA[] items = player.Items.FindAll(item => item.lAdventurer != 0).ToArray();
+			_MONSTERDATA_[] monsters;
+			_MAGICDATA_[][] magics;
+			BattleAI ai = BattleAI.CreateBattle(point, true, false, true, team, items, TeamSlots, out monsters, out magics, null, battle);
+			int block = TeamSlots + 1;
+			for (int offset = 0; offset + block <= orders.Length && ai.GetWinnder() == 0; offset += block)
+			{
+				byte[] order = new byte[block];
+				Array.Copy(orders, offset, order, 0, block);
+				ai.StartMain(order);
+				while (ai.ExecuteMain())
+				{
+				}
+			}
+			return ai.GetBossHP();
+		}
+
+		/// <summary>
+		/// The boss's life is all taken: the share of each member of the guild who fought it moves
+		/// from NowMyTeamBoss to MyTeamBosses with the guild's damage and the time from the call.
+		/// </summary>
+		private void FinishTeamBoss(Store.TeamBoss boss, Player killer)
+		{
+			foreach (Player member in Store.Accounts.Values)
+			{
+				M2C_DB_MYTEAMBOSS share = Array.Find(member.Member.NowMyTeamBoss, b => b.lCreateTime == boss.Boss.lCreateTime);
+				if (member.Member.lGuildID != boss.GuildID || share == null)
+					continue;
+				share.lGuildHurt = boss.Boss.lTotalHurt;
+				share.lTotalTime = (DateTime.Now.Ticks - boss.Boss.lCreateTime) / TimeSpan.TicksPerSecond;
+				share.uEgg = (uint)(member == killer ? 1 : 0);
+				member.Member.NowMyTeamBoss = Array.FindAll(member.Member.NowMyTeamBoss, b => b != share);
+				List<M2C_DB_MYTEAMBOSS> finished = new List<M2C_DB_MYTEAMBOSS>(member.Member.MyTeamBosses);
+				finished.Add(share);
+				member.Member.MyTeamBosses = finished.ToArray();
+			}
 		}
 
 		/// <summary>
@@ -898,6 +1028,29 @@ namespace GameServer
 			return Member.cTeamBossPoint;
 		}
 
+		/// <summary>
+		/// The boss the member checked last, which its next boss battle is against.
+		/// </summary>
+		public Store.TeamBoss TeamBossFight;
+
+		/// <summary>
+		/// The member's share of a living boss (NowMyTeamBoss), added on its first fight.
+		/// </summary>
+		public M2C_DB_MYTEAMBOSS TeamBossShare(Store.TeamBoss boss)
+		{
+			M2C_DB_MYTEAMBOSS share = Array.Find(Member.NowMyTeamBoss, b => b.lCreateTime == boss.Boss.lCreateTime);
+			if (share == null)
+			{
+				share = new M2C_DB_MYTEAMBOSS();
+				share.lCreateTime = boss.Boss.lCreateTime;
+				share.uPoint = boss.Boss.uPoint;
+				List<M2C_DB_MYTEAMBOSS> shares = new List<M2C_DB_MYTEAMBOSS>(Member.NowMyTeamBoss);
+				shares.Add(share);
+				Member.NowMyTeamBoss = shares.ToArray();
+			}
+			return share;
+		}
+
 		public void CountExploreRun()
 		{
 			if (ExploreRunDate.Date != DateTime.Now.Date)
@@ -932,20 +1085,5 @@ namespace GameServer
 		/// </summary>
 		public List<M2C_DB_PVPBATTLELOG_DATA> PVPLog = new List<M2C_DB_PVPBATTLELOG_DATA>();
 
-		/// <summary>
-		/// M2C_SelfData with what this file keeps filled in: the explore counters, the arena
-		/// record and its log.
-		/// </summary>
-		public M2C_SelfData FullSelfData()
-		{
-			M2C_SelfData data = Server.SelfData(this);
-			data.cGoExploreTimes = ExploreRuns;
-			data.lGoExploreTimesDate = ExploreRunDate.Ticks;
-			data.uBuyExploreTimes = ExploreBuys;
-			data.lBuyExploreTimesDate = ExploreBuyDate.Ticks;
-			data.PVPInfoData = PVP;
-			data.PVPBattleLogData = PVPLog.ToArray();
-			return data;
-		}
 	}
 }

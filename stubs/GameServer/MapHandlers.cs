@@ -14,7 +14,6 @@ namespace GameServer
 			On<C2M_GetSwitch>(C2M_GetSwitch);
 			On<C2M_GetStory>(C2M_GetStory);
 			On<C2M_GetAward>(C2M_GetAward);
-			On<C2M_GetNotifyData>(C2M_GetNotifyData);
 			On<C2M_GetGovernment>((session, request) => SendGovernment(session));
 			On<C2M_Government>((session, request) => SendGovernment(session));
 			On<C2M_SelfMember>(C2M_SelfMember);
@@ -50,7 +49,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The whole player as M2C_SelfData. Lists the store does not keep yet go out empty.
+		/// The whole player as M2C_SelfData. Lists the store does not keep go out empty.
 		/// </summary>
 		public static M2C_SelfData SelfData(Player player)
 		{
@@ -88,11 +87,26 @@ namespace GameServer
 			data.FriendList = player.Friends.ToArray();
 			data.CheckCFriendList = new M2C_DB_CHECKFRIEND_DATA[0];
 			data.AdventurerList = player.Adventurers.ToArray();
-			data.ActivityLogData = new M2C_ACTIVITYLOG_DATA[0];
+			data.ActivityLogData = player.ActivityLog.ToArray();
 			data.AdventurerBook = player.BookData();
-			data.PVPInfoData = new M2C_DB_PVPINFO_DATA();
-			data.PVPInfoData.pName = player.Name;
-			data.PVPBattleLogData = new M2C_DB_PVPBATTLELOG_DATA[0];
+			data.PVPInfoData = player.PVP;
+			data.PVPBattleLogData = player.PVPLog.ToArray();
+			data.cGoExploreTimes = player.ExploreRuns;
+			data.lGoExploreTimesDate = player.ExploreRunDate.Ticks;
+			data.uBuyExploreTimes = player.ExploreBuys;
+			data.lBuyExploreTimesDate = player.ExploreBuyDate.Ticks;
+			data.lTotalPoints = player.TotalPoints;
+			data.lTotalFreePoints = player.TotalFreePoints;
+			data.uBuyEnergyTimes = player.BuyEnergyTimes;
+			data.lBuyEnergyTimesDate = player.BuyEnergyDate;
+			data.uPointOneDraw = player.PointOneDraw;
+			data.lPointOneDrawDate = player.PointOneDrawDate;
+			data.uPointTenDraw = player.PointTenDraw;
+			data.lPointTenDrawDate = player.PointTenDrawDate;
+			data.uReputationOneDraw = player.ReputationOneDraw;
+			data.lReputationOneDrawDate = player.ReputationOneDrawDate;
+			data.uReputationTenDraw = player.ReputationTenDraw;
+			data.lReputationTenDrawDate = player.ReputationTenDrawDate;
 			return data;
 		}
 
@@ -101,6 +115,7 @@ namespace GameServer
 			M2C_GetActivity reply = new M2C_GetActivity();
 			reply.uDegree = request.uDegree;
 			reply.activityData = Store.Activities.ToArray();
+			reply.uTimeDiffMinute = Store.NotifyMinutes();
 			session.Send(reply);
 		}
 
@@ -132,16 +147,6 @@ namespace GameServer
 			reply.Award = session.Player.Awards.ToArray();
 			reply.ActivityAward = new DB_ACTIVITYAWARD_DATA[0];
 			reply.uInviteNumber = session.Player.InviteNumber;
-			session.Send(reply);
-		}
-
-		/// <summary>
-		/// No timed events are planned, so no reminder times.
-		/// </summary>
-		private void C2M_GetNotifyData(Session session, C2M_GetNotifyData request)
-		{
-			M2C_GetNotifyData reply = new M2C_GetNotifyData();
-			reply.uTimeDiffMinute = new uint[0];
 			session.Send(reply);
 		}
 

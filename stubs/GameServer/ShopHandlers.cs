@@ -99,7 +99,7 @@ namespace GameServer
 			player.Crystal += data.nParam[1];
 
 			M2C_CrystalChange reply = new M2C_CrystalChange();
-			reply.PlayerData = ShopSelfData(player);
+			reply.PlayerData = SelfData(player);
 			session.Send(reply);
 		}
 
@@ -214,7 +214,7 @@ namespace GameServer
 			player.EnergyReference = DateTime.UtcNow.AddSeconds(-(double)_EXPDATA_.g_EnergyLimit.GetExp(player.Level) * 300);
 
 			M2C_EnergyResume reply = new M2C_EnergyResume();
-			reply.SelfData = ShopSelfData(player);
+			reply.SelfData = SelfData(player);
 			session.Send(reply);
 		}
 
@@ -245,26 +245,6 @@ namespace GameServer
 			session.Send(note);
 		}
 
-		/// <summary>
-		/// M2C_SelfData with the shop's counters: point totals, today's refills and draws.
-		/// </summary>
-		public static M2C_SelfData ShopSelfData(Player player)
-		{
-			M2C_SelfData data = SelfData(player);
-			data.lTotalPoints = player.TotalPoints;
-			data.lTotalFreePoints = player.TotalFreePoints;
-			data.uBuyEnergyTimes = player.BuyEnergyTimes;
-			data.lBuyEnergyTimesDate = player.BuyEnergyDate;
-			data.uPointOneDraw = player.PointOneDraw;
-			data.lPointOneDrawDate = player.PointOneDrawDate;
-			data.uPointTenDraw = player.PointTenDraw;
-			data.lPointTenDrawDate = player.PointTenDrawDate;
-			data.uReputationOneDraw = player.ReputationOneDraw;
-			data.lReputationOneDrawDate = player.ReputationOneDrawDate;
-			data.uReputationTenDraw = player.ReputationTenDraw;
-			data.lReputationTenDrawDate = player.ReputationTenDrawDate;
-			return data;
-		}
 	}
 
 	public partial class Store

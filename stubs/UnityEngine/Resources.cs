@@ -266,8 +266,27 @@ namespace UnityEngine
 	{
 		/// <summary>Arrays and lists of objects get this many blank children.</summary>
 		const int ListSize = 16;
-		/// <summary>What a prefab holds that the code does not show, by "Type.field": the length of an array or list it fills (instead of ListSize), or, for a single field, that the prefab wires it although the code also tests it for null (1; -1 when its object starts inactive).</summary>
-		static readonly Dictionary<string, int> s_Prefab = new Dictionary<string, int> { { "BattleWnd.m_Adventurers", 3 }, { "BattleWnd.m_Enemys", 3 }, { "BattleWnd.m_AdventurerOrders", 3 }, { "SallyControll.m_TeamData", 0 }, { "VestigesWndControll.m_SallyControll", 1 }, { "VestigesWndControll.m_GuildVestigesControl", -1 }, { "BattleWnd.m_CachedYouWin", -1 }, { "BattleWnd.m_CachedYouLose", -1 }, { "BattleWnd.m_CachedTerritoryYouWin", -1 }, { "BattleWnd.m_CachedTerritoryYouLose", -1 }, { "BattleWnd.m_CachedTeamBossBossNoDead", -1 }, { "BattleWnd.m_CachedYouWinCN", -1 }, { "BattleWnd.m_CachedYouLoseCN", -1 }, { "BattleWnd.m_CachedTerritoryYouWinCN", -1 }, { "BattleWnd.m_CachedTerritoryYouLoseCN", -1 }, { "BattleWnd.m_CachedTeamBossBossNoDeadCN", -1 }, { "BattleWnd.m_AwardTipSet", -1 }, { "MaidWndControll.m_AwardControl", 1 }, { "ShopWndControll.m_BuyPointControll", 1 }, { "BuyPointControll.m_MenuList", 0 }, { "CrystalChangeControll.m_MenuList", 0 }, { "AdventurerDelet.m_SelectAdventurer", 10 }, { "ItemListControll.m_SellItemCheckWnd", -1 } };
+		/// <summary>What a prefab holds that the code does not show, by "Type.field", read from placeholders.txt in the Resources folder: the length of an array or list it fills (instead of ListSize), or, for a single field, that the prefab wires it although the code also tests it for null (1; -1 when its object starts inactive).</summary>
+		static Dictionary<string, int> s_Prefab
+		{
+			get
+			{
+				if (s_PrefabFacts == null)
+				{
+					Dictionary<string, int> facts = new Dictionary<string, int>();
+					string path = Path.Combine(Application.ResourcesPath, "placeholders.txt");
+					if (File.Exists(path))
+						foreach (string line in File.ReadAllLines(path))
+						{
+							string[] p = line.Split(' ');
+							if (p.Length == 2 && !line.StartsWith("#")) facts[p[0]] = int.Parse(p[1]);
+						}
+					s_PrefabFacts = facts;
+				}
+				return s_PrefabFacts;
+			}
+		}
+		static Dictionary<string, int> s_PrefabFacts;
 		/// <summary>Project components on objects this many blank levels down keep their fields as they are.</summary>
 		const int MaxDepth = 4;
 		static readonly Assembly s_Engine = typeof(Object).Assembly;

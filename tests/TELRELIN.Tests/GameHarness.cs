@@ -27,6 +27,10 @@ namespace TELRELIN.Tests
 
         public GameHarness()
         {
+            // The game of the test class before ends here: its scene goes, so only this game runs.
+            foreach (GameObject root in PlayerLoop.RootObjects())
+                UnityEngine.Object.Destroy(root);
+            PlayerLoop.RunFrame();
             Server.Start(0, 0);
             Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
             Host.Boot(s_Booted ? new[] { "g_SettingType=Patch" } : new string[0]);
@@ -92,12 +96,9 @@ namespace TELRELIN.Tests
 
         static bool s_Booted;
 
-        /// <summary>Ends this game: its scene is destroyed and its server stopped.</summary>
+        /// <summary>Stops this game's server; its scene goes when the next game boots.</summary>
         public void Dispose()
         {
-            foreach (GameObject root in PlayerLoop.RootObjects())
-                UnityEngine.Object.Destroy(root);
-            PlayerLoop.RunFrame();
             Server.Stop();
             File.Delete(PrefsFile);
         }
