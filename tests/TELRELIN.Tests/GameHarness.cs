@@ -31,6 +31,9 @@ namespace TELRELIN.Tests
             foreach (GameObject root in PlayerLoop.RootObjects())
                 UnityEngine.Object.Destroy(root);
             PlayerLoop.RunFrame();
+            // A linked account's token lives in a static for the process; a new start has none.
+            GData.g_pToken = string.Empty;
+            GData.g_pLinkAccount = string.Empty;
             Server.Start(0, 0);
             Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
             Host.Boot(s_Booted ? new[] { "g_SettingType=Patch" } : new string[0]);
