@@ -403,15 +403,7 @@ namespace TELRELIN.Tests
         /// <summary>The first enabled component of that type on an active object, or null.</summary>
         static T Find<T>() where T : MonoBehaviour
         {
-            foreach (GameObject root in PlayerLoop.RootObjects())
-            {
-                foreach (T found in root.GetComponentsInChildren<T>())
-                {
-                    if (found.enabled && found.gameObject.activeInHierarchy)
-                        return found;
-                }
-            }
-            return null;
+            return global::Player.Host.FindActive<T>();
         }
     }
 }

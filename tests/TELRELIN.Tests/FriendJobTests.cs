@@ -457,15 +457,7 @@ namespace TELRELIN.Tests
 
         static T Find<T>() where T : MonoBehaviour
         {
-            foreach (GameObject root in PlayerLoop.RootObjects())
-            {
-                foreach (T found in root.GetComponentsInChildren<T>())
-                {
-                    if (found.enabled && found.gameObject.activeInHierarchy)
-                        return found;
-                }
-            }
-            return null;
+            return global::Player.Host.FindActive<T>();
         }
     }
 }
