@@ -149,6 +149,7 @@ namespace GameServer
 			reply.lSacrificeID = sacrifices.ConvertAll(x => x.lUniqueID).ToArray();
 			reply.lCrystal = player.Crystal;
 			session.Send(reply);
+			SendBook(session);
 		}
 
 		/// <summary>
@@ -177,6 +178,7 @@ namespace GameServer
 			reply.lSacrificeID = sacrifices.ConvertAll(x => x.lUniqueID).ToArray();
 			reply.lCrystal = player.Crystal;
 			session.Send(reply);
+			SendBook(session);
 		}
 
 		/// <summary>
@@ -307,6 +309,7 @@ namespace GameServer
 			reply.lCrystal = player.Crystal;
 			reply.cVIPType = request.cVIPType;
 			session.Send(reply);
+			SendBook(session);
 		}
 
 		/// <summary>

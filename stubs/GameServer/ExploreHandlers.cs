@@ -173,6 +173,7 @@ namespace GameServer
 			reply.adventurerData = adventurers.ToArray();
 			reply.dbItemData = items.ToArray();
 			session.Send(reply);
+			SendBook(session);
 		}
 
 		/// <summary>
@@ -621,7 +622,7 @@ namespace GameServer
 			reply.own = player.Member.lGuildID != 0 && Store.TerritoryOf(point.ugroup).Owner() == player.Member.lGuildID ? -1 : 0;
 			player.Battle = reply;
 			player.BattleMate = mate;
-			player.EnergyReference = player.EnergyReference.AddSeconds(point.uEnergy * Player.EnergySecondsPerPoint);
+			player.AddEnergy(-point.uEnergy);
 			session.Send(reply);
 		}
 
@@ -907,6 +908,7 @@ namespace GameServer
 			player.Crystal += reply.uCrystal;
 			player.Reputation += reply.uReputation;
 			session.Send(reply);
+			SendBook(session);
 		}
 		#endregion
 	}

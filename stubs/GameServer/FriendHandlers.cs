@@ -450,7 +450,7 @@ namespace GameServer
 			M2C_DB_FRIEND_DATA theirs = friend == null ? null : friend.FriendOf(player.InviteId);
 			if (theirs != null)
 				theirs.lFriendRecieveTime = mine.lUserRecieveTime;
-			player.EnergyReference = player.EnergyReference.AddSeconds(-600);
+			player.AddEnergy(2);
 			M2C_ReciveEnergy reply = new M2C_ReciveEnergy();
 			reply.pSenderID = request.pSenderID;
 			session.Send(reply);
@@ -1013,14 +1013,20 @@ namespace GameServer
 		#region Rankings (J30)
 
 		/// <summary>
-		/// cType 1 players by level, 2 guilds by level, 3 guilds by territory, 4 PVP score, 5 PVP
-		/// wins (no PVP results are kept, so every score is 0); the first 50.
+		/// cType 1 players by level, 2 guilds by level, 3 guilds by their territory score over all
+		/// forts, 4 players by arena score, 5 by arena wins (the records the arena keeps); the first 50.
 		/// </summary>
 		private void C2M_GetRank(Session session, C2M_GetRank request)
 		{
 			M2C_GetRank reply = new M2C_GetRank();
 			reply.cType = request.cType;
-			List<Player> players = Store.Accounts.Values.OrderByDescending(p => p.Level).ThenByDescending(p => p.Exp).Take(50).ToList();
+			IEnumerable<Player> players = Store.Accounts.Values;
+			players = request.cType == 4 ? players.OrderByDescending(p => p.PVP.uScore).ThenByDescending(p => p.PVP.uWin)
+				: request.cType == 5 ? players.OrderByDescending(p => p.PVP.uWin).ThenByDescending(p => p.PVP.uScore)
+				: players.OrderByDescending(p => p.Level).ThenByDescending(p => p.Exp);
+			players = players.Take(50).ToList();
+			foreach (M2C_DB_GUILD_DATA guild in Store.Guilds)
+				guild.nTotalTerritory = Store.Territories.Values.Sum(t => t.Score(guild.lUniqueID));
 			switch (request.cType)
 			{
 				case 1:
@@ -1055,6 +1061,9 @@ namespace GameServer
 						data.uPic = p.LeaderAdventurer().uAdventurerID;
 						data.uFriendNumber = (uint)p.Friends.Count;
 						data.pIntroduction = p.Message;
+						data.uWin = p.PVP.uWin;
+						// The list is the one of today (the window shows today's date): the score now.
+						data.uOldScore = p.PVP.uScore;
 						return data;
 					}).ToArray();
 					break;

@@ -119,8 +119,18 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// Sends the book brought up to date (M2C_UpdateAdventurerBook, whose entries the client
+		/// puts over its own) after the store gained or grew an adventurer of the session's player:
+		/// a draw, a battle's drop, an award's card, an exploration, strengthen, rank up, a trait.
+		/// </summary>
+		public void SendBook(Session session)
+		{
+			session.Send(BookUpdate(session.Player));
+		}
+
+		/// <summary>
 		/// Brings the player's book up to date with the adventurers held and packs it in
-		/// M2C_UpdateAdventurerBook, as the server sends it when asked or when an adventurer grows.
+		/// M2C_UpdateAdventurerBook, for C2M_RequestInitAdventurerBook, SendBook and M2C_SelfData.
 		/// </summary>
 		public static M2C_UpdateAdventurerBook BookUpdate(Player player)
 		{
@@ -263,26 +273,32 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Pays one award (cType 0: a row of the award table) and records when it was taken. An
-		/// unknown award, or a one-time award taken already, gets no reply; activity awards
-		/// (other cType) are not kept by this server.
+		/// Pays one award: cType 0 a row of the award table, recorded with when it was taken;
+		/// another cType an activity award the player may take (Store.ActivityAwards), once. An
+		/// unknown award, or one that may not be taken now, gets no reply. The client adds no reward
+		/// of an activity award itself, so the player's data follows its reply.
 		/// </summary>
 		private void C2M_SaveAward(Session session, C2M_SaveAward request)
 		{
 			Store.LoadMaidTables();
 			Player player = session.Player;
-			if (request.cType != 0 || !CanSaveAward(player, request.uAwardID))
+			DB_ACTIVITYAWARD_DATA activity = Store.ActivityAwards(player).Find(a => a.uID == request.uAwardID);
+			if (request.cType != 0 ? activity == null : !CanSaveAward(player, request.uAwardID))
 				return;
 			M2C_SaveAward reply = new M2C_SaveAward();
 			reply.uAwardID = request.uAwardID;
 			reply.cType = request.cType;
-			reply.Card = SaveAward(player, request.uAwardID);
+			reply.Card = request.cType != 0 ? SaveActivityAward(player, activity) : SaveAward(player, request.uAwardID);
 			session.Send(reply);
+			if (request.cType != 0)
+				session.Send(SelfData(player));
+			else if (reply.Card.lUniqueID != 0)
+				SendBook(session);
 		}
 
 		/// <summary>
-		/// Pays every listed award that may be taken and answers with those awards, then with the
-		/// player's data.
+		/// Pays every listed award and activity award that may be taken and answers with those
+		/// awards, then with the player's data.
 		/// </summary>
 		private void C2M_FastSaveAward(Session session, C2M_FastSaveAward request)
 		{
@@ -297,19 +313,30 @@ namespace GameServer
 				card |= SaveAward(player, uAwardID).lUniqueID != 0;
 				saved.Add(uAwardID);
 			}
+			List<uint> activities = new List<uint>();
+			foreach (uint uID in request.uActivityAward)
+			{
+				DB_ACTIVITYAWARD_DATA activity = Store.ActivityAwards(player).Find(a => a.uID == uID);
+				if (activity == null)
+					continue;
+				SaveActivityAward(player, activity);
+				activities.Add(uID);
+			}
 			// M2C_FastSaveAward does not carry cards: the whole list goes out when one was added.
 			if (card)
 			{
 				M2C_UpdateAdventurerList adventurers = new M2C_UpdateAdventurerList();
 				adventurers.adventurerData = player.Adventurers.ToArray();
 				session.Send(adventurers);
+				SendBook(session);
 			}
 			M2C_FastSaveAward reply = new M2C_FastSaveAward();
 			reply.uNormalAward = saved.ToArray();
+			reply.uActivityAward = activities.ToArray();
 			session.Send(reply);
 			// M2C_FastSaveAward names the awards only: the player's new crystals, reputation,
 			// points, experience and energy go out in the player's whole data.
-			if (saved.Count > 0)
+			if (saved.Count + activities.Count > 0)
 				session.Send(SelfData(player));
 		}
 
@@ -351,9 +378,24 @@ namespace GameServer
 			player.Reputation += award.uReputation;
 			player.FreePoints += award.uPoint;
 			player.Exp += award.uExp;
-			player.EnergyReference = player.EnergyReference.AddSeconds(-300.0 * award.uEnergy);
+			player.AddEnergy(award.uEnergy);
 			if (award.uCard != 0 && _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(award.uCard) != null)
 				return Store.NewAdventurer(player, award.uCard);
+			return new M2C_DB_ADVENTURER_DATA();
+		}
+
+		/// <summary>
+		/// Records the activity award as taken and pays its crystals, reputation, points,
+		/// experience and energy. Returns a blank card (lUniqueID 0): the awards offered carry none.
+		/// </summary>
+		private static M2C_DB_ADVENTURER_DATA SaveActivityAward(Player player, DB_ACTIVITYAWARD_DATA award)
+		{
+			player.ActivityAwards.Add(award.uID);
+			player.Crystal += award.uCrystal;
+			player.Reputation += award.uReputation;
+			player.FreePoints += award.uPoint;
+			player.Exp += award.uExp;
+			player.AddEnergy(award.uEnergy);
 			return new M2C_DB_ADVENTURER_DATA();
 		}
 
@@ -413,6 +455,37 @@ namespace GameServer
 			notice.content = content;
 			notice.uPic = uPic;
 			return notice;
+		}
+
+		/// <summary>
+		/// Crystals of the award that each running event offers each player once.
+		/// </summary>
+		public const uint EventAwardCrystal = 20;
+
+		/// <summary>
+		/// The activity awards the player may take (M2C_GetAward.ActivityAward): one for each
+		/// running event (Activities) while it runs, until the player has taken it.
+		/// </summary>
+		public List<DB_ACTIVITYAWARD_DATA> ActivityAwards(Player player)
+		{
+			List<DB_ACTIVITYAWARD_DATA> awards = new List<DB_ACTIVITYAWARD_DATA>();
+			long now = DateTime.Now.Ticks;
+			foreach (DB_ACTIVITY_DATA activity in Activities)
+			{
+				if (!activity.bOpen || now < activity.lStartTime || now >= activity.lEndTime || player.ActivityAwards.Contains(activity.uID))
+					continue;
+				DB_ACTIVITYAWARD_DATA award = new DB_ACTIVITYAWARD_DATA();
+				award.uID = activity.uID;
+				award.pActivityAwardName = activity.pActivityName;
+				award.pDescription = "A gift while the event runs.";
+				award.cType = 1;
+				award.lRegTime = activity.lStartTime;
+				award.lStartTime = activity.lStartTime;
+				award.lExpireTime = activity.lEndTime;
+				award.uCrystal = EventAwardCrystal;
+				awards.Add(award);
+			}
+			return awards;
 		}
 
 		private uint m_uMailCount;
@@ -479,6 +552,11 @@ namespace GameServer
 		/// The id of the newest mail on the player's own board that the player has read.
 		/// </summary>
 		public long MailReadID;
+
+		/// <summary>
+		/// The ids of the activity awards the player has taken.
+		/// </summary>
+		public List<uint> ActivityAwards = new List<uint>();
 
 		/// <summary>
 		/// The adventurer book by book id.

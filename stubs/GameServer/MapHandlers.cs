@@ -20,7 +20,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A login id from A2C_EntryWorld binds this connection to its player.
+		/// A login id from A2C_EntryWorld binds this connection to its player, who is seen now.
 		/// </summary>
 		private void C2M_MapLogin(Session session, C2M_MapLogin request)
 		{
@@ -28,7 +28,10 @@ namespace GameServer
 			M2C_MapLogin reply = new M2C_MapLogin();
 			reply.is_succeeded = Store.Logins.TryGetValue(request.login_id, out player);
 			if (reply.is_succeeded)
+			{
 				session.Player = player;
+				player.LoginTime = DateTime.Now;
+			}
 			session.Send(reply);
 		}
 
@@ -88,7 +91,7 @@ namespace GameServer
 			data.CheckCFriendList = new M2C_DB_CHECKFRIEND_DATA[0];
 			data.AdventurerList = player.Adventurers.ToArray();
 			data.ActivityLogData = player.ActivityLog.ToArray();
-			data.AdventurerBook = player.BookData();
+			data.AdventurerBook = BookUpdate(player).dbBookData;
 			data.PVPInfoData = player.PVP;
 			data.PVPBattleLogData = player.PVPLog.ToArray();
 			data.cGoExploreTimes = player.ExploreRuns;
@@ -145,7 +148,7 @@ namespace GameServer
 		{
 			M2C_GetAward reply = new M2C_GetAward();
 			reply.Award = session.Player.Awards.ToArray();
-			reply.ActivityAward = new DB_ACTIVITYAWARD_DATA[0];
+			reply.ActivityAward = Store.ActivityAwards(session.Player).ToArray();
 			reply.uInviteNumber = session.Player.InviteNumber;
 			session.Send(reply);
 		}

@@ -175,6 +175,7 @@ namespace GameServer
 				reply.AdventurerList[i] = adventurer;
 			}
 			session.Send(reply);
+			SendBook(session);
 		}
 
 		/// <summary>

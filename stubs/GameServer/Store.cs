@@ -224,6 +224,19 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// Adds energy points (a negative number spends them) as PlayerParams.AddEnergy does:
+		/// energy above the level's limit is first cut to the limit, so a player who sat at full
+		/// pays the whole cost.
+		/// </summary>
+		public void AddEnergy(long lAdd)
+		{
+			long lLimit = _EXPDATA_.g_EnergyLimit.GetExp(Level);
+			if ((long)(EnergySeconds() / EnergySecondsPerPoint) > lLimit)
+				EnergyReference = DateTime.UtcNow.AddSeconds(-lLimit * EnergySecondsPerPoint);
+			EnergyReference = EnergyReference.AddSeconds(-lAdd * EnergySecondsPerPoint);
+		}
+
+		/// <summary>
 		/// The map string of M2C_SelfData: each degree's point, joined by '/'.
 		/// </summary>
 		public string MapString()

@@ -90,7 +90,7 @@ namespace GameServer
 			reply.ActivityData = Store.Activities.Find(a => a.uID == request.uActivityID && request.uActivityID != 0) ?? new DB_ACTIVITY_DATA();
 			player.Battle = reply;
 			player.BattleMate = mate;
-			player.EnergyReference = player.EnergyReference.AddSeconds(point.uEnergy * Player.EnergySecondsPerPoint);
+			player.AddEnergy(-point.uEnergy);
 			session.Send(reply);
 		}
 
@@ -152,6 +152,7 @@ namespace GameServer
 			reply.PlayerData = SelfData(player);
 			reply.PlayerData.ActivityLogData = player.ActivityLog.ToArray();
 			session.Send(reply);
+			SendBook(session);
 		}
 
 		/// <summary>

@@ -288,6 +288,26 @@ namespace TELRELIN.Tests
             m_Game.Run("call RankWndControl GuildLevel");
             m_Game.WaitFor(() => Screen().Contains("/m_RankTitleName label: Guild ranking\n"));
             Assert.Contains("/m_RankSetName label: Seekers\n", Screen());
+
+            // The arena's records and the forts' scores, as the arena and territory battles keep them.
+            InStore(store =>
+            {
+                GameServer.Player visitor = Other(store, "Visitor");
+                visitor.PVP.uScore = 900;
+                visitor.PVP.uWin = 3;
+                Me(store).PVP.uScore = 800;
+                Me(store).PVP.uWin = 7;
+                store.TerritoryOf(1).Scores[store.Guilds.First(g => g.pName == Store.SeekersName).lUniqueID] = 3000;
+            });
+            m_Game.Run("wait 0.5", "call RankWndControl PVPScore");
+            m_Game.WaitFor(() => Screen().Contains("/m_RankSetInfo label: 900\n"));
+            Assert.Equal(new[] { "Visitor", GameHarness.Name }, GData.PlayerParams.m_RankPVPs.Take(2).Select(x => x.pName));
+            Assert.Contains("/m_RankSetLevel label: 3\n", Screen());
+            m_Game.Run("wait 0.5", "call RankWndControl PVPWins");
+            m_Game.WaitFor(() => GData.PlayerParams.m_RankPVPs[0].pName == GameHarness.Name && GData.PlayerParams.m_RankPVPs[0].uWin == 7);
+            m_Game.Run("wait 0.5", "call RankWndControl GuildTerritory");
+            m_Game.WaitFor(() => Screen().Contains("/m_RankSetInfo label: 3000\n"));
+            Assert.Equal(Store.SeekersName, GData.PlayerParams.m_RankGuilds[0].pName);
             m_Game.Run("call RankWndControl TouchBack", "wait 1");
             BackToMain();
         }

@@ -237,6 +237,24 @@ namespace TELRELIN.Tests
             long crystal = GData.PlayerParams.GetCrystal();
             GameServer.Player player = m_Game.Server.Store.FindName(GameHarness.Name);
             long stored = player.Crystal;
+
+            // The running events' awards come first, each taken once by its button; the client adds
+            // nothing itself, the crystals come with the player's data.
+            int events = m_Game.Server.Store.Activities.Count;
+            Assert.Equal(events, GData.PlayerParams.m_ActivityAwardList.Count);
+            Assert.Contains("/Award(Clone)/m_AwardName label: " + m_Game.Server.Store.Activities[0].pActivityName + "\n", m_Game.Run("show"));
+            while (GData.PlayerParams.m_ActivityAwardList.Count > 0)
+            {
+                int left = GData.PlayerParams.m_ActivityAwardList.Count;
+                m_Game.Run("call AwardBtnControl Click");
+                m_Game.WaitFor(() => GData.PlayerParams.m_ActivityAwardList.Count == left - 1 && award.m_AwardTipSet.gameObject.activeSelf);
+                m_Game.Run("call AwardTipSet Click");
+            }
+            crystal += events * GameServer.Store.EventAwardCrystal;
+            stored += events * GameServer.Store.EventAwardCrystal;
+            m_Game.WaitFor(() => GData.PlayerParams.GetCrystal() == crystal);
+            Assert.Equal(stored, player.Crystal);
+            Assert.Empty(m_Game.Server.Store.ActivityAwards(player));
             int taken = player.Awards.Count;
 
             // The first row by its button: its crystals, and it leaves the list.

@@ -188,6 +188,8 @@ namespace TELRELIN.Tests
         public void J43_BackToTitleAndLogInAgain()
         {
             OpenSettings();
+            GameServer.Player player = m_Game.Server.Store.FindName(GameHarness.Name);
+            player.LoginTime = System.DateTime.Now.AddDays(-3);
             m_Game.Run("call SetWndControll BackTitle");
             m_Game.WaitFor(() => Find<MainScreenControll>() == null && Find<TitleControll>() != null);
             Assert.Contains("TitleWnd(Clone)/", m_Game.Run("show"));
@@ -197,6 +199,8 @@ namespace TELRELIN.Tests
             m_Game.WaitFor(() => GData.PlayerParams.m_pName == GameHarness.Name && Find<MaidWndControll>() != null);
             Assert.Contains("/m_MainName label: " + GameHarness.Name + "\n", m_Game.Run("show"));
             Assert.Null(Find<TitleControll>());
+            // Friends see the new login as the player's last (J24).
+            Assert.InRange((System.DateTime.Now - player.LoginTime).TotalMinutes, 0, 1);
             m_Game.Run("wait 1");
         }
 

@@ -128,6 +128,13 @@ namespace TELRELIN.Tests
             Assert.Equal(0, ServerPoints());
             Assert.Equal(count + 11, ServerPlayer().Adventurers.Count);
             Assert.All(ServerPlayer().Adventurers.Skip(count), a => Assert.True(GData.PlayerParams.m_AdventurerList.ContainsKey(a.lUniqueID)));
+            // The adventurer book (J3) has the entry of every kind drawn that it lists.
+            for (int i = 0; _GAMEDATA_<uint, _BOOKDATA_>.GetByIndex(i) != null; i++)
+            {
+                _BOOKDATA_ book = _GAMEDATA_<uint, _BOOKDATA_>.GetByIndex(i);
+                if (ServerPlayer().Adventurers.Exists(a => a.uAdventurerID == book.uAdventurerID))
+                    m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerBookList.ContainsKey(book.id));
+            }
             m_Game.Run("call EggEffect Press", "call EggEffect Drag 0,200");
             m_Game.WaitFor(() => Shop().m_PointDrawControll.m_ModelBG.activeSelf);
             m_Game.Run("call DrawControll OpenOneDrawDetail", "call TenDrawDetail DetailClose");

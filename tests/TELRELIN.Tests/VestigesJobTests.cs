@@ -196,6 +196,10 @@ namespace TELRELIN.Tests
         public void J32_ABattlePlayedToTheEndBooksItsRewards()
         {
             DateTime reference = Self().EnergyReference;
+            // The player sat at full energy for ten more points' time: the point's 3 are spent from
+            // the limit, here and when the client takes the server's figure with the result.
+            long limit = GData.PlayerParams.GetEnergyLimit();
+            Self().EnergyReference = DateTime.UtcNow.AddSeconds(-(limit + 10) * 300);
             OpenVestiges();
             GameServer.Player self = Self();
             long exp = GData.PlayerParams.m_lExp;
@@ -213,6 +217,8 @@ namespace TELRELIN.Tests
             Assert.Contains("m_AwardDrawControll/m_Exp label: 30\n", award);
             Assert.Contains("m_AwardDrawControll/m_Crystal label: 1\n", award);
             Assert.Equal(exp + 30, GData.PlayerParams.m_lExp);
+            Assert.Equal(limit - 3, (long)(self.EnergySeconds() / 300));
+            Assert.Equal(limit - 3, GData.PlayerParams.GetEnergy());
             Assert.Equal(1u, self.Map[0]);
             // The story told before the boss wave was saved from inside the battle (witch: 4000 + 3).
             Assert.Equal(new List<uint> { 4003 }, stories);
