@@ -104,8 +104,9 @@ namespace TELRELIN.Tests
             string screen = m_Game.Run("show");
             Assert.Contains("/m_SuccessRank[1] label: 2\n", screen);
             Assert.Contains("/m_MainCystal label: 1500\n", screen);
-            // Ayla's book entry (J3) has the new rank.
-            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerBookList.ContainsKey(1) && GData.PlayerParams.m_AdventurerBookList[1].cMaxRank == 2);
+            // Ayla's book entry (J3) has the highest rank of the Aylas held, 2 or more now.
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerBookList.ContainsKey(1)
+                && GData.PlayerParams.m_AdventurerBookList[1].cMaxRank >= GData.PlayerParams.m_AdventurerList.Values.Where(a => a.uAdventurerID == 1001).Max(a => a.cRank));
             BackToMainScreen();
         }
 
