@@ -146,18 +146,25 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A Java object on Android. There is no Java VM here: every call does nothing and returns the default value; a
-	/// Java object asked for (such as the current activity) is another such inert object.
+	/// A Java object on Android. There is no Java VM here: every call does nothing and returns the default value, and is
+	/// written to the engine's log (standard error) as "AndroidJavaObject.Call: method(arg, arg)"; a Java object asked for
+	/// (such as the current activity) is another such inert object.
 	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		/// <summary>The void calls made on Java objects, as "method(arg, arg)" (the device services asked for; nothing answers them).</summary>
 		public static readonly List<string> Calls = new List<string>();
-		public void Call(string methodName, params object[] args) { lock (Calls) Calls.Add(methodName + "(" + string.Join(", ", args) + ")"); }
-		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(); }
+		public void Call(string methodName, params object[] args) { lock (Calls) Calls.Add(Logged("Call", methodName, args)); }
+		public T Call<T>(string methodName, params object[] args) { Logged("Call", methodName, args); return Default<T>(); }
+		public void CallStatic(string methodName, params object[] args) { Logged("CallStatic", methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { Logged("CallStatic", methodName, args); return Default<T>(); }
+		string Logged(string kind, string methodName, object[] args)
+		{
+			string call = methodName + "(" + string.Join(", ", args ?? new object[0]) + ")";
+			Debug.Log(GetType().Name + "." + kind + ": " + call);
+			return call;
+		}
 		public T Get<T>(string fieldName) { return Default<T>(); }
 		public void Set<T>(string fieldName, T value) { }
 		public T GetStatic<T>(string fieldName) { return Default<T>(); }

@@ -279,7 +279,9 @@ namespace UnityEngine
 						foreach (string line in File.ReadAllLines(path))
 						{
 							string[] p = line.Split(' ');
-							if (p.Length == 2 && !line.StartsWith("#")) facts[p[0]] = int.Parse(p[1]);
+							if (p.Length != 2 || line.StartsWith("#")) continue;
+							if (p[1] == "UIButtonMessage") s_Buttons.Add(p[0]);
+							else facts[p[0]] = int.Parse(p[1]);
 						}
 					s_PrefabFacts = facts;
 				}
@@ -287,6 +289,9 @@ namespace UnityEngine
 			}
 		}
 		static Dictionary<string, int> s_PrefabFacts;
+		/// <summary>The buttons a prefab holds, "Type.Method" from placeholders.txt lines "Type.Method UIButtonMessage": a child named Method carrying a UIButtonMessage that sends Method to the object of the Type component.</summary>
+		static List<string> s_PrefabButtons { get { return s_Prefab == null ? null : s_Buttons; } }
+		static readonly List<string> s_Buttons = new List<string>();
 		/// <summary>Project components on objects this many blank levels down keep their fields as they are.</summary>
 		const int MaxDepth = 4;
 		static readonly Assembly s_Engine = typeof(Object).Assembly;
@@ -371,6 +376,14 @@ namespace UnityEngine
 						if (f.GetValue(c) is Component wired && s_Prefab.TryGetValue(c.GetType().Name + "." + f.Name, out int w) && w < 0) wired.gameObject.SetActive(false);
 					}
 				}
+				foreach (string button in s_PrefabButtons)
+					if (button.StartsWith(c.GetType().Name + "."))
+					{
+						Type buttonType = Type.GetType("UIButtonMessage, NGUI");
+						Component b = (Component)Blank(c, button.Substring(c.GetType().Name.Length + 1), buttonType, depth);
+						buttonType.GetField("target").SetValue(b, c.gameObject);
+						buttonType.GetField("functionName").SetValue(b, b.name);
+					}
 			}
 			finally { s_Filling.RemoveAt(s_Filling.Count - 1); }
 		}

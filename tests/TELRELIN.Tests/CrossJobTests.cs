@@ -25,7 +25,7 @@ namespace TELRELIN.Tests
         }
 
         [Fact]
-        public void J44_NewPlayerRunsTheTutorialUpToAPrefabButtonThenSkipsIt()
+        public void J44_NewPlayerRunsTheTutorialToItsEndOrSkipsIt()
         {
             string account = PlayerPrefs.GetString("Account");
             BackToTitle();
@@ -68,17 +68,25 @@ namespace TELRELIN.Tests
                 m_Game.WaitFor(() => (GData.PlayerParams.m_uFlag & 0x40u) != 0);
                 Assert.Equal(0x40u, Novice().Flag & 0x40u);
 
-                // The drag's card and the click's ruins button are buttons only the prefab holds:
-                // the drag step is passed over, and the click step waits for its button.
+                // The drag's card is a button only the prefab holds: the drag step is passed over.
+                // The click step finds the main screen's ruins tab.
                 m_Game.Run("wait 1");
                 Assert.Equal(6, Index(tutorial));
-                Assert.DoesNotContain("Open the ruins.", Show());
+                Assert.Contains("TutorialWnd(Clone)/m_CachedAssignText(Clone) label: Open the ruins.\n", Show());
 
                 // Back during the tutorial asks to quit; the question is turned down.
                 m_Game.Run("key Escape");
                 Assert.Contains("m_ContentLabel label: Quit the game?\n", Show());
                 m_Game.Run("call CommonAskWnd BlackMarkClick");
                 Assert.Equal(0, CommonAskWnd.AskCount);
+
+                // The tap on the ruins tab opens the ruins; the closing summary's last tap opens
+                // the invite-code window.
+                m_Game.Run("call TutorialWnd OnClick");
+                m_Game.WaitFor(() => Find<VestigesWndControll>() != null && Show().Contains("label: That is all for now.\n"));
+                m_Game.Run("call TutorialWnd OnClick", "wait 0.5", "call TutorialWnd OnClick");
+                m_Game.WaitFor(() => Find<TutorialWnd>() == null && Find<InviteCodeControl>() != null);
+                Assert.Contains("InviteCodeInput(Clone)/m_Title label: Enter a friend's invite code.", Show());
 
                 // Checkpoint 1 is kept: logged in again, the tutorial resumes after it.
                 LeaveToTitle();
