@@ -1,4 +1,4 @@
-// Stand-in for the game's account and map servers: the console entry that starts them on 127.0.0.1.
+// Stand-in for the game's account and map servers and the Twitter sign-in service: the console entry that starts them on 127.0.0.1.
 using System;
 using System.Threading;
 
@@ -6,7 +6,8 @@ namespace GameServer
 {
 	/// <summary>
 	/// Starts the server on the account port (7000, the port of the shipped _CONNECTION_ row) and the
-	/// map port (7001), then waits until the process is stopped. `--port N` / `--map-port N` or the
+	/// map port (7001), and the Twitter sign-in stand-in on 7002 (the port of string rows 233–235),
+	/// then waits until the process is stopped. `--port N` / `--map-port N` or the
 	/// environment variables GAMESERVER_PORT / GAMESERVER_MAP_PORT choose other ports.
 	/// </summary>
 	public static class Program
@@ -21,7 +22,9 @@ namespace GameServer
 
 			Server server = new Server();
 			server.Start(accountPort, mapPort);
-			Console.WriteLine("GameServer: account port " + server.AccountPort + ", map port " + server.MapPort);
+			TwitterSignIn twitter = new TwitterSignIn();
+			twitter.Start(TwitterSignIn.DefaultPort);
+			Console.WriteLine("GameServer: account port " + server.AccountPort + ", map port " + server.MapPort + ", Twitter sign-in port " + twitter.Port);
 
 			ManualResetEvent stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
@@ -29,6 +32,7 @@ namespace GameServer
 			stop.WaitOne();
 
 			server.Stop();
+			twitter.Stop();
 			return 0;
 		}
 

@@ -52,33 +52,49 @@ namespace TELRELIN.Tests
         }
 
         [Fact]
-        public void J39_AccountLinkRunsOnlyWhenTheSignInCallbackIsDelivered()
+        public void J39_AccountLinkRunsThroughTheSignInStepsAndTheCallback()
         {
             OpenSettings();
-            // Twitter: the token request goes to the string table's address on this machine,
-            // where nothing answers; nothing is linked.
-            m_Game.Run("call SetWndControll TwitterAccountLock");
-            Assert.Contains("m_ContentLabel label: Link this game to a Twitter account?\n", m_Game.Run("show"));
-            m_Game.Run("call CommonAskWnd EnterClick", "wait 1");
-            Assert.Equal(0, CommonAskWnd.AskCount);
-            Assert.Equal(string.Empty, GData.g_pToken);
-
-            // Google: the sign-in page opens through Native (nothing answers); the callback the
-            // Java side would send is delivered by hand.
-            m_Game.Run("call SetWndControll GoogleAccountLock",
-                "call CommonAskWnd EnterClick");
-            Assert.Equal(string.Empty, Self().Token);
-            m_Game.Run("call SetWndControll onAndroidReceivedGoogle 4242");
-            m_Game.WaitFor(() => GData.g_pToken != string.Empty);
-            Assert.Contains("m_ContentLabel label: The Google account is linked.\n", m_Game.Run("show"));
-            Assert.Equal("gl_4242", GData.g_pToken);
-            Assert.Equal("gl", GData.PlayerParams.m_pToken);
-            Assert.Equal("gl_4242", Self().Token);
+            // Twitter: the code's own OAuth steps against the sign-in stand-in (string rows 233 and
+            // 235, redirected to its free port): the request token opens the sign-in page through
+            // Native; the callback the Java side would send brings the verifier, the access token
+            // brings the user id, which is linked.
+            GameServer.TwitterSignIn twitter = new GameServer.TwitterSignIn();
+            twitter.Start(0);
+            lock (AndroidJavaObject.Calls)
+                AndroidJavaObject.Calls.Clear();
+            System.Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + twitter.Port);
+            try
+            {
+                m_Game.Run("call SetWndControll TwitterAccountLock");
+                Assert.Contains("m_ContentLabel label: Link this game to a Twitter account?\n", m_Game.Run("show"));
+                m_Game.Run("call CommonAskWnd EnterClick");
+                m_Game.WaitFor(() => LastCall("OpenUrl(") != null);
+                Assert.Equal("OpenUrl(http://127.0.0.1:7002/oauth/authenticate?oauth_token=rt1, SetWnd(Clone), True)", LastCall("OpenUrl("));
+                m_Game.Run("call SetWndControll onAndroidReceivedTwitter oauth_token=rt1&oauth_verifier=v42");
+                m_Game.WaitFor(() => GData.g_pToken != string.Empty);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("WWW_HOST", null);
+                twitter.Stop();
+            }
+            Assert.Contains("m_ContentLabel label: The Twitter account is linked.\n", m_Game.Run("show"));
+            Assert.Equal("tw_5000001", GData.g_pToken);
+            Assert.Equal("tw_5000001", Self().Token);
             m_Game.Run("call CommonAskWnd EnterClick");
 
             // A linked account is not linked again.
-            m_Game.Run("call SetWndControll FaceBookAccountLock");
+            m_Game.Run("call SetWndControll GoogleAccountLock");
             Assert.Contains("m_ContentLabel label: This account is linked already.\n", m_Game.Run("show"));
+            m_Game.Run("call CommonAskWnd EnterClick");
+
+            // Google: the callback the Java side would send after its sign-in page.
+            m_Game.Run("call SetWndControll onAndroidReceivedGoogle 4242");
+            m_Game.WaitFor(() => GData.g_pToken == "gl_4242");
+            Assert.Contains("m_ContentLabel label: The Google account is linked.\n", m_Game.Run("show"));
+            Assert.Equal("gl", GData.PlayerParams.m_pToken);
+            Assert.Equal("gl_4242", Self().Token);
             m_Game.Run("call CommonAskWnd EnterClick");
             BackToMainScreen();
         }
@@ -247,6 +263,13 @@ namespace TELRELIN.Tests
         GameServer.Player Self()
         {
             return m_Game.Server.Store.Accounts.Values.First(p => p.Name == GameHarness.Name);
+        }
+
+        /// <summary>The last call to the device whose text starts so.</summary>
+        static string LastCall(string start)
+        {
+            lock (AndroidJavaObject.Calls)
+                return AndroidJavaObject.Calls.LastOrDefault(call => call.StartsWith(start));
         }
     }
 }
