@@ -467,7 +467,7 @@ namespace GameServer
 		/// Loads one shipped table with the game's own loader when this process has not loaded it
 		/// (the server alone loads only the tables of the start; beside the game all are loaded).
 		/// </summary>
-		private static void NeedTable(string name, object loaded)
+		internal static void NeedTable(string name, object loaded)
 		{
 			if (loaded != null)
 				return;
@@ -527,10 +527,12 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A new item of that kind, or more of a stack the player holds.
+		/// A new item of that kind with its table row's attributes (the battle and the item windows
+		/// read them from the item), or more of a stack the player holds.
 		/// </summary>
 		public DB_ITEM_DATA AddItem(Store store, uint uProto, uint uCount)
 		{
+			Server.NeedTable("item", _GAMEDATA_<uint, _ITEMDATA_>.m_datas);
 			_ITEMDATA_ data = _GAMEDATA_<uint, _ITEMDATA_>.GetData(uProto);
 			DB_ITEM_DATA item = data != null && data.CanStack() ? Items.Find(x => x.uProto == uProto) : null;
 			if (item == null)
@@ -539,6 +541,17 @@ namespace GameServer
 				item.lUniqueID = store.NewID();
 				item.uProto = uProto;
 				item.cType = data != null ? (byte)data.type : (byte)0;
+				if (data != null)
+				{
+					item.nHP = data.Attr.nMaxHP;
+					item.nAtk = data.Attr.nATK;
+					item.nResume = data.Attr.nResume;
+					item.nDef = data.Attr.nDEF;
+					item.nHit = data.Attr.nHit;
+					item.nDodge = data.Attr.nDodge;
+					item.nCritical = data.Attr.nCritical;
+					item.nResistance = data.Attr.nResistance;
+				}
 				Items.Add(item);
 			}
 			item.uCount += uCount;

@@ -167,6 +167,10 @@ namespace GameServer
 			adventurer.lExploreBackTime = 0;
 			adventurer.uFlag &= ~(1u << (int)ADVENTURER_FLAG.ADVENTURER_FLAG_EXPLORE);
 			adventurers.Insert(0, adventurer);
+			// The client's result handler only shows the items, so they go to its bag first.
+			M2C_Items bag = new M2C_Items();
+			bag.dbItemDatas = items.ToArray();
+			session.Send(bag);
 
 			M2C_GetExploreResult reply = new M2C_GetExploreResult();
 			reply.lCrystal = player.Crystal;

@@ -97,8 +97,8 @@ namespace GameServer
 		/// <summary>
 		/// Replays the battle from its seed with the orders the client played (the game's own
 		/// battle code, as the client ran it) and books what it gave: on a win, ten experience per
-		/// energy the point costs, the point's crystals, the adventurers the monsters dropped, the
-		/// point cleared; the event's log either way.
+		/// energy the point costs, the point's crystals, the adventurers and items the monsters
+		/// dropped, the point cleared; the event's log either way.
 		/// </summary>
 		private void C2M_BattleResult(Session session, C2M_BattleResult request)
 		{
@@ -131,8 +131,14 @@ namespace GameServer
 				player.Crystal += reply.crystal;
 				foreach (BattleAI.DropResult drop in drops)
 				{
-					if (drop.adventurer == 0)
+					if (drop.item != 0)
+					{
+						player.AddItem(Store, drop.item, 1);
+						dropAdventurers.Add(0);
+						dropRanks.Add(0);
+						dropItems.Add(drop.item);
 						continue;
+					}
 					M2C_DB_ADVENTURER_DATA adventurer = Store.NewAdventurer(player, drop.adventurer);
 					adventurer.cRank = Math.Max(drop.rank, (byte)1);
 					dropAdventurers.Add(drop.adventurer);
