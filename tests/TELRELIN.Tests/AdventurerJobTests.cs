@@ -108,6 +108,27 @@ namespace TELRELIN.Tests
         }
 
         [Fact]
+        public void J11_EveryAdventurerHasARankUpRowForEachRankBelowTen()
+        {
+            // Fara (race 3, type 3) at rank 6, with a rank-1 Fara as the material.
+            long[] ids = OpenAdventurerTab(6000, 1006, 1006);
+            int faras = GData.PlayerParams.m_AdventurerList.Values.Count(a => a.uAdventurerID == 1006);
+            m_Game.Server.ChangePlayer(GameHarness.Name, player => player.FindAdventurer(ids[0]).cRank = 6);
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[0]].cRank == 6);
+            Goto<AdventurerRankUp>("GotoAdventurerRankUp");
+            m_Game.Run("call AdventurerRankUp onSetMainAdventurer");
+            Tap(ids[0]);
+            m_Game.Run("call AdventurerRankUp MsgSelect");
+            Assert.Contains("/m_NeedCrystal label: 6000\n", m_Game.Run("show"));
+
+            m_Game.Run("call AdventurerRankUp onClickEnter");
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[0]].cRank == 7);
+            Assert.Equal(faras - 1, GData.PlayerParams.m_AdventurerList.Values.Count(a => a.uAdventurerID == 1006));
+            Assert.Equal(0, GData.PlayerParams.GetCrystal());
+            BackToMainScreen();
+        }
+
+        [Fact]
         public void J12_SellAdventurersForCrystals()
         {
             long[] ids = OpenAdventurerTab(100, 1005);
@@ -135,7 +156,10 @@ namespace TELRELIN.Tests
             Tap(ids[0]);
             m_Game.Run("call SkillCombine MsgSelect", "call SkillCombine onSetSacAdventurer");
             Tap(ids[1]);
-            m_Game.Run("call SkillCombine MsgSelect", "call SkillCombine onClickEnter");
+            m_Game.Run("call SkillCombine MsgSelect");
+            // _PROBUPDATA_: 80% for a level-1 skill, no bonus for a rank-1 sacrifice.
+            Assert.Contains("/m_Prepare[0] label: 80%\n", m_Game.Run("show"));
+            m_Game.Run("call SkillCombine onClickEnter");
             // A VIP is asked whether to use the bonus; without it the plain cost is paid.
             if (GData.PlayerParams.GetSkillBonusUp() > 0)
                 m_Game.Run("call CommonAskWnd BlackMarkClick");
@@ -146,6 +170,30 @@ namespace TELRELIN.Tests
             string screen = m_Game.Run("show");
             Assert.Contains("/m_SuccessSkillName label: Cleave\n", screen);
             Assert.Contains("/m_SuccessSkillLevel label: Lv.2\n", screen);
+            BackToMainScreen();
+        }
+
+        [Fact]
+        public void J13_SkillCombineOfAnotherGroupLearnsASkillOfTheMergeRow()
+        {
+            long[] ids = OpenAdventurerTab(SkillCombine.SKILLCOMBINE_COST, 1001, 1002);
+            Goto<SkillCombine>("GotoSkillCombine");
+            m_Game.Run("call SkillCombine onSetMainAdventurer");
+            Tap(ids[0]);
+            m_Game.Run("call SkillCombine MsgSelect", "call SkillCombine onSetSacAdventurer");
+            Tap(ids[1]);
+            m_Game.Run("call SkillCombine MsgSelect");
+            // Brin's Flare (group 102): row 102 offers the skills Ayla lacks, first three shown.
+            string screen = m_Game.Run("show");
+            Assert.Contains("/m_SacSkillName[0] label: Mend\n", screen);
+            Assert.Contains("/m_SacSkillName[1] label: Strike\n", screen);
+            Assert.Contains("/m_Prepare[0] label: 50%\n", screen);
+            m_Game.Run("call SkillCombine onClickEnter");
+            if (GData.PlayerParams.GetSkillBonusUp() > 0)
+                m_Game.Run("call CommonAskWnd BlackMarkClick");
+            m_Game.WaitFor(() => !GData.PlayerParams.m_AdventurerList.ContainsKey(ids[1]));
+            Assert.Equal(new uint[] { 101, 103, 0 }, GData.PlayerParams.m_AdventurerList[ids[0]].uSkills.Take(3).ToArray());
+            Assert.Contains("/m_SuccessSkillName label: Mend\n", m_Game.Run("show"));
             BackToMainScreen();
         }
 

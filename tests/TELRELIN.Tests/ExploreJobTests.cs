@@ -146,6 +146,34 @@ namespace TELRELIN.Tests
         }
 
         [Fact]
+        public void J34_AnItemExplorationPutsItsItemsInTheBag()
+        {
+            // A scout back from four hours in the Old Mine (explore id 15: 1000 thousandths, one iron ore at least).
+            M2C_DB_ADVENTURER_DATA scout = null;
+            m_Game.Server.ChangePlayer(GameHarness.Name, p =>
+            {
+                scout = m_Game.Server.Store.NewAdventurer(p, 1003);
+                scout.uExplore = 15;
+                scout.lExploreTime = DateTime.Now.Ticks - TimeSpan.TicksPerHour * 5;
+                scout.uFlag |= 1u << (int)ADVENTURER_FLAG.ADVENTURER_FLAG_EXPLORE;
+            });
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList.ContainsKey(scout.lUniqueID));
+            OpenDegree(38);
+            m_Game.WaitFor(() => Find<AdventurerExplore>() != null);
+            if (Find<TutoriaPic>() != null)
+                m_Game.Run("call TutoriaPic onClose");
+            Array.Find(FindAll<AdventurerExplore>(), a => Field(a, "m_AdventurerData") is M2C_DB_ADVENTURER_DATA data && data.lUniqueID == scout.lUniqueID).SendMessage("ExploreClick");
+            m_Game.WaitFor(() => Find<ExploreExpend>() != null);
+            string report = m_Game.Run("wait 0.5", "show");
+            m_Game.Run("call ExploreExpend onGetBonus");
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[scout.lUniqueID].uExplore == 0);
+
+            Assert.Contains("/m_ReportTitle label: Report from Old Mine\n", report);
+            Assert.Contains(GData.PlayerParams.m_Items, i => i.uProto == 601 && i.uCount >= 1);
+            Leave();
+        }
+
+        [Fact]
         public void J35_ArenaTeamOpponentFightAndLog()
         {
             GameServer.Player rival = m_Game.Server.Store.CreatePlayer(string.Empty, "Duel" + Guid.NewGuid().ToString("N").Substring(0, 4), 2, 1002, string.Empty);
