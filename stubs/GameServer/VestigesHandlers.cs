@@ -120,6 +120,7 @@ namespace GameServer
 			List<byte> dropRanks = new List<byte>();
 			List<uint> pecs = new List<uint>();
 			List<uint> dropItems = new List<uint>();
+			List<long> uniqueIds = new List<long>();
 			if (win)
 			{
 				byte level = player.Level;
@@ -144,6 +145,7 @@ namespace GameServer
 					dropAdventurers.Add(drop.adventurer);
 					dropRanks.Add(adventurer.cRank);
 					pecs.Add(adventurer.uPecuiliarity);
+					uniqueIds.Add(adventurer.lUniqueID);
 					dropItems.Add(0);
 				}
 				if (reply.degree >= 1 && reply.degree <= Store.DegreeCount && reply.degree != 40)
@@ -158,6 +160,16 @@ namespace GameServer
 			reply.PlayerData = SelfData(player);
 			reply.PlayerData.ActivityLogData = player.ActivityLog.ToArray();
 			session.Send(reply);
+			// The result only shows the won adventurers; this message puts them in the client's list.
+			if (uniqueIds.Count > 0)
+			{
+				M2C_BattleGetAdventurer won = new M2C_BattleGetAdventurer();
+				won.lUniqID = uniqueIds.ToArray();
+				won.uAdventurerID = reply.uDropAdventurers;
+				won.cRank = reply.cDropRanks;
+				won.uPeculiarity = reply.uPec;
+				session.Send(won);
+			}
 			SendBook(session);
 		}
 

@@ -205,12 +205,17 @@ namespace TELRELIN.Tests
             long exp = GData.PlayerParams.m_lExp;
             OpenFirstMap();
 
+            // The boss Golem drops its adventurer and its item for sure in this battle.
+            _MONSTERDATA_ golem = _GAMEDATA_<uint, _MONSTERDATA_>.GetData(3);
+            golem.nDropProb = golem.nDropItemProb = 100;
             Sortie();
             BattleWnd battle = Battle();
             List<uint> stories = PlayToTheEnd();
             bool won = battle.m_nBattleEnd == 1;
             string award = TakeTheResult();
             string points = m_Game.Run("show");
+            golem.nDropProb = 10;
+            golem.nDropItemProb = 50;
 
             // The server replayed the seed with the reported orders and came to the client's outcome.
             Assert.True(won, "the battle was lost:\n" + award);
@@ -226,6 +231,10 @@ namespace TELRELIN.Tests
             Assert.Contains(4003u, GData.PlayerParams.m_StoryList[_GAMEDATA_.StoryType.CONNECT_STORY]);
             // The cleared point opens the next.
             Assert.Contains("m_PointName label: Well 2N2\n", points);
+            // The won adventurer and item are the player's, on the server and in the client's lists.
+            Assert.Contains(self.Adventurers, a => a.uAdventurerID == 1004);
+            Assert.All(self.Adventurers, a => Assert.True(GData.PlayerParams.m_AdventurerList.ContainsKey(a.lUniqueID)));
+            Assert.Contains(GData.PlayerParams.m_Items, i => i.uProto == 502);
             Leave(reference);
         }
 
