@@ -150,16 +150,23 @@ namespace TELRELIN.Tests
             BackToMainScreen();
         }
 
-        [Fact]
-        public void J13_SkillCombineRaisesTheSkillOfTheSacrificesGroup()
+        /// <summary>Ayla and a sacrifice of that adventurer chosen in the skill combine window.</summary>
+        long[] ChooseForSkillCombine(uint sacrifice)
         {
-            long[] ids = OpenAdventurerTab(SkillCombine.SKILLCOMBINE_COST, 1001, 1004);
+            long[] ids = OpenAdventurerTab(SkillCombine.SKILLCOMBINE_COST, 1001, sacrifice);
             Goto<SkillCombine>("GotoSkillCombine");
             m_Game.Run("call SkillCombine onSetMainAdventurer");
             Tap(ids[0]);
             m_Game.Run("call SkillCombine MsgSelect", "call SkillCombine onSetSacAdventurer");
             Tap(ids[1]);
             m_Game.Run("call SkillCombine MsgSelect");
+            return ids;
+        }
+
+        [Fact]
+        public void J13_SkillCombineRaisesTheSkillOfTheSacrificesGroup()
+        {
+            long[] ids = ChooseForSkillCombine(1004);
             // _PROBUPDATA_: 80% for a level-1 skill, no bonus for a rank-1 sacrifice.
             Assert.Contains("/m_Prepare[0] label: 80%\n", m_Game.Run("show"));
             m_Game.Run("call SkillCombine onClickEnter");
@@ -179,13 +186,7 @@ namespace TELRELIN.Tests
         [Fact]
         public void J13_SkillCombineOfAnotherGroupLearnsASkillOfTheMergeRow()
         {
-            long[] ids = OpenAdventurerTab(SkillCombine.SKILLCOMBINE_COST, 1001, 1002);
-            Goto<SkillCombine>("GotoSkillCombine");
-            m_Game.Run("call SkillCombine onSetMainAdventurer");
-            Tap(ids[0]);
-            m_Game.Run("call SkillCombine MsgSelect", "call SkillCombine onSetSacAdventurer");
-            Tap(ids[1]);
-            m_Game.Run("call SkillCombine MsgSelect");
+            long[] ids = ChooseForSkillCombine(1002);
             // Brin's Flare (group 102): row 102 offers the skills Ayla lacks, first three shown.
             string screen = m_Game.Run("show");
             Assert.Contains("/m_SacSkillName[0] label: Mend\n", screen);
