@@ -150,7 +150,10 @@ namespace GameServer
 				return;
 
 			int crystal, eggs, feeling;
-			ExploreAward(explore, adventurer, out crystal, out eggs, out feeling);
+			TELRELIN.Data.PlayerParams vip = new TELRELIN.Data.PlayerParams();
+			vip.m_cLevel = player.Level;
+			vip.SetTotalPoints(player.TotalPoints);
+			ExploreAward(explore, adventurer, vip.GetExploreBonusUp(), out crystal, out eggs, out feeling);
 			List<M2C_DB_ADVENTURER_DATA> adventurers = new List<M2C_DB_ADVENTURER_DATA>();
 			List<DB_ITEM_DATA> items = new List<DB_ITEM_DATA>();
 			for (int i = 0; i < eggs; i++)
@@ -177,20 +180,21 @@ namespace GameServer
 
 		/// <summary>
 		/// The award of one exploration as the report shows it: the seed draws the eggs first, then
-		/// the feeling. Crystals grow 2% a level, eggs 10 thousandths a level.
+		/// the feeling. Crystals grow 2% a level, eggs 10 thousandths a level; both are then
+		/// multiplied by the player's VIP explore bonus (fBonus, PlayerParams.GetExploreBonusUp).
 		/// </summary>
-		public static void ExploreAward(_EXPLOREDATA_ explore, M2C_DB_ADVENTURER_DATA adventurer, out int crystal, out int eggs, out int feeling)
+		public static void ExploreAward(_EXPLOREDATA_ explore, M2C_DB_ADVENTURER_DATA adventurer, float fBonus, out int crystal, out int eggs, out int feeling)
 		{
 			TELRELIN.Random random = new TELRELIN.Random(adventurer.nSeed);
 			crystal = 0;
 			eggs = 0;
 			if (explore.type == _EXPLOREDATA_.Type.CRYSTAL)
 			{
-				crystal = Math.Max(0, explore.nParam[0] * (100 + adventurer.cLevel * 2) / 100);
+				crystal = (int)(Math.Max(0, explore.nParam[0] * (100 + adventurer.cLevel * 2) / 100) * fBonus);
 			}
 			else
 			{
-				for (int egg = explore.nParam[0] + adventurer.cLevel * 10; egg > 0; egg -= 1000)
+				for (int egg = (int)((explore.nParam[0] + adventurer.cLevel * 10) * fBonus); egg > 0; egg -= 1000)
 				{
 					if (egg >= 1000 || TELRELIN.Utility.Prob1000(random, egg))
 						eggs++;
@@ -222,20 +226,22 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The explore table, read from the shipped settings with the game's own loader unless
-		/// this process has it already.
+		/// The explore table and the VIP table (its explore bonus), read from the shipped settings
+		/// with the game's own loader unless this process has them already.
 		/// </summary>
 		public static void LoadExploreTable()
 		{
-			if (_GAMEDATA_<uint, _EXPLOREDATA_>.m_datas != null)
+			if (_GAMEDATA_<uint, _EXPLOREDATA_>.m_datas != null && _GAMEDATA_<uint, _VIPDATA_>.m_datas != null)
 				return;
-			_GAMEDATA_.LoadDataFromXML2(name =>
+			_GAMEDATA_.XmlReaderFunc read = name =>
 			{
-				if (name != "explore")
+				if (name != "explore" && name != "vip")
 					return null;
 				TextAsset asset = Resources.Load("setting/" + name) as TextAsset;
 				return new XmlTextReader(new StringReader(asset.text));
-			});
+			};
+			_GAMEDATA_.LoadDataFromXML1(read);
+			_GAMEDATA_.LoadDataFromXML2(read);
 		}
 		#endregion
 
@@ -627,7 +633,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Replays the territory battle; a win adds the point's territory score to the guild's
-		/// score on the map and to the member's own.
+		/// score on the map and to the member's own, and sends the member record before the result.
 		/// </summary>
 		private void TerritoryBattleResult(Session session, C2M_BattleResult request)
 		{
@@ -647,6 +653,7 @@ namespace GameServer
 				territory.Scores[player.Member.lGuildID] = territory.Score(player.Member.lGuildID) + point.nTerritoryScore;
 				player.Member.nTerritoryScore += point.nTerritoryScore;
 				reply.nTerritoryScore = point.nTerritoryScore;
+				session.Send(new M2C_SelfMember() { Member = player.Member });
 			}
 			reply.PlayerData = Server.SelfData(player);
 			session.Send(reply);

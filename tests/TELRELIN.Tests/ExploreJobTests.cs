@@ -99,7 +99,8 @@ namespace TELRELIN.Tests
         public void J34_ExploreSendsAnAdventurerAndCollectsItsAward()
         {
             M2C_DB_ADVENTURER_DATA scout = null;
-            m_Game.Server.ChangePlayer(GameHarness.Name, p => { scout = m_Game.Server.Store.NewAdventurer(p, 1003); p.Points += 10; });
+            // 100 points bought in all make the player VIP 1: explore awards x1.05.
+            m_Game.Server.ChangePlayer(GameHarness.Name, p => { scout = m_Game.Server.Store.NewAdventurer(p, 1003); p.Points += 10; p.TotalPoints = 100; });
             m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList.ContainsKey(scout.lUniqueID));
 
             OpenDegree(38);
@@ -108,6 +109,8 @@ namespace TELRELIN.Tests
                 m_Game.Run("call TutoriaPic onClose");
             m_Game.Run("call AdventurerExplore ExploreClick");
             m_Game.WaitFor(() => Find<ExploreExpend>() != null && Find<AdventurerSet>() != null);
+            // What the Player's `call AdventurerSet BtnClick` reaches: a card of the list, not the award window's blank one.
+            Assert.NotNull(global::Player.Host.FindActive<AdventurerSet>().m_ExploreExpend);
             Array.Find(FindAll<AdventurerSet>(), a => a.m_ExploreExpend != null && Field(a, "m_AdventurerData") is M2C_DB_ADVENTURER_DATA data && data.lUniqueID == scout.lUniqueID).SendMessage("BtnClick");
             string choice = m_Game.Run("wait 0.5", "show");
             m_Game.Run("call ExploreExpend MsgSelect", "call CommonAskWnd EnterClick");
@@ -139,9 +142,10 @@ namespace TELRELIN.Tests
             m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[scout.lUniqueID].uExplore == 0 && Find<ExploreExpend>() == null);
 
             Assert.Contains("/m_ReportTitle label: Report from Green Woods\n", report);
-            Assert.Contains("/m_GetCrystal label: 20\n", report);
-            Assert.Equal(crystal + 20, GData.PlayerParams.GetCrystal());
+            Assert.Contains("/m_GetCrystal label: 21\n", report);
+            Assert.Equal(crystal + 21, GData.PlayerParams.GetCrystal());
             Assert.Equal(Self().Crystal, GData.PlayerParams.GetCrystal());
+            m_Game.Server.ChangePlayer(GameHarness.Name, p => p.TotalPoints = 0);
             Leave();
         }
 
@@ -247,6 +251,8 @@ namespace TELRELIN.Tests
             bool bNew;
             TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DB_GUILD_DATA guild = OwnGuild(out bNew);
             m_Game.Server.Store.TerritoryOf(2001).Scores[guild.lUniqueID] = 30;
+            GameServer.Player mate = m_Game.Server.Store.CreatePlayer(string.Empty, "Mate" + Guid.NewGuid().ToString("N").Substring(0, 4), 1, 1002, string.Empty);
+            m_Game.Server.Store.JoinGuild(mate, guild.lUniqueID, 1);
             OpenGuildBattle();
             string battle = m_Game.Run("show");
 
@@ -268,7 +274,8 @@ namespace TELRELIN.Tests
             m_Game.WaitFor(() => Find<VestigesPointControll>() != null);
             m_Game.Run("wait 1", "call VestigesPointControll OnClickPoint");
             m_Game.WaitFor(() => Find<SallyControll>() != null && Find<VestigesWndControll>().m_NowScene == VestigesWndControll.Scene.SALLY);
-            m_Game.Run("wait 1", "call SallyControll Sally");
+            string sortie = m_Game.Run("wait 1", "show");
+            m_Game.Run("call SallyControll Sally");
             m_Game.WaitFor(() => Find<BattleWnd>() != null && Find<BattleWnd>().m_BattleAI != null);
             BattleWnd fight = Find<BattleWnd>();
             Assert.IsType<TerritoryBattle>(fight.m_BattleAI);
@@ -282,9 +289,16 @@ namespace TELRELIN.Tests
             ((CommonAskWnd)Field(fight, "m_AskWnd")).SendMessage("EnterClick");
             m_Game.WaitFor(() => Find<BattleWnd>() == null && Find<AwardDrawControll>() != null);
             TakeAward();
+            string after = m_Game.Run("show");
             Assert.Equal(won ? 40 : 30, m_Game.Server.Store.TerritoryOf(2001).Score(guild.lUniqueID));
             Assert.Equal(won ? 10 : 0, Self().Member.nTerritoryScore);
+            m_Game.Server.Store.ClearMember(mate);
+            m_Game.Server.Store.Accounts.Remove(mate.Account);
             DropGuild(bNew, guild);
+
+            Assert.Contains("/m_MateName label: " + mate.Name + "\n", sortie);
+            Assert.Contains("/m_MateLoginTime label: Member, last seen ", sortie);
+            Assert.Contains("/m_TerritoryScoreLabel label: Territory score: " + (won ? 10 : 0) + "\n", after);
 
             Assert.Contains("/m_VestigesMenuControll/m_DegreeName label: Territory\n", battle);
             Assert.Contains("/m_MapName label: North Fort\n", maps);
