@@ -140,6 +140,12 @@ namespace TELRELIN.Tests
             m_Game.Run("call DrawControll OpenOneDrawDetail", "call TenDrawDetail DetailClose");
             m_Game.WaitFor(() => Shop().m_PointDrawControll.m_Title.activeSelf);
 
+            // The odds list: a card tells its adventurer's attack type and ranks.
+            m_Game.Run("call DrawControll PointDrawDetail", "wait 1", "call AdventurerSet BtnClick");
+            Assert.Contains("/m_AdventurerMessage label: Ayla (Melee) comes at rank 1 to 1.\n", m_Game.Run("show"));
+            m_Game.Run("call DrawControll TouchBack");
+            m_Game.WaitFor(() => Shop().m_PointDrawControll.m_Title.activeSelf);
+
             // No points left: the tip shows and nothing is sent.
             m_Game.Run("call DrawControll PointOneDraw");
             Assert.True(Shop().m_PointNotEnough.activeSelf);
