@@ -177,7 +177,8 @@ namespace GameServer
 		/// Plays the battle as BattleWnd does: each press of start sends one block of orders (a
 		/// skill-order byte per slot, then the slot-order byte) and runs four actions; a won wave
 		/// before the last brings the next wave, built on the battle before it. True when the last
-		/// wave is won.
+		/// wave is won. The mate's leader is the friend slot when the mate is a friend or, in a
+		/// territory battle, a guild member (BattleWnd's leader index).
 		/// </summary>
 		public static bool Replay(_POINTDATA_ point, M2C_CreateBattle battle, Player player, byte[] orders, out List<BattleAI.DropResult> drops)
 		{
@@ -186,7 +187,7 @@ namespace GameServer
 			int mateIndex = TeamSlots;
 			for (int i = 0; i < team.Length; i++)
 			{
-				if (team[i] != null && player.BattleMate != null && team[i].lUniqueID == player.BattleMate.Leader && player.Friends.Exists(f => f.pFriendID == player.BattleMate.InviteId))
+				if (team[i] != null && player.BattleMate != null && team[i].lUniqueID == player.BattleMate.Leader && (player.Friends.Exists(f => f.pFriendID == player.BattleMate.InviteId) || MapType(battle.point) == 39))
 					mateIndex = i;
 			}
 			DB_ITEM_DATA[] items = player.Items.FindAll(item => item.lAdventurer != 0).ToArray();
