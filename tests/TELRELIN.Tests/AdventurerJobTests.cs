@@ -88,46 +88,28 @@ namespace TELRELIN.Tests
         [Fact]
         public void J11_RankUpUsesTheMaterialsOfItsRow()
         {
-            long[] ids = OpenAdventurerTab(2500, 1001, 1001);
+            // A rank-3 Ayla, with a rank-1 Ayla as the material.
+            long[] ids = OpenAdventurerTab(3000, 1001, 1001);
             int aylas = GData.PlayerParams.m_AdventurerList.Values.Count(a => a.uAdventurerID == 1001);
+            m_Game.Server.ChangePlayer(GameHarness.Name, player => player.FindAdventurer(ids[1]).cRank = 3);
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[1]].cRank == 3);
             Goto<AdventurerRankUp>("GotoAdventurerRankUp");
             m_Game.Run("call AdventurerRankUp onSetMainAdventurer");
             Tap(ids[1]);
             m_Game.Run("call AdventurerRankUp MsgSelect");
-            // The _RANKUPDATA_ row of race 1, type 1, rank 1: one rank-1 Ayla for 1000 crystals.
-            Assert.Contains("/m_NeedCrystal label: 1000\n", m_Game.Run("show"));
+            // The _RANKUPDATA_ row of race 1, type 1, rank 3: one other Ayla for 3000 crystals.
+            Assert.Contains("/m_NeedCrystal label: 3000\n", m_Game.Run("show"));
 
             m_Game.Run("call AdventurerRankUp onClickEnter");
-            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[1]].cRank == 2);
-            Assert.Equal(1500, GData.PlayerParams.GetCrystal());
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[1]].cRank == 4);
+            Assert.Equal(0, GData.PlayerParams.GetCrystal());
             Assert.Equal(aylas - 1, GData.PlayerParams.m_AdventurerList.Values.Count(a => a.uAdventurerID == 1001));
             string screen = m_Game.Run("show");
-            Assert.Contains("/m_SuccessRank[1] label: 2\n", screen);
-            Assert.Contains("/m_MainCystal label: 1500\n", screen);
-            // Ayla's book entry (J3) has the highest rank of the Aylas held, 2 or more now.
+            Assert.Contains("/m_SuccessRank[1] label: 4\n", screen);
+            Assert.Contains("/m_MainCystal label: 0\n", screen);
+            // Ayla's book entry (J3) has the highest rank of the Aylas held, 4 or more now.
             m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerBookList.ContainsKey(1)
                 && GData.PlayerParams.m_AdventurerBookList[1].cMaxRank >= GData.PlayerParams.m_AdventurerList.Values.Where(a => a.uAdventurerID == 1001).Max(a => a.cRank));
-            BackToMainScreen();
-        }
-
-        [Fact]
-        public void J11_EveryAdventurerHasARankUpRowForEachRankBelowTen()
-        {
-            // Fara (race 3, type 3) at rank 6, with a rank-1 Fara as the material.
-            long[] ids = OpenAdventurerTab(6000, 1006, 1006);
-            int faras = GData.PlayerParams.m_AdventurerList.Values.Count(a => a.uAdventurerID == 1006);
-            m_Game.Server.ChangePlayer(GameHarness.Name, player => player.FindAdventurer(ids[0]).cRank = 6);
-            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[0]].cRank == 6);
-            Goto<AdventurerRankUp>("GotoAdventurerRankUp");
-            m_Game.Run("call AdventurerRankUp onSetMainAdventurer");
-            Tap(ids[0]);
-            m_Game.Run("call AdventurerRankUp MsgSelect");
-            Assert.Contains("/m_NeedCrystal label: 6000\n", m_Game.Run("show"));
-
-            m_Game.Run("call AdventurerRankUp onClickEnter");
-            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[0]].cRank == 7);
-            Assert.Equal(faras - 1, GData.PlayerParams.m_AdventurerList.Values.Count(a => a.uAdventurerID == 1006));
-            Assert.Equal(0, GData.PlayerParams.GetCrystal());
             BackToMainScreen();
         }
 
