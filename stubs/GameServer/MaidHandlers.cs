@@ -374,11 +374,7 @@ namespace GameServer
 				player.Awards.Add(taken);
 			}
 			taken.lFinishTime = DateTime.Now.Ticks;
-			player.Crystal += award.uCrystal;
-			player.Reputation += award.uReputation;
-			player.FreePoints += award.uPoint;
-			player.Exp += award.uExp;
-			player.AddEnergy(award.uEnergy);
+			Pay(player, award.uCrystal, award.uReputation, award.uPoint, award.uExp, award.uEnergy);
 			if (award.uCard != 0 && _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(award.uCard) != null)
 				return Store.NewAdventurer(player, award.uCard);
 			return new M2C_DB_ADVENTURER_DATA();
@@ -391,12 +387,20 @@ namespace GameServer
 		private static M2C_DB_ADVENTURER_DATA SaveActivityAward(Player player, DB_ACTIVITYAWARD_DATA award)
 		{
 			player.ActivityAwards.Add(award.uID);
-			player.Crystal += award.uCrystal;
-			player.Reputation += award.uReputation;
-			player.FreePoints += award.uPoint;
-			player.Exp += award.uExp;
-			player.AddEnergy(award.uEnergy);
+			Pay(player, award.uCrystal, award.uReputation, award.uPoint, award.uExp, award.uEnergy);
 			return new M2C_DB_ADVENTURER_DATA();
+		}
+
+		/// <summary>
+		/// Pays an award's crystals, reputation, points, experience and energy.
+		/// </summary>
+		private static void Pay(Player player, uint uCrystal, uint uReputation, uint uPoint, uint uExp, uint uEnergy)
+		{
+			player.Crystal += uCrystal;
+			player.Reputation += uReputation;
+			player.FreePoints += uPoint;
+			player.Exp += uExp;
+			player.AddEnergy(uEnergy);
 		}
 
 		/// <summary>
