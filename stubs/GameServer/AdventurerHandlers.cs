@@ -202,7 +202,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The merge group is that of the sacrifice's first skill. An eater's skill of that group
-		/// goes up one level; else the eater learns the first skill of the group's list it lacks,
+		/// goes up one level, or stays as it is at the group's top level; else the eater learns the first skill of the group's list it lacks,
 		/// in its first free slot. The stand-in does not roll the chance: a combine that can
 		/// happen succeeds. The cost is SkillCombine.SKILLCOMBINE_COST, or that times (bonus - 1)
 		/// with a VIP bonus, as the client checks it.
@@ -228,7 +228,7 @@ namespace GameServer
 					_MAGICDATA_ skill = _GAMEDATA_<uint, _MAGICDATA_>.GetData(eater.uSkills[i]);
 					if (skill == null)
 					{
-						if (free < 0)
+						if (free == -1)
 							free = i;
 						continue;
 					}

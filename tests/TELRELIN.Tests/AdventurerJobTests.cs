@@ -136,13 +136,27 @@ namespace TELRELIN.Tests
         long[] ChooseForSkillCombine(uint sacrifice)
         {
             long[] ids = OpenAdventurerTab(SkillCombine.SKILLCOMBINE_COST, 1001, sacrifice);
+            ChooseForSkillCombine(ids[0], ids[1]);
+            return ids;
+        }
+
+        void ChooseForSkillCombine(long eater, long sacrifice)
+        {
             Goto<SkillCombine>("GotoSkillCombine");
             m_Game.Run("call SkillCombine onSetMainAdventurer");
-            Tap(ids[0]);
+            Tap(eater);
             m_Game.Run("call SkillCombine MsgSelect", "call SkillCombine onSetSacAdventurer");
-            Tap(ids[1]);
+            Tap(sacrifice);
             m_Game.Run("call SkillCombine MsgSelect");
-            return ids;
+        }
+
+        void EnterSkillCombine(long sacrifice)
+        {
+            m_Game.Run("call SkillCombine onClickEnter");
+            // A VIP is asked whether to use the bonus; without it the plain cost is paid.
+            if (GData.PlayerParams.GetSkillBonusUp() > 0)
+                m_Game.Run("call CommonAskWnd BlackMarkClick");
+            m_Game.WaitFor(() => !GData.PlayerParams.m_AdventurerList.ContainsKey(sacrifice));
         }
 
         [Fact]
@@ -151,17 +165,22 @@ namespace TELRELIN.Tests
             long[] ids = ChooseForSkillCombine(1004);
             // _PROBUPDATA_: 80% for a level-1 skill, no bonus for a rank-1 sacrifice.
             Assert.Contains("/m_Prepare[0] label: 80%\n", m_Game.Run("show"));
-            m_Game.Run("call SkillCombine onClickEnter");
-            // A VIP is asked whether to use the bonus; without it the plain cost is paid.
-            if (GData.PlayerParams.GetSkillBonusUp() > 0)
-                m_Game.Run("call CommonAskWnd BlackMarkClick");
-            m_Game.WaitFor(() => !GData.PlayerParams.m_AdventurerList.ContainsKey(ids[1]));
+            EnterSkillCombine(ids[1]);
             // Both have Cleave (group 101, _MERGEDATA_ row 101): Ayla's Cleave goes to level 2.
             Assert.Equal(1101u, GData.PlayerParams.m_AdventurerList[ids[0]].uSkills[0]);
             Assert.Equal(0, GData.PlayerParams.GetCrystal());
             string screen = m_Game.Run("show");
             Assert.Contains("/m_SuccessSkillName label: Cleave\n", screen);
             Assert.Contains("/m_SuccessSkillLevel label: Lv.2\n", screen);
+            BackToMainScreen();
+
+            // Level 2 is Cleave's top row: another Cleave leaves the skills as they are, with
+            // the free slots still free.
+            long dena = OpenAdventurerTab(SkillCombine.SKILLCOMBINE_COST, 1004)[0];
+            ChooseForSkillCombine(ids[0], dena);
+            EnterSkillCombine(dena);
+            Assert.Equal(new uint[] { 1101, 0, 0 }, GData.PlayerParams.m_AdventurerList[ids[0]].uSkills.Take(3).ToArray());
+            Assert.Contains("/m_SuccessSkillName label: " + Text(466) + "\n", m_Game.Run("show"));
             BackToMainScreen();
         }
 
@@ -174,10 +193,7 @@ namespace TELRELIN.Tests
             Assert.Contains("/m_SacSkillName[0] label: Mend\n", screen);
             Assert.Contains("/m_SacSkillName[1] label: Strike\n", screen);
             Assert.Contains("/m_Prepare[0] label: 50%\n", screen);
-            m_Game.Run("call SkillCombine onClickEnter");
-            if (GData.PlayerParams.GetSkillBonusUp() > 0)
-                m_Game.Run("call CommonAskWnd BlackMarkClick");
-            m_Game.WaitFor(() => !GData.PlayerParams.m_AdventurerList.ContainsKey(ids[1]));
+            EnterSkillCombine(ids[1]);
             Assert.Equal(new uint[] { 101, 103, 0 }, GData.PlayerParams.m_AdventurerList[ids[0]].uSkills.Take(3).ToArray());
             Assert.Contains("/m_SuccessSkillName label: Mend\n", m_Game.Run("show"));
             BackToMainScreen();
