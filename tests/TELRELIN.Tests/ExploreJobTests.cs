@@ -174,6 +174,8 @@ namespace TELRELIN.Tests
 
             Assert.Contains("/m_ReportTitle label: Report from Old Mine\n", report);
             Assert.Contains(GData.PlayerParams.m_Items, i => i.uProto == 601 && i.uCount >= 1);
+            // The award window, titled for items since no adventurer came back.
+            Assert.Contains("/m_ExploreAward/m_Title label: Items found\n", m_Game.Run("wait 0.5", "show"));
             Leave();
         }
 

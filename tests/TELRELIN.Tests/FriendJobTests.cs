@@ -303,10 +303,14 @@ namespace TELRELIN.Tests
             m_Game.WaitFor(() => Screen().Contains("/m_RankSetInfo label: 900\n"));
             Assert.Equal(new[] { "Visitor", GameHarness.Name }, GData.PlayerParams.m_RankPVPs.Take(2).Select(x => x.pName));
             Assert.Contains("/m_RankSetLevel label: 3\n", Screen());
+            // Each header names the figure of its cell: wins over m_RankSetLevel, the score over m_RankSetInfo.
+            Assert.Contains("/m_RankLevel label: Wins\n", Screen());
+            Assert.Contains("/m_RankInfo label: Score\n", Screen());
             m_Game.Run("wait 0.5", "call RankWndControl PVPWins");
             m_Game.WaitFor(() => GData.PlayerParams.m_RankPVPs[0].pName == GameHarness.Name && GData.PlayerParams.m_RankPVPs[0].uWin == 7);
             m_Game.Run("wait 0.5", "call RankWndControl GuildTerritory");
             m_Game.WaitFor(() => Screen().Contains("/m_RankSetInfo label: 3000\n"));
+            Assert.Contains("/m_RankInfo label: Territory\n", Screen());
             Assert.Equal(Store.SeekersName, GData.PlayerParams.m_RankGuilds[0].pName);
             m_Game.Run("call RankWndControl TouchBack", "wait 1");
             BackToMain();
