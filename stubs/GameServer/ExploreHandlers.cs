@@ -639,6 +639,9 @@ namespace GameServer
 		/// <summary>
 		/// Replays the territory battle; a win adds the point's territory score to the guild's
 		/// score on the map and to the member's own, and sends the member record before the result.
+		/// A fort war event (ACTIVITY_TERRITORY) whose maps nParam[0]*10 to nParam[0]*10+9 hold the
+		/// point raises the score by nParam[2] percent, the rate the map list shows (the last such
+		/// event counts, as there).
 		/// </summary>
 		private void TerritoryBattleResult(Session session, C2M_BattleResult request)
 		{
@@ -655,9 +658,11 @@ namespace GameServer
 			if (win && player.Member.lGuildID != 0)
 			{
 				Store.Territory territory = Store.TerritoryOf(point.ugroup);
-				territory.Scores[player.Member.lGuildID] = territory.Score(player.Member.lGuildID) + point.nTerritoryScore;
-				player.Member.nTerritoryScore += point.nTerritoryScore;
-				reply.nTerritoryScore = point.nTerritoryScore;
+				DB_ACTIVITY_DATA bonus = Store.Activities.FindLast(a => a.cType == (byte)ACTIVITY.ACTIVITY_TERRITORY && a.nParam[0] * 10 <= point.ugroup && point.ugroup <= a.nParam[0] * 10 + 9);
+				int score = bonus == null ? point.nTerritoryScore : point.nTerritoryScore * (100 + bonus.nParam[2]) / 100;
+				territory.Scores[player.Member.lGuildID] = territory.Score(player.Member.lGuildID) + score;
+				player.Member.nTerritoryScore += score;
+				reply.nTerritoryScore = score;
 				session.Send(new M2C_SelfMember() { Member = player.Member });
 			}
 			reply.PlayerData = Server.SelfData(player);

@@ -256,15 +256,22 @@ namespace GameServer
 	public partial class Store
 	{
 		/// <summary>
-		/// The events the server runs: the chaos rift (activity type 1, monsters of one type) and
-		/// the trial hall (type 3, two tries a point), open for a week from the server's start.
-		/// nParam is the map, its first point, then the monster whose type the rift draws.
+		/// The events the server runs: the chaos rift (activity type 1, monsters of one type), the
+		/// trial hall (type 3, two tries a point), the ogre den (type 2, a boss point), the maid
+		/// hall (type 5) and the fort war (type 6, a territory score bonus), open for a week from
+		/// the server's start. nParam is the map, its first point, then the monster whose type the
+		/// rift draws; the maid hall's monster is nParam[4]. The fort war's nParam[0] is 200, whose
+		/// maps 2000-2009 are the forts (its row in the event list is map 200), and nParam[2] the
+		/// bonus in percent on top of 100.
 		/// </summary>
 		public void AddEvents()
 		{
 			DateTime now = DateTime.Now;
 			Activities.Add(NewEvent(1, "Chaos rift", (byte)ACTIVITY.ACTIVITY_MONSTER, now, new int[] { 401, 4001, 2 }));
 			Activities.Add(NewEvent(2, "Trial hall", (byte)ACTIVITY.ACTIVITY_COUNT, now, new int[] { 402, 4011, 0 }));
+			Activities.Add(NewEvent(3, "Ogre den", (byte)ACTIVITY.ACTIVITY_BOSS, now, new int[] { 403, 4021, 0 }));
+			Activities.Add(NewEvent(4, "Maid hall", (byte)ACTIVITY.ACTIVITY_MAIDHALL, now, new int[] { 404, 4031, 0, 0, 6 }));
+			Activities.Add(NewEvent(5, "Fort war", (byte)ACTIVITY.ACTIVITY_TERRITORY, now, new int[] { 200, 0, 20 }));
 		}
 
 		private static DB_ACTIVITY_DATA NewEvent(uint uID, string pName, byte cType, DateTime now, int[] nParam)
