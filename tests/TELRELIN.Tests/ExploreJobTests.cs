@@ -295,7 +295,7 @@ namespace TELRELIN.Tests
             m_Game.Run("call GuildVestigesControl ResultClose");
 
             // North Fort's gate: guild members as mates, then a TerritoryBattle (the guild holds
-            // the fort), played to its end; a win adds the gate's score.
+            // the fort), played to its end; a win adds the gate's score, 20% more in the fort war event.
             m_Game.Run("wait 1", "call VestigesMenuControll GoToMap");
             m_Game.WaitFor(() => Find<VestigesMapControll>() != null && Find<VestigesMapControll>().m_Degree == 39);
             m_Game.Run("wait 1", "call VestigesMapControll GotoPoint");
@@ -318,20 +318,22 @@ namespace TELRELIN.Tests
             m_Game.WaitFor(() => Find<BattleWnd>() == null && Find<AwardDrawControll>() != null);
             TakeAward();
             string after = m_Game.Run("show");
-            Assert.Equal(won ? 40 : 30, m_Game.Server.Store.TerritoryOf(2001).Score(guild.lUniqueID));
-            Assert.Equal(won ? 10 : 0, Self().Member.nTerritoryScore);
+            Assert.Equal(won ? 42 : 30, m_Game.Server.Store.TerritoryOf(2001).Score(guild.lUniqueID));
+            Assert.Equal(won ? 12 : 0, Self().Member.nTerritoryScore);
             m_Game.Server.Store.ClearMember(mate);
             m_Game.Server.Store.Accounts.Remove(mate.Account);
             DropGuild(bNew, guild);
 
             Assert.Contains("/m_MateName label: " + mate.Name + "\n", sortie);
             Assert.Contains("/m_MateLoginTime label: Member, last seen ", sortie);
-            Assert.Contains("/m_TerritoryScoreLabel label: Territory score: " + (won ? 10 : 0) + "\n", after);
+            Assert.Contains("/m_TerritoryScoreLabel label: Territory score: " + (won ? 12 : 0) + "\n", after);
 
             Assert.Contains("/m_VestigesMenuControll/m_DegreeName label: Territory\n", battle);
             Assert.Contains("/m_MapName label: North Fort\n", maps);
             Assert.Contains("/m_MapName label: South Fort\n", maps);
             Assert.Contains("/m_EfectTimeNumber label: Score 30/30\n", maps);
+            Assert.Contains("/m_Effect label: Territory score x\n", maps);
+            Assert.Contains("/m_EffectNumber label: 1.2\n", maps);
             Assert.Contains("/m_ResultLabel label: " + guild.pName + " holds North Fort.\n", result);
             Assert.Contains("/m_GuildRank label: Guild score: 30\n", result);
             Leave();

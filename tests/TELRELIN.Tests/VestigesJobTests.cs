@@ -259,9 +259,12 @@ namespace TELRELIN.Tests
             m_Game.Run("call SallyControll Sally");
             m_Game.WaitFor(() => Battle() != null);
 
-            Assert.Equal(2, GData.PlayerParams.m_AllActivityData.Count);
+            Assert.Equal(5, GData.PlayerParams.m_AllActivityData.Count);
             Assert.Contains("m_MapName label: Bat rift \n", maps);
             Assert.Contains("m_MapName label: Trial Hall\n", maps);
+            Assert.Contains("m_MapName label: Ogre Den\n", maps);
+            Assert.Contains("m_MapName label: Maid Hall\n", maps);
+            Assert.Contains("m_MapName label: Fort War\n", maps);
             Assert.Equal("Bat rift I", point.m_PointName.text);
             Assert.IsType<ChaosBattle>(Battle().m_BattleAI);
 
