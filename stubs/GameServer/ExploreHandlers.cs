@@ -585,7 +585,7 @@ namespace GameServer
 			reply.pName = members.ConvertAll(p => p.Name).ToArray();
 			reply.pInviteID = members.ConvertAll(p => p.InviteId).ToArray();
 			reply.cLevel = members.ConvertAll(p => p.Level).ToArray();
-			reply.lLoginTime = members.ConvertAll(p => 0L).ToArray();
+			reply.lLoginTime = members.ConvertAll(p => TicksAgo(p.LoginTime.Ticks)).ToArray();
 			reply.cType = members.ConvertAll(p => p.Member.cType).ToArray();
 			reply.adventurers = members.ConvertAll(p => Leader(p)).ToArray();
 			session.Send(reply);

@@ -760,6 +760,8 @@ namespace GameServer
 			if (reply.bIsAgree)
 				Store.JoinGuild(applicant, request.lGuildID, 1);
 			reply.Member = MemberRecord(applicant);
+			// The client adds the record to its member list as it comes: the login time as a date.
+			reply.Member.lLoginTime = applicant.LoginTime.Ticks;
 			if (!reply.bIsAgree)
 				Store.ClearMember(applicant);
 			session.Send(reply);
@@ -831,6 +833,9 @@ namespace GameServer
 			reply.Guild = guild;
 			reply.Member = MemberRecord(player);
 			reply.NewMaster = MemberRecord(other);
+			// MyGuildControl.MasterChange keeps both records as they come: login times as dates.
+			reply.Member.lLoginTime = player.LoginTime.Ticks;
+			reply.NewMaster.lLoginTime = other.LoginTime.Ticks;
 			session.Send(reply);
 		}
 

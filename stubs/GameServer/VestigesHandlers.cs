@@ -55,7 +55,7 @@ namespace GameServer
 			reply.pName = mates.ConvertAll(p => p.Name).ToArray();
 			reply.pInviteID = mates.ConvertAll(p => p.InviteId).ToArray();
 			reply.cLevel = mates.ConvertAll(p => p.Level).ToArray();
-			reply.lLoginTime = mates.ConvertAll(p => 0L).ToArray();
+			reply.lLoginTime = mates.ConvertAll(p => TicksAgo(p.LoginTime.Ticks)).ToArray();
 			reply.AdventurerData = mates.ConvertAll(p => Leader(p)).ToArray();
 			session.Send(reply);
 		}

@@ -281,6 +281,7 @@ namespace TELRELIN.Tests
             m_Game.Server.Store.TerritoryOf(2001).Scores[guild.lUniqueID] = 30;
             GameServer.Player mate = m_Game.Server.Store.CreatePlayer(string.Empty, "Mate" + Guid.NewGuid().ToString("N").Substring(0, 4), 1, 1002, string.Empty);
             m_Game.Server.Store.JoinGuild(mate, guild.lUniqueID, 1);
+            mate.LoginTime = DateTime.Now.AddMinutes(-5);
             OpenGuildBattle();
             string battle = m_Game.Run("show");
 
@@ -325,7 +326,7 @@ namespace TELRELIN.Tests
             DropGuild(bNew, guild);
 
             Assert.Contains("/m_MateName label: " + mate.Name + "\n", sortie);
-            Assert.Contains("/m_MateLoginTime label: Member, last seen ", sortie);
+            Assert.Contains("/m_MateLoginTime label: Member, last seen 5 minutes ago\n", sortie);
             Assert.Contains("/m_TerritoryScoreLabel label: Territory score: " + (won ? 10 : 0) + "\n", after);
 
             Assert.Contains("/m_VestigesMenuControll/m_DegreeName label: Territory\n", battle);

@@ -214,6 +214,7 @@ namespace TELRELIN.Tests
             {
                 GameServer.Player me = NewGuild(store, "Rangers", 2100);
                 store.JoinGuild(Other(store, "Helper"), me.Member.lGuildID, 1);
+                Other(store, "Helper").LoginTime = DateTime.Now.AddMinutes(-5);
             });
             OpenMyGuild("Rangers");
 
@@ -228,6 +229,7 @@ namespace TELRELIN.Tests
             m_Game.Run("call MemberMessage ManageOpen", "call MemberMessage MasterChange", "call CommonAskWnd EnterClick");
             m_Game.WaitFor(() => GData.PlayerParams.m_Member.cType == 3);
             Assert.Equal("Helper", GData.PlayerParams.m_Guild.pMasterName);
+            Assert.Contains("/m_MemberMsgLoginTime label: Last seen 5 minutes ago\n", Screen());
 
             m_Game.Run("call MemberMessage ManageClose", "call MyGuildControl CloseMemberMsg", "call MyGuildControl MemberLeave", "wait 1",
                 "call MyGuildControl LeaveGuild", "call CommonAskWnd EnterClick");

@@ -180,6 +180,9 @@ namespace TELRELIN.Tests
             string invite = (string)typeof(SallyControll).GetField("m_pMateInviteID", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<VestigesWndControll>().m_SallyControll);
             Assert.Equal(2, self.Battle.adventurers.Length);
             Assert.Equal(m_Game.Server.Store.FindInvite(invite).Leader, self.Battle.adventurers[1].lUniqueID);
+            // The mate's last login (the invite panel's "Last seen") is kept as its date.
+            long login = m_Game.Server.Store.FindInvite(invite).LoginTime.Ticks;
+            Assert.InRange(GData.PlayerParams.m_StrangerLoginTime[invite], login - TimeSpan.TicksPerSecond, login + TimeSpan.TicksPerSecond);
             Assert.True(GData.PlayerParams.GetEnergy() <= energy - 3);
 
             // Quitting counts as a loss: the orders go back and nothing is won.
