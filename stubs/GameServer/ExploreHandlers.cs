@@ -666,10 +666,13 @@ namespace GameServer
 
 		/// <summary>
 		/// The guild's territory: the first map it holds (0 for none), since when, and its total
-		/// score over all maps.
+		/// score over all maps. The member's own score, which the result window reads from the
+		/// member record (nLastTerritoryScore), goes first in M2C_SelfMember.
 		/// </summary>
 		private void C2M_GetTerritoryResult(Session session, C2M_GetTerritoryResult request)
 		{
+			session.Player.Member.nLastTerritoryScore = session.Player.Member.nTerritoryScore;
+			session.Send(new M2C_SelfMember() { Member = session.Player.Member });
 			M2C_DB_GUILD_DATA guild = Store.FindGuild(request.lGuildID);
 			M2C_GetTerritoryResult reply = new M2C_GetTerritoryResult();
 			reply.pGuildName = guild != null ? guild.pName : string.Empty;

@@ -279,6 +279,7 @@ namespace TELRELIN.Tests
             bool bNew;
             TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DB_GUILD_DATA guild = OwnGuild(out bNew);
             m_Game.Server.Store.TerritoryOf(2001).Scores[guild.lUniqueID] = 30;
+            Self().Member.nTerritoryScore = 30;
             GameServer.Player mate = m_Game.Server.Store.CreatePlayer(string.Empty, "Mate" + Guid.NewGuid().ToString("N").Substring(0, 4), 1, 1002, string.Empty);
             m_Game.Server.Store.JoinGuild(mate, guild.lUniqueID, 1);
             mate.LoginTime = DateTime.Now.AddMinutes(-5);
@@ -320,14 +321,14 @@ namespace TELRELIN.Tests
             TakeAward();
             string after = m_Game.Run("show");
             Assert.Equal(won ? 40 : 30, m_Game.Server.Store.TerritoryOf(2001).Score(guild.lUniqueID));
-            Assert.Equal(won ? 10 : 0, Self().Member.nTerritoryScore);
+            Assert.Equal(won ? 40 : 30, Self().Member.nTerritoryScore);
             m_Game.Server.Store.ClearMember(mate);
             m_Game.Server.Store.Accounts.Remove(mate.Account);
             DropGuild(bNew, guild);
 
             Assert.Contains("/m_MateName label: " + mate.Name + "\n", sortie);
             Assert.Contains("/m_MateLoginTime label: Member, last seen 5 minutes ago\n", sortie);
-            Assert.Contains("/m_TerritoryScoreLabel label: Territory score: " + (won ? 10 : 0) + "\n", after);
+            Assert.Contains("/m_TerritoryScoreLabel label: Territory score: " + (won ? 40 : 30) + "\n", after);
 
             Assert.Contains("/m_VestigesMenuControll/m_DegreeName label: Territory\n", battle);
             Assert.Contains("/m_MapName label: North Fort\n", maps);
@@ -335,6 +336,7 @@ namespace TELRELIN.Tests
             Assert.Contains("/m_EfectTimeNumber label: Score 30/30\n", maps);
             Assert.Contains("/m_ResultLabel label: " + guild.pName + " holds North Fort.\n", result);
             Assert.Contains("/m_GuildRank label: Guild score: 30\n", result);
+            Assert.Contains("/m_PersonScore label: Your score: 30\n", result);
             Leave();
         }
 
