@@ -15,7 +15,7 @@ namespace GameServer
 			On<C2M_GetStory>(C2M_GetStory);
 			On<C2M_GetAward>(C2M_GetAward);
 			On<C2M_GetGovernment>((session, request) => SendGovernment(session));
-			On<C2M_Government>((session, request) => SendGovernment(session));
+			On<C2M_Government>(C2M_Government);
 			On<C2M_SelfMember>(C2M_SelfMember);
 		}
 
@@ -161,6 +161,18 @@ namespace GameServer
 			M2C_Government reply = new M2C_Government();
 			reply.governmentlist = Store.News.ToArray();
 			session.Send(reply);
+		}
+
+		/// <summary>
+		/// The maid window asks for the news when it is made; the unread mail count goes with them
+		/// (M2C_ReadMail), so the window's badge shows mail that came while it did not exist.
+		/// </summary>
+		private void C2M_Government(Session session, C2M_Government request)
+		{
+			SendGovernment(session);
+			M2C_ReadMail count = new M2C_ReadMail();
+			count.nCount = (short)session.Player.UnreadMails();
+			session.Send(count);
 		}
 
 		private void C2M_SelfMember(Session session, C2M_SelfMember request)
