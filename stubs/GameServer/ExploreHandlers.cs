@@ -585,7 +585,7 @@ namespace GameServer
 			reply.pName = members.ConvertAll(p => p.Name).ToArray();
 			reply.pInviteID = members.ConvertAll(p => p.InviteId).ToArray();
 			reply.cLevel = members.ConvertAll(p => p.Level).ToArray();
-			reply.lLoginTime = members.ConvertAll(p => 0L).ToArray();
+			reply.lLoginTime = members.ConvertAll(p => TicksAgo(p.LoginTime.Ticks)).ToArray();
 			reply.cType = members.ConvertAll(p => p.Member.cType).ToArray();
 			reply.adventurers = members.ConvertAll(p => Leader(p)).ToArray();
 			session.Send(reply);
@@ -671,10 +671,13 @@ namespace GameServer
 
 		/// <summary>
 		/// The guild's territory: the first map it holds (0 for none), since when, and its total
-		/// score over all maps.
+		/// score over all maps. The member's own score, which the result window reads from the
+		/// member record (nLastTerritoryScore), goes first in M2C_SelfMember.
 		/// </summary>
 		private void C2M_GetTerritoryResult(Session session, C2M_GetTerritoryResult request)
 		{
+			session.Player.Member.nLastTerritoryScore = session.Player.Member.nTerritoryScore;
+			session.Send(new M2C_SelfMember() { Member = session.Player.Member });
 			M2C_DB_GUILD_DATA guild = Store.FindGuild(request.lGuildID);
 			M2C_GetTerritoryResult reply = new M2C_GetTerritoryResult();
 			reply.pGuildName = guild != null ? guild.pName : string.Empty;
