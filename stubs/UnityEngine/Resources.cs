@@ -260,7 +260,8 @@ namespace UnityEngine
 	/// as a project MonoBehaviour is filled only when the code neither stores a value into it nor tests it for null (so
 	/// only the prefab wires it): with the component of that type that the prefab holds (an enclosing one being filled, or
 	/// one already in the hierarchy where the filling started), else a blank child carrying one if its own fields can
-	/// still be filled (above the depth limit).
+	/// still be filled (above the depth limit). A single field that placeholders.txt names with its holder ("Type.field
+	/// Holder.field") points back to that holder, which gets an object of its own for it.
 	/// </summary>
 	internal static class Placeholders
 	{
@@ -281,6 +282,7 @@ namespace UnityEngine
 							string[] p = line.Split(' ');
 							if (p.Length != 2 || line.StartsWith("#")) continue;
 							if (p[1] == "UIButtonMessage") s_Buttons.Add(p[0]);
+							else if (p[1].Contains(".")) s_Holders[p[0]] = p[1];
 							else facts[p[0]] = int.Parse(p[1]);
 						}
 					s_PrefabFacts = facts;
@@ -292,6 +294,9 @@ namespace UnityEngine
 		/// <summary>The buttons a prefab holds, "Type.Method" from placeholders.txt lines "Type.Method UIButtonMessage": a child named Method carrying a UIButtonMessage that sends Method to the object of the Type component.</summary>
 		static List<string> s_PrefabButtons { get { return s_Prefab == null ? null : s_Buttons; } }
 		static readonly List<string> s_Buttons = new List<string>();
+		/// <summary>The single fields that the prefab wires to the component holding theirs, "Type.field" to "Holder.field" from placeholders.txt lines "Type.field Holder.field": on the blank child made for that Holder field, the field points back to the Holder; elsewhere it stays null.</summary>
+		static Dictionary<string, string> s_PrefabHolders { get { return s_Prefab == null ? null : s_Holders; } }
+		static readonly Dictionary<string, string> s_Holders = new Dictionary<string, string>();
 		/// <summary>Project components on objects this many blank levels down keep their fields as they are.</summary>
 		const int MaxDepth = 4;
 		static readonly Assembly s_Engine = typeof(Object).Assembly;
@@ -370,9 +375,11 @@ namespace UnityEngine
 					}
 					else if (value == null && IsObjectSlot(t) && IsEngineType(t))
 						f.SetValue(c, Blank(c, f.Name, t, depth));
+					else if (value == null && s_PrefabHolders.TryGetValue(c.GetType().Name + "." + f.Name, out string holder))
+						f.SetValue(c, Holder(c, holder));
 					else if (value == null && IsPrefabWired(c, f))
 					{
-						f.SetValue(c, Enclosing(t) ?? (depth + 1 < MaxDepth ? Blank(c, f.Name, t, depth) : null));
+						f.SetValue(c, (s_PrefabHolders.ContainsValue(c.GetType().Name + "." + f.Name) && depth + 1 < MaxDepth ? null : Enclosing(t)) ?? (depth + 1 < MaxDepth ? Blank(c, f.Name, t, depth) : null));
 						if (f.GetValue(c) is Component wired && s_Prefab.TryGetValue(c.GetType().Name + "." + f.Name, out int w) && w < 0) wired.gameObject.SetActive(false);
 					}
 				}
@@ -394,6 +401,15 @@ namespace UnityEngine
 			Type t = f.FieldType;
 			return typeof(MonoBehaviour).IsAssignableFrom(t) && !IsEngineType(t) && CanAdd(t)
 				&& (FieldUses.OnlyPrefabWired(f) || s_Prefab.ContainsKey(c.GetType().Name + "." + f.Name));
+		}
+
+		/// <summary>The component that holds c in its field "Holder.field": c sits on the blank child made for that field, below the holder being filled; else null.</summary>
+		static Component Holder(Component c, string holder)
+		{
+			Transform parent = c.m_GameObject.m_Transform.m_Parent;
+			foreach (Component h in s_Filling)
+				if (parent != null && h.m_GameObject == parent.m_GameObject && h.GetType().Name + "." + c.m_GameObject.name == holder) return h;
+			return null;
 		}
 
 		/// <summary>The components whose fields are being filled, outermost first (each blank child's owner chain).</summary>
