@@ -44,6 +44,11 @@ namespace TELRELIN.Tests
         {
             OpenAdventurerTab(0, 1003);
             Goto<AdventurerList>("GotoAdventurerList");
+            // Picking a sort re-sorts the open list at once; the date sort is picked back after.
+            m_Game.Run("call AdventurerList OrderClick", "call Order RankClick");
+            Assert.Contains("/m_OrderLabel label: " + Text(1025) + "\n", m_Game.Run("show"));
+            Assert.Equal(GData.PlayerParams.GetAdventurerList()[0].lUniqueID, Component<AdventurerSet>().GetAdventurerData().lUniqueID);
+            m_Game.Run("call AdventurerList OrderClick", "call Order GetClick");
             M2C_DB_ADVENTURER_DATA data = ClickFirstAdventurer();
 
             m_Game.Run("call AdventurerMessageSet LockAdventurer");
