@@ -379,7 +379,9 @@ namespace UnityEngine
 						f.SetValue(c, Holder(c, holder));
 					else if (value == null && IsPrefabWired(c, f))
 					{
-						f.SetValue(c, (s_PrefabHolders.ContainsValue(c.GetType().Name + "." + f.Name) && depth + 1 < MaxDepth ? null : Enclosing(t)) ?? (depth + 1 < MaxDepth ? Blank(c, f.Name, t, depth) : null));
+						// A holder field named in placeholders.txt gets an object of its own rather than an enclosing one.
+						bool ownObject = s_PrefabHolders.ContainsValue(c.GetType().Name + "." + f.Name) && depth + 1 < MaxDepth;
+						f.SetValue(c, (ownObject ? null : Enclosing(t)) ?? (depth + 1 < MaxDepth ? Blank(c, f.Name, t, depth) : null));
 						if (f.GetValue(c) is Component wired && s_Prefab.TryGetValue(c.GetType().Name + "." + f.Name, out int w) && w < 0) wired.gameObject.SetActive(false);
 					}
 				}
@@ -407,8 +409,9 @@ namespace UnityEngine
 		static Component Holder(Component c, string holder)
 		{
 			Transform parent = c.m_GameObject.m_Transform.m_Parent;
+			if (parent == null) return null;
 			foreach (Component h in s_Filling)
-				if (parent != null && h.m_GameObject == parent.m_GameObject && h.GetType().Name + "." + c.m_GameObject.name == holder) return h;
+				if (h.m_GameObject == parent.m_GameObject && h.GetType().Name + "." + c.m_GameObject.name == holder) return h;
 			return null;
 		}
 
