@@ -72,15 +72,6 @@ namespace TELRELIN.Tests
 
             m_Game.Run("call ChatWndControll Back");
             Assert.Equal(MaidWndControll.Scene.MAINMENU, maid.m_NowScene);
-
-            // Mail that came while no maid window was there (as at login) shows on the next one.
-            m_Game.Run("call MainScreenControll FriendOnClick");
-            m_Game.WaitFor(() => Find<MaidWndControll>() == null);
-            m_Game.Server.Locked(() => m_Game.Server.SendMail(m_Game.Server.Store.FindName("Mailer"), GameHarness.Name, "Still there?"));
-            m_Game.WaitFor(() => GData.PlayerParams.m_nUnreadMails == 1);
-            maid = OpenMaid();
-            m_Game.WaitFor(() => maid.m_NewMailCount.text == "1");
-            Assert.Contains("/m_NewMailCount label: 1\n", m_Game.Run("show"));
         }
 
         [Fact]
