@@ -113,10 +113,16 @@ namespace GameServer
 			return data;
 		}
 
+		/// <summary>
+		/// The running events, each with its time left (lOpendiff, in ticks) as it is now.
+		/// </summary>
 		private void C2M_GetActivity(Session session, C2M_GetActivity request)
 		{
 			M2C_GetActivity reply = new M2C_GetActivity();
 			reply.uDegree = request.uDegree;
+			long now = DateTime.Now.Ticks;
+			foreach (DB_ACTIVITY_DATA data in Store.Activities)
+				data.lOpendiff = data.lEndTime - now;
 			reply.activityData = Store.Activities.ToArray();
 			reply.uTimeDiffMinute = Store.NotifyMinutes();
 			session.Send(reply);

@@ -282,7 +282,6 @@ namespace GameServer
 			data.cType = cType;
 			data.lStartTime = now.Ticks;
 			data.lEndTime = now.AddDays(7).Ticks;
-			data.lOpendiff = data.lEndTime - now.Ticks;
 			data.nParam = nParam;
 			data.bOpen = true;
 			return data;

@@ -249,6 +249,10 @@ namespace TELRELIN.Tests
             Assert.Contains("/m_NameLabel label: Charm\n", m_Game.Run("show"));
             m_Game.Run("call ItemDetailWnd OnSellItemClick");
             m_Game.WaitFor(() => Active<AdventurerSet>());
+            // The adventurer choice has a sort menu of its own (the item menu stays closed); the date sort is picked back after.
+            m_Game.Run("call ItemListControll OrderClick2", "call Order RankClick");
+            Assert.Contains("/m_OrderLabel2 label: " + Text(1025) + "\n", m_Game.Run("show"));
+            m_Game.Run("call ItemListControll OrderClick2", "call Order GetClick");
             Tap(ids[0]);
             m_Game.Run("call ItemListControll MsgSelect");
             m_Game.WaitFor(() => GData.PlayerParams.m_Items.Single(i => i.lUniqueID == item).lAdventurer == ids[0]);

@@ -268,6 +268,8 @@ namespace TELRELIN.Tests
             Assert.Contains("m_MapName label: Ogre Den\n", maps);
             Assert.Contains("m_MapName label: Maid Hall\n", maps);
             Assert.Contains("m_MapName label: Fort War\n", maps);
+            // The time left as it is when the server answers, below the week the events run.
+            Assert.Contains("m_EfectTimeNumber label: 6d23h", maps);
             Assert.Equal("Bat rift I", point.m_PointName.text);
             Assert.IsType<ChaosBattle>(Battle().m_BattleAI);
 
