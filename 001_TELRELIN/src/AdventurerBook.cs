@@ -75,12 +75,16 @@ public class AdventurerBook : MonoBehaviour
     public void Open()
     {
         m_nNowPage = 0;
+        Vector3 panelPos = m_AdventurerBookPanel.gameObject.transform.localPosition;
+        m_AdventurerBookPanel.gameObject.transform.localPosition = new Vector3(0, panelPos.y, panelPos.z);
+        m_AdventurerBookPanel.clipRange = new Vector4(0, m_AdventurerBookPanel.clipRange.y, m_AdventurerBookPanel.clipRange.z, m_AdventurerBookPanel.clipRange.w);
         this.gameObject.SetActive(true);
 
         NGUITools.SetActive(m_ListTitle, true);
         NGUITools.SetActive(m_ListMenu, true);
 
         LoadAdventurer();
+        checkPageBtn();
 
         IsOpen = true;
 
@@ -328,6 +332,9 @@ public class AdventurerBook : MonoBehaviour
         if (m_nNowPage <= 0)
             return;
 
+        if (IsMoving)
+            return;
+
         IsPageBtn = true;
 
         int nExpPage = m_nNowPage - 1;
@@ -342,6 +349,9 @@ public class AdventurerBook : MonoBehaviour
     {
         // Already on the last page, so there is nothing further right.
         if (m_nNowPage >= m_DisplayPage - 1)
+            return;
+
+        if (IsMoving)
             return;
 
         IsPageBtn = true;
@@ -401,6 +411,9 @@ public class AdventurerBook : MonoBehaviour
 
     public void PageBtnClick(int nPage)
     {
+        if (IsMoving)
+            return;
+
         IsPageBtn = true;
         m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22, 0, -5);
 
@@ -430,11 +443,11 @@ public class AdventurerBook : MonoBehaviour
             }
             else
             {
-                if (m_AdventurerBookPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 250)
+                if (m_AdventurerBookPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 250 && m_nNowPage != m_PageBtnList.Count - 1)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600, 0, 0), 1));
                 }
-                if (m_AdventurerBookPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 250)
+                if (m_AdventurerBookPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 250 && m_nNowPage != 0)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600, 0, 0), -1));
                 }
@@ -498,11 +511,11 @@ public class AdventurerBook : MonoBehaviour
             }
             else
             {
-                if (m_ListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300)
+                if (m_ListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300 && m_nNowPage != m_PageBtnList.Count - 1)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600, 0, 0), 1));
                 }
-                if (m_ListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300)
+                if (m_ListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300 && m_nNowPage != 0)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600, 0, 0), -1));
                 }
