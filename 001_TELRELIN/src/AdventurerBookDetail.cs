@@ -167,7 +167,7 @@ public class AdventurerBookDetail : MonoBehaviour
         if (advdata == null) return;
 
         _PECULIARITYDATA_ pecudata = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(advdata.uPeculiarity);
-        if (pecudata == null) return;
+        if (pecudata == null && advdata.uPeculiarity != 0) return;
 
         _RELATIONSHIPDATA_ relationdata = _GAMEDATA_<uint, _RELATIONSHIPDATA_>.GetData(bookdata.uRelationship);
         if (relationdata == null) return;
