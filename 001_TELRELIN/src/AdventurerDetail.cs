@@ -121,9 +121,8 @@ public class AdventurerDetail : MonoBehaviour
 
 		// 特性
 		var peculiarityData = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(data.uPecuiliarity);
-		// This also returns when uPecuiliarity is 0 and no record exists for 0, so the empty-trait
-		// branch below is reached only if that lookup succeeds.
-		if( peculiarityData == null )
+		// A trait of 0 needs no record; it is handled by the empty-trait branch below.
+		if( peculiarityData == null && data.uPecuiliarity != 0 )
 			return;
 
 		// 经验值信息
