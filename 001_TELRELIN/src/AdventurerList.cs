@@ -285,7 +285,7 @@ public class AdventurerList : MonoBehaviour {
 
 	void onLeftPageClick()
 	{
-		if( m_nNowPage <= 0 )
+		if( m_nNowPage <= 0 || IsMoving )
 			return;
 		IsPageBtn = true;
 		int NextPage = m_nNowPage - 1;
@@ -298,7 +298,7 @@ public class AdventurerList : MonoBehaviour {
 	}
 	void onRightPageClick()
 	{
-		if( m_nNowPage >= m_DisplayPage - 1 )
+		if( m_nNowPage >= m_DisplayPage - 1 || IsMoving )
 			return;
 		IsPageBtn = true;
 		int NextPage = m_nNowPage + 1;
@@ -352,6 +352,7 @@ public class AdventurerList : MonoBehaviour {
 		// The item list is destroyed before the list is re-enabled, since MainLeave had
 		// deactivated this object.
 		Destroy( m_ItemListControllBtn );
+		m_NowScene = Scene.MAINMENU;
 		NGUITools.SetActive( m_ListTitle, true );
 		NGUITools.SetActive( m_ListMenu, true );
 		NGUITools.SetActive( gameObject, true );
@@ -400,6 +401,8 @@ public class AdventurerList : MonoBehaviour {
 
 	public void PageBtnClick( int nPage )
 	{
+		if( IsMoving )
+			return;
 		IsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3( nPage * 22, 0, -5 );
 		StartCoroutine( ListDrageEffect(
@@ -445,11 +448,13 @@ public class AdventurerList : MonoBehaviour {
 			}
 			else
 			{
-				if( m_AdventurerListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300 )
+				if( m_AdventurerListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300 &&
+					m_nNowPage != m_PageBtnList.Count - 1 )
 				{
 					StartCoroutine( ListDrageEffect( new Vector3( ( m_nNowPage + 1 ) * -600, 0, 0 ), 1 ) );
 				}
-				if( m_AdventurerListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300 )
+				if( m_AdventurerListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300 &&
+					m_nNowPage != 0 )
 				{
 					StartCoroutine( ListDrageEffect( new Vector3( ( m_nNowPage - 1 ) * -600, 0, 0 ), -1 ) );
 				}
@@ -544,6 +549,9 @@ public class AdventurerList : MonoBehaviour {
 		// The panel and its clip are reset to the first page so the next Open starts at page 0.
 		m_AdventurerListPanel.gameObject.transform.localPosition = PanelStartPos;
 		m_AdventurerListPanel.clipRange = new Vector4( 0, 0, m_AdventurerListPanel.clipRange.z, m_AdventurerListPanel.clipRange.w );
+		m_nNowPage = 0;
+		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3( 0, 0, -5 );
+		checkPageBtn();
 		// 切換場景
 		switch( pNextWnd )
 		{

@@ -59,6 +59,12 @@ namespace TELRELIN.Tests
             m_Game.Run("call AdventurerMessageSet DetailOpen");
             Assert.Contains("label: " + Name(data) + "\n", m_Game.Run("show"));
             m_Game.Run("call AdventurerList DetailClose");
+            // Back from the equipment view, the list takes the scene changes again.
+            ClickFirstAdventurer();
+            m_Game.Run("call AdventurerMessageSet EquipOpen");
+            m_Game.WaitFor(() => Active<ItemListControll>());
+            m_Game.Run("call ItemListControll LeaveItemList");
+            m_Game.WaitFor(() => Active<AdventurerList>());
             BackToMainScreen();
         }
 
