@@ -110,6 +110,7 @@ public class AdventurerOrderSet : MonoBehaviour
                 AdventurerControll pTemp = m_BattleWnd.m_Adventurers[nMyIndex];
                 m_BattleWnd.m_Adventurers[nMyIndex] = m_BattleWnd.m_Adventurers[i];
                 m_BattleWnd.m_Adventurers[i] = pTemp;
+                nMyIndex = i;
             }
         }
     }
