@@ -213,11 +213,11 @@ public class AdventurerOrganize : MonoBehaviour {
 			}
 			else
 			{
-		        if (m_OrgPanel.gameObject.transform.localPosition.x <= m_nNowTeam * -650 - 325)
+		        if (m_OrgPanel.gameObject.transform.localPosition.x <= m_nNowTeam * -650 - 325 && m_nNowTeam != 9)
                 {
 					StartCoroutine(DragEffect(new Vector3((m_nNowTeam + 1) * -650, 0, 0), 1));
                 }
-		        if (m_OrgPanel.gameObject.transform.localPosition.x >= m_nNowTeam * -650 + 325)
+		        if (m_OrgPanel.gameObject.transform.localPosition.x >= m_nNowTeam * -650 + 325 && m_nNowTeam != 0)
                 {
 					StartCoroutine(DragEffect(new Vector3((m_nNowTeam - 1) * -650, 0, 0), -1));
                 }
@@ -238,6 +238,8 @@ public class AdventurerOrganize : MonoBehaviour {
 
     public void OrgPageBtnClick(int nTeam)
     {
+        if (m_bIsMoving)
+            return;
 		//	UIGRID換頁
         m_bIsPageBtn = true;
 		m_OrgPageBtnControll.gameObject.transform.localPosition = new Vector3(nTeam * 30, 0, -5);
@@ -249,7 +251,7 @@ public class AdventurerOrganize : MonoBehaviour {
 	//	UIGRID換頁
 	private void onLeftPageClick2()
 	{
-		if(m_nNowTeam <= 0)
+		if(m_nNowTeam <= 0 || m_bIsMoving)
 			return;
 		
 		m_bIsPageBtn = true;
@@ -264,7 +266,7 @@ public class AdventurerOrganize : MonoBehaviour {
 	//	UIGRID換頁
 	private void onRightPageClick2()
 	{
-		if(m_nNowTeam >= 9)
+		if(m_nNowTeam >= 9 || m_bIsMoving)
 			return;
 		
 		m_bIsPageBtn = true;
@@ -509,7 +511,7 @@ public class AdventurerOrganize : MonoBehaviour {
 	// UIGrid add page button
 	private void onLeftPageClick ()
 	{
-		if(m_nNowPage <= 0)
+		if(m_nNowPage <= 0 || m_bIsMoving)
 		{
 			return;
 		}
@@ -527,7 +529,7 @@ public class AdventurerOrganize : MonoBehaviour {
 	private void onRightPageClick()
 	{
 		// The last page is m_DisplayPage - 1.
-		if(m_nNowPage >= m_DisplayPage - 1)
+		if(m_nNowPage >= m_DisplayPage - 1 || m_bIsMoving)
 		{
 			return;
 		}
@@ -625,11 +627,11 @@ public class AdventurerOrganize : MonoBehaviour {
 			}
 			else
 			{
-		        if (m_ListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300)
+		        if (m_ListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300 && m_nNowPage != m_PageBtnList.Count - 1)
                 {
 					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600, 0, 0), 1));
                 }
-		        if (m_ListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300)
+		        if (m_ListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300 && m_nNowPage != 0)
                 {
 					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600, 0, 0), -1));
                 }
@@ -649,6 +651,8 @@ public class AdventurerOrganize : MonoBehaviour {
 
     public void PageBtnClick(int nPage)
     {
+        if (m_bIsMoving)
+            return;
 		//	UIGRID換頁
         m_bIsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 30, 0, -5);
