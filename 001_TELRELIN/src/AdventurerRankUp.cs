@@ -606,7 +606,7 @@ public class AdventurerRankUp : MonoBehaviour
 	// 按下左箭頭, 移動到上一頁, 並判斷頁面按鈕是否要關閉
 	private void onLeftPageClick()
 	{
-		if (m_nNowPage <= 0)
+		if (m_nNowPage <= 0 || m_bIsMoving)
 		{
 			return;
 		}
@@ -624,7 +624,7 @@ public class AdventurerRankUp : MonoBehaviour
 	// 按下右箭頭, 移動到下一頁, 並判斷頁面按鈕是否要關閉
 	private void onRightPageClick()
 	{
-		if (m_nNowPage >= (m_DisplayPage - 1))
+		if (m_nNowPage >= (m_DisplayPage - 1) || m_bIsMoving)
 		{
 			return;
 		}
@@ -759,7 +759,7 @@ public class AdventurerRankUp : MonoBehaviour
 		}
 
 		_PECULIARITYDATA_ data__ = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(data.uPecuiliarity);
-		if (data__ == null)
+		if (data__ == null && data.uPecuiliarity != 0)
 		{
 			return;
 		}
@@ -840,6 +840,13 @@ public class AdventurerRankUp : MonoBehaviour
 
 		m_MaterialData.Clear();
 
+		if (m_rankupData == null)
+		{
+			m_NeedCrystal.text = string.Empty;
+			closeChangeData();
+			return;
+		}
+
 		M2C_DB_ADVENTURER_DATA temptData = null;
 		List<M2C_DB_ADVENTURER_DATA> temptunlockData = new List<M2C_DB_ADVENTURER_DATA>();
 		for (int i = 0; i < m_rankupData.nMaterial.Length; ++i)
@@ -867,6 +874,7 @@ public class AdventurerRankUp : MonoBehaviour
 			
 			temptunlockData.Clear();
 			temptunlockData = GData.PlayerParams.FindAdventurer(id, m_rankupData.cMRank[i], m_RankUpAdventurer);
+			temptunlockData = temptunlockData.Where(a => !m_MaterialData.Contains(a.lUniqueID)).ToList();
 
 			// With two or more candidates the first is preselected and the slot stays clickable to
 			// pick another; with exactly one it is fixed; with none the slot shows a locked
@@ -973,12 +981,14 @@ public class AdventurerRankUp : MonoBehaviour
 			}
 			else
 			{
-				if (m_ListPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -600.0f - 300.0f))
+				if (m_ListPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -600.0f - 300.0f)
+					&& m_nNowPage != (m_PageBtnList.Count - 1))
 				{
 					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600.0f, 0.0f, 0.0f), 1));
 				}
 
-				if (m_ListPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -600.0f + 300.0f))
+				if (m_ListPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -600.0f + 300.0f)
+					&& m_nNowPage != 0)
 				{
 					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600.0f, 0.0f, 0.0f), -1));
 				}
@@ -1001,6 +1011,11 @@ public class AdventurerRankUp : MonoBehaviour
 	// 點擊頁面按鈕
 	public void PageBtnClick(int nPage)
 	{
+		if (m_bIsMoving)
+		{
+			return;
+		}
+
 		m_bIsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22.0f, 0.0f, -5.0f);
 		StartCoroutine(ListDrageEffect(new Vector3((int)(nPage * -600.0f), 0.0f, 0.0f), (nPage - m_nNowPage)));

@@ -122,6 +122,21 @@ namespace TELRELIN.Tests
             m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerBookList.ContainsKey(1)
                 && GData.PlayerParams.m_AdventurerBookList[1].cMaxRank >= GData.PlayerParams.m_AdventurerList.Values.Where(a => a.uAdventurerID == 1001).Max(a => a.cRank));
             BackToMainScreen();
+
+            // Rank 10 has no row: after that rank-up the screen shows no cost and its buttons work on.
+            OpenAdventurerTab(9000, 1001);
+            m_Game.Server.ChangePlayer(GameHarness.Name, player => player.FindAdventurer(ids[1]).cRank = 9);
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[1]].cRank == 9);
+            Goto<AdventurerRankUp>("GotoAdventurerRankUp");
+            m_Game.Run("call AdventurerRankUp onSetMainAdventurer");
+            Tap(ids[1]);
+            m_Game.Run("call AdventurerRankUp MsgSelect");
+            Assert.Contains("/m_NeedCrystal label: 9000\n", m_Game.Run("show"));
+            m_Game.Run("call AdventurerRankUp onClickEnter");
+            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[1]].cRank == 10);
+            m_Game.Run("wait 5");
+            Assert.DoesNotContain("/m_NeedCrystal label: 9000\n", m_Game.Run("show"));
+            BackToMainScreen();
         }
 
         [Fact]
