@@ -82,11 +82,11 @@ public class AdventurerSet:MonoBehaviour
             m_ADSetType.alpha = alpha;
             m_ADSetStar.alpha = alpha;
             m_ADFrame.alpha = alpha;
-            m_ADOrganizeFlag.alpha = alpha;
+            if (m_ADOrganizeFlag != null) m_ADOrganizeFlag.alpha = alpha;
             m_ADSetLevel.alpha = alpha;
             m_ADSetRank.alpha = alpha;
-            m_ADSetLock.GetComponent<UISprite>().alpha = alpha;
-            m_ADSleep.alpha = alpha;
+            if (m_ADSetLock != null) m_ADSetLock.GetComponent<UISprite>().alpha = alpha;
+            if (m_ADSleep != null) m_ADSleep.alpha = alpha;
 
             // A tile scrolled out of view also stops taking touches, so only the tiles that can be
             // seen respond to clicks and drags.
