@@ -641,8 +641,8 @@ public class AwardControl : MonoBehaviour {
             // 組合HP
             case _AWARDDATA_.AwardFinType.ALL_HP: {
                     // m_Team holds pairs: slots 2i and 2i+1 form pair i, for five pairs. A pair
-                    // with an empty or unknown slot is skipped. Both attributes come from the
-                    // first member's adventurer data.
+                    // with an empty or unknown slot is skipped. Each attribute comes from its own
+                    // member's adventurer data.
                     for (int i = 0; i < 5; i++) {
                         if (!GData.PlayerParams.m_AdventurerList.TryGetValue(GData.PlayerParams.m_Team[i * 2], out AParam)) {
                             continue;
@@ -654,7 +654,8 @@ public class AwardControl : MonoBehaviour {
 
                         _ADVENTURERDATA_ ADATA = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(AParam.uAdventurerID);
                         _ATTRIBDATA_ attrib = ADATA.GetAttr(AParam.cLevel, AParam.cRank);
-                        _ATTRIBDATA_ attrib2 = ADATA.GetAttr(AParam2.cLevel, AParam2.cRank);
+                        _ADVENTURERDATA_ ADATA2 = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(AParam2.uAdventurerID);
+                        _ATTRIBDATA_ attrib2 = ADATA2.GetAttr(AParam2.cLevel, AParam2.cRank);
 
                         if (attrib.nMaxHP + attrib2.nMaxHP >= data.nFinval) {
                             return true;
@@ -675,7 +676,8 @@ public class AwardControl : MonoBehaviour {
 
                         _ADVENTURERDATA_ ADATA = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(AParam.uAdventurerID);
                         _ATTRIBDATA_ attrib = ADATA.GetAttr(AParam.cLevel, AParam.cRank);
-                        _ATTRIBDATA_ attrib2 = ADATA.GetAttr(AParam2.cLevel, AParam2.cRank);
+                        _ADVENTURERDATA_ ADATA2 = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(AParam2.uAdventurerID);
+                        _ATTRIBDATA_ attrib2 = ADATA2.GetAttr(AParam2.cLevel, AParam2.cRank);
 
                         if (attrib.nATK + attrib2.nATK >= data.nFinval) {
                             return true;
@@ -696,7 +698,8 @@ public class AwardControl : MonoBehaviour {
 
                         _ADVENTURERDATA_ ADATA = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(AParam.uAdventurerID);
                         _ATTRIBDATA_ attrib = ADATA.GetAttr(AParam.cLevel, AParam.cRank);
-                        _ATTRIBDATA_ attrib2 = ADATA.GetAttr(AParam2.cLevel, AParam2.cRank);
+                        _ADVENTURERDATA_ ADATA2 = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(AParam2.uAdventurerID);
+                        _ATTRIBDATA_ attrib2 = ADATA2.GetAttr(AParam2.cLevel, AParam2.cRank);
 
                         if (attrib.nResume + attrib2.nResume >= data.nFinval) {
                             return true;
