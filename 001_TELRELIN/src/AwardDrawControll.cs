@@ -138,7 +138,7 @@ public class AwardDrawControll : MonoBehaviour {
     } else m_TerritoryScore.gameObject.SetActive(false);
 
     // Runs after the territory branch and shares its label, so in PVP this branch decides whether
-    // the label shows; outside PVP it hides the label even if the territory branch showed it.
+    // the label shows; outside PVP it leaves the label as the territory branch set it.
     if (m_nPVPScore != 0 && m_bIsPVP) {
       m_TerritoryScore.gameObject.SetActive(true);
       // In PVP the crystal amount is shown as score inside this label and the crystal label reads
@@ -146,7 +146,7 @@ public class AwardDrawControll : MonoBehaviour {
       m_TerritoryScore.text = string.Format(_GAMEDATA_<uint, _STRINGDATA_>.GetData(1525).pString, data.crystal);
       m_Crystal.text = "0";
     } else {
-      m_TerritoryScore.gameObject.SetActive(false);
+      if (m_bIsPVP) m_TerritoryScore.gameObject.SetActive(false);
       m_Crystal.text = data.crystal.ToString();
     }
 
@@ -156,6 +156,7 @@ public class AwardDrawControll : MonoBehaviour {
       Destroy(m_CardGrid.transform.GetChild(i).gameObject);
     }
     m_CardGrid.transform.DetachChildren();
+    m_RareCardList.Clear();
 
     m_clip = null;
     if (PlayerData.uDropAdventurers.Length > 0) {
@@ -176,8 +177,8 @@ public class AwardDrawControll : MonoBehaviour {
         adventurer.cRank = data.cDropRanks[i];
         adventurer.uPecuiliarity = data.uPec[num++];
         adventurer.cLevel = 1;
-        // Rank 6 and above queues the adventurer for the rare-card show. The list is never cleared
-        // here, so it keeps growing across repeated opens.
+        // Rank 6 and above queues the adventurer for the rare-card show. The list is cleared
+        // earlier in each open.
         if (data.cDropRanks[i] >= 6) {
           m_RareCardList.Add(adventurer.uAdventurerID);
         }
@@ -426,15 +427,14 @@ public class AwardDrawControll : MonoBehaviour {
 
   /// <summary>
   /// Fills the adventurer detail view. It returns early, leaving the previous contents shown, when
-  /// the data, adventurer entry or peculiarity entry is missing, so an adventurer with peculiarity
-  /// 0 also stops here unless that id exists.
+  /// the data, adventurer entry or peculiarity entry is missing; peculiarity 0 needs no entry.
   /// </summary>
   private void SetData(M2C_DB_ADVENTURER_DATA data) {
     if (data == null) return;
     _ADVENTURERDATA_ AdventurersData = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(data.uAdventurerID);
     if (AdventurersData == null) return;
     _PECULIARITYDATA_ Peculiarity = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(data.uPecuiliarity);
-    if (Peculiarity == null) return;
+    if (Peculiarity == null && data.uPecuiliarity != 0) return;
     _ATTRIBDATA_ Attrib = AdventurersData.GetAttr(data.cLevel, data.cRank);
     m_DetailName.text = AdventurersData.pName;
     m_DetaiLevel.text = data.cLevel.ToString();
@@ -593,8 +593,8 @@ public class AwardDrawControll : MonoBehaviour {
           uNowAddExp = (uint)(m_lOldHigh - m_lOldExp);
           bIsUpdate = true;
         }
-      } else if (uNowAddExp + System.Convert.ToUInt32(m_lOldExpDelta * m_fAddFill) < uExp) {
-        uNowAddExp += System.Convert.ToUInt32(m_lOldExpDelta * m_fAddFill);
+      } else if (uNowAddExp + System.Math.Max(1u, System.Convert.ToUInt32(m_lOldExpDelta * m_fAddFill)) < uExp) {
+        uNowAddExp += System.Math.Max(1u, System.Convert.ToUInt32(m_lOldExpDelta * m_fAddFill));
         fNowFill += m_fAddFill;
       } else if (!bIsLast) {
         // Final partial step for the remainder.
