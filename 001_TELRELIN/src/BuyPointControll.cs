@@ -128,9 +128,9 @@ public class BuyPointControll : MonoBehaviour
 		// Runs after the buttons exist so any pending purchase already shows its pending label.
 		UpdatePurchaseState();
 
-		m_TitleStartPos = m_Title.transform.position;				//Save origin title position
+		m_TitleStartPos = m_Title.transform.localPosition;				//Save origin title position
 		// Parks the title off screen; TitleOpenEffect slides it back to the saved position.
-		m_Title.transform.position += new Vector3(-370, 0, 0);
+		m_Title.transform.localPosition += new Vector3(-370, 0, 0);
 
 		m_Title.SetActive(false);
 		m_Menu.SetActive(false);
