@@ -62,7 +62,7 @@ public class CreateGuildControl : MonoBehaviour {
 
       m_CreateTitle.text = _GAMEDATA_<uint, _STRINGDATA_>.GetData(49u).pString;
       m_GuildName.defaultText = _GAMEDATA_<uint, _STRINGDATA_>.GetData(1288u).pString;
-      m_GuildName.text = _GAMEDATA_<uint, _STRINGDATA_>.GetData(1288u).pString;
+      m_GuildName.text = string.Empty;
       m_GuildIntroduction.defaultText = _GAMEDATA_<uint, _STRINGDATA_>.GetData(1289u).pString;
       m_GuildIntroduction.text = m_GuildIntroduction.defaultText;
       m_GuildPic.atlas = GData.dataLoadManager.LoadObject("Data/GuildPic/GuildPic").GetComponent<UIAtlas>();
