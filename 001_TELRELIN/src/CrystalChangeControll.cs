@@ -48,8 +48,8 @@ public class CrystalChangeControll : MonoBehaviour
             m_MenuList.Add(btn.gameObject);
         }
         
-        m_TitleStartPos = m_Title.transform.position;                //Save origin title position
-        m_Title.transform.position += new Vector3(-370, 0, 0);
+        m_TitleStartPos = m_Title.transform.localPosition;                //Save origin title position
+        m_Title.transform.localPosition += new Vector3(-370, 0, 0);
 
         m_Title.SetActive(false);
         m_Menu.SetActive(false);
