@@ -167,6 +167,7 @@ public class EffectBuff : EffectBase
 		else if(null != m_ArrowAtk && ar.atk_critical == 0)
 		{
 			Destroy(m_ArrowAtk.gameObject);
+			m_ArrowAtk = null;
 		}
 		
 		if(null == m_ArrowDef && ar.def != 0)
@@ -176,6 +177,7 @@ public class EffectBuff : EffectBase
 		else if(null != m_ArrowDef && ar.def == 0)
 		{
 			Destroy(m_ArrowDef.gameObject);
+			m_ArrowDef = null;
 		}
 		
 		if(null == m_ArrowResume && ar.resume != 0)
@@ -185,6 +187,7 @@ public class EffectBuff : EffectBase
 		else if(null != m_ArrowResume && ar.resume == 0)
 		{
 			Destroy(m_ArrowResume.gameObject);
+			m_ArrowResume = null;
 		}
 		
 		if(null == m_ArrowHit && ar.hit_dodge != 0)
@@ -194,6 +197,7 @@ public class EffectBuff : EffectBase
 		else if(null != m_ArrowHit && ar.hit_dodge == 0)
 		{
 			Destroy(m_ArrowHit.gameObject);
+			m_ArrowHit = null;
 		}
 		
 		// Shown arrows are packed left to right with no gaps: x = -40 + 27*index, so the first
