@@ -402,8 +402,7 @@ public class EffectShield : EffectBase
     }
 
     /// <summary>
-    /// Only the first layer and the retired renderers are destroyed here; the second and third
-    /// layers and the frame are not destroyed by this method.
+    /// Every shield layer, the frame and the retired renderers are destroyed here.
     /// </summary>
     private void OnDestroy()
     {
@@ -415,6 +414,27 @@ public class EffectShield : EffectBase
                     GameObject.Destroy( m_Shield[i].gameObject );
             }
         }
+
+        if ( m_Shield2 != null )
+        {
+            for ( int i = 0; i < m_Shield2.Length; i ++ )
+            {
+                if ( m_Shield2[i] != null )
+                    GameObject.Destroy( m_Shield2[i].gameObject );
+            }
+        }
+
+        if ( m_Shield3 != null )
+        {
+            for ( int i = 0; i < m_Shield3.Length; i ++ )
+            {
+                if ( m_Shield3[i] != null )
+                    GameObject.Destroy( m_Shield3[i].gameObject );
+            }
+        }
+
+        if ( m_ShieldFrame != null )
+            GameObject.Destroy( m_ShieldFrame.gameObject );
 
         foreach ( ParticleRenderer _gc in m_GC )
         {
