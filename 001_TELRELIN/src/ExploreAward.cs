@@ -43,6 +43,9 @@ public class ExploreAward : MonoBehaviour
     public void SetData(M2C_DB_ADVENTURER_DATA[] data, DB_ITEM_DATA[] dbitemData)
     {
         nCount = data.Length + dbitemData.Length;
+        foreach (GameObject pOldItem in m_GetItemObject)
+            Destroy(pOldItem);
+        m_GetItemObject.Clear();
         // Adventurers fill slots 0..data.Length-1. Items take the slots after them, so item k uses
         // slot data.Length+k.
         for (int i = 0; i < 8; ++i)
@@ -58,7 +61,7 @@ public class ExploreAward : MonoBehaviour
                 if (Itemdata == null)
                     continue;
                 // Item rows are new instances under m_GetMessage2. They are kept in
-                // m_GetItemObject and are not cleared when SetData runs again.
+                // m_GetItemObject and are destroyed when SetData runs again.
                 GameObject pItemPrefab = Instantiate(Resources.Load("THSGUIEx/VestigesWnd/ExploreGetItem")) as GameObject;
                 pItemPrefab.transform.parent = m_GetMessage2.transform;
                 // Rows are placed by slot index, alternating down and up from the centre in steps
@@ -225,8 +228,7 @@ public class ExploreAward : MonoBehaviour
                 m_GetItemBackground.transform.localPosition = new Vector3(0f, 0f, 1f);
                 m_GetItemBackground.transform.localScale = new Vector3(491, 960, 1f);
                 break;
-            // With eight entries, the background is not resized or moved and keeps its last
-            // settings.
+            // With eight entries, the background is moved down 60 and its height is 1080.
             case 8:
                 m_AdventurerForShow[0].transform.localPosition = new Vector3(-172f, -70f, m_AdventurerForShow[0].transform.localPosition.z);
                 m_AdventurerForShow[1].transform.localPosition = new Vector3(-172f, 40f, m_AdventurerForShow[1].transform.localPosition.z);
@@ -236,6 +238,9 @@ public class ExploreAward : MonoBehaviour
                 m_AdventurerForShow[5].transform.localPosition = new Vector3(58f, -70f, m_AdventurerForShow[5].transform.localPosition.z);
                 m_AdventurerForShow[6].transform.localPosition = new Vector3(172f, -70f, m_AdventurerForShow[6].transform.localPosition.z);
                 m_AdventurerForShow[7].transform.localPosition = new Vector3(172f, 40f, m_AdventurerForShow[7].transform.localPosition.z);
+
+                m_GetItemBackground.transform.localPosition = new Vector3(0f, -60f, 1f);
+                m_GetItemBackground.transform.localScale = new Vector3(491, 1080, 1f);
                 break;
             default:
                 break;
