@@ -213,13 +213,13 @@ public class ExploreExpend : MonoBehaviour {
         int nAdventurerCount = 0;
         foreach(System.Collections.Generic.KeyValuePair<long, M2C_DB_ADVENTURER_DATA> kvp in GData.PlayerParams.m_AdventurerList)
         {
-            if(kvp.Value.uFlag == 0)
+            if(kvp.Value.uFlag == 0 || kvp.Value.uFlag == 1)
                 nAdventurerCount++;
         }
 
         // Page count rounds up and is never zero: 0 adventurers gives 1 page, 20 gives 1, and 21
-        // gives 2. The count here only includes uFlag 0, while the grid below also lists uFlag 1
-        // entries.
+        // gives 2. The count here includes uFlag 0 and uFlag 1, matching the entries the grid
+        // below lists.
         if (nAdventurerCount % 20 != 0 || nAdventurerCount == 0)
             m_DisplayPage = nAdventurerCount / 20 + 1;
         else
@@ -277,8 +277,8 @@ public class ExploreExpend : MonoBehaviour {
             // nInPage 4 becomes index 1. The data order therefore runs down the columns on screen.
             int realIndex = nPage*20+(nInPage%4*5+nInPage/4);
 
-            // With no uFlag 0 adventurers, every slot on the single page is a NotExpand cell, even
-            // if uFlag 1 entries exist.
+            // With no uFlag 0 or uFlag 1 adventurers, every slot on the single page is a NotExpand
+            // cell.
             if (nAdventurerCount == 0)
             {
                 Adventurer = Instantiate(NotExpandPrefab) as GameObject;
@@ -331,7 +331,7 @@ public class ExploreExpend : MonoBehaviour {
     }
 
 	private void onLeftPageClick() {
-		if(m_nNowPage > 0) {
+		if(m_nNowPage > 0 && !IsMoving) {
 			// IsPageBtn tells ListDrageEffect that m_nNowPage and the dot were already updated
 			// here, so it must not add MovePage again.
 			IsPageBtn = true;
@@ -345,7 +345,7 @@ public class ExploreExpend : MonoBehaviour {
 	}
 
 	private void onRightPageClick() {
-		if(m_nNowPage < m_DisplayPage - 1) {
+		if(m_nNowPage < m_DisplayPage - 1 && !IsMoving) {
 			IsPageBtn = true;
 			int Index = m_nNowPage  + 1;
 			m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(Index * 22, 0, -5);
@@ -390,6 +390,8 @@ public class ExploreExpend : MonoBehaviour {
 	}
 
     public void PageBtnClick(int nPage) {
+        if(IsMoving)
+            return;
         IsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22, 0, -5);
         StartCoroutine(ListDrageEffect(new Vector3((int)(nPage * -600), 0, 0), (nPage - m_nNowPage)));
@@ -426,12 +428,14 @@ public class ExploreExpend : MonoBehaviour {
 				}
 			}
 			else {
-				// A slow drag past half a page (300) flips the page without bound checks.
+				// A slow drag past half a page (300) flips the page, bounded by the page-dot count.
 				if(this.m_AdventurerDeletPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300) {
-					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600, 0, 0), 1));
+					if(m_nNowPage != m_PageBtnList.Count - 1)
+						StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600, 0, 0), 1));
 				}
 				if(this.m_AdventurerDeletPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300) {
-					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600, 0, 0), -1));
+					if(m_nNowPage != 0)
+						StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600, 0, 0), -1));
 				}
 			}
 		}
@@ -874,7 +878,7 @@ public class ExploreExpend : MonoBehaviour {
     }
 
     private void onLeftTargetPageClick() {
-        if(m_nNowTargetPage <= 0)
+        if(m_nNowTargetPage <= 0 || IsMoving)
             return;
 
         IsPageBtn = true;
@@ -887,7 +891,7 @@ public class ExploreExpend : MonoBehaviour {
     }
 
     private void onRightTargetPageClick() {
-        if(m_nNowTargetPage >= m_nTargetCount - 1)
+        if(m_nNowTargetPage >= m_nTargetCount - 1 || IsMoving)
             return;
 
         IsPageBtn = true;
@@ -925,6 +929,8 @@ public class ExploreExpend : MonoBehaviour {
     }
 
     public void TargetPageBtnClick(int nPage) {
+        if(IsMoving)
+            return;
         IsPageBtn = true;
         m_TargetPageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22, 0, -5);
         StartCoroutine(ListTargetDrageEffect(new Vector3((int)(nPage * -400), 0, 0), (nPage - m_nNowTargetPage)));
@@ -1113,7 +1119,7 @@ public class ExploreExpend : MonoBehaviour {
     }
 
     private void onLeftTimePageClick() {
-        if(m_nNowTimePage <= 0)
+        if(m_nNowTimePage <= 0 || IsMoving)
             return;
 
         IsPageBtn = true;
@@ -1126,7 +1132,7 @@ public class ExploreExpend : MonoBehaviour {
     }
 
     private void onRightTimePageClick() {
-        if(m_nNowTimePage >= m_nTimeCount - 1)
+        if(m_nNowTimePage >= m_nTimeCount - 1 || IsMoving)
             return;
 
         IsPageBtn = true;
@@ -1164,6 +1170,8 @@ public class ExploreExpend : MonoBehaviour {
     }
 
     public void TimePageBtnClick(int nPage) {
+        if(IsMoving)
+            return;
         IsPageBtn = true;
         m_TimePageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22, 0, -5);
         StartCoroutine(ListTimeDrageEffect(new Vector3((int)(nPage * -400), 0, 0), (nPage - m_nNowTimePage)));
