@@ -401,7 +401,7 @@ public class GuildChat : MonoBehaviour {
 	{
 		m_MenuLock = false;
 
-		m_ReplyPanel.transform.position	+= new Vector3( m_ReplyPanel.clipRange.x, m_ReplyPanel.clipRange.y, 0 );
+		m_ReplyPanel.transform.localPosition	+= new Vector3( m_ReplyPanel.clipRange.x, m_ReplyPanel.clipRange.y, 0 );
 
 		m_ReplyPanel.clipRange			= new Vector4( 0, 0, m_ReplyPanel.clipRange.z, m_ReplyPanel.clipRange.w );
 
