@@ -305,15 +305,15 @@ public class MaidWndControll : MonoBehaviour
             return;
         }
         m_MenuLock = true;
-        m_MDialogDataList = TELRELIN.GameData._MDIALOGDATA_.GetFeelingDialog(GData.PlayerParams.m_cServant,
+        SortedList<uint, TELRELIN.GameData._MDIALOGDATA_> list = TELRELIN.GameData._MDIALOGDATA_.GetFeelingDialog(GData.PlayerParams.m_cServant,
             GData.PlayerParams.m_cLevel);
-        // If no dialog is found, the method returns with m_MenuLock still set, so the menu stays
-        // locked.
-        if (m_MDialogDataList == null)
+        // If no dialog is found, the menu is unlocked again and the current list is kept.
+        if (list == null)
         {
+            m_MenuLock = false;
             return;
         }
-        TalkStart(m_MDialogDataList);
+        TalkStart(list);
     }
 
     public void TalkStart(SortedList<uint, TELRELIN.GameData._MDIALOGDATA_> list)
