@@ -401,7 +401,7 @@ public class MyGuildControl : MonoBehaviour
         if (m_ContributionType == 1 && coin != 0)
         {
 
-            if (GData.PlayerParams.GetCrystal() >= coin)
+            if (GData.PlayerParams.GetPoint() + GData.PlayerParams.GetFreePoint() >= point)
             {
                 // The lock is taken only once the request is actually sent. It is released by
                 // ContributionResponse on success, by IsCancel on a failure dialog, or by
@@ -433,7 +433,7 @@ public class MyGuildControl : MonoBehaviour
         else if (m_ContributionType == 2 && point != 0 && GData.PlayerParams.GetTotalPoints() >= 7200)
         {
 
-            if (GData.PlayerParams.GetCrystal() >= coin)
+            if (GData.PlayerParams.GetPoint() + GData.PlayerParams.GetFreePoint() >= point)
             {
                 if (m_MenuLock)
                 {

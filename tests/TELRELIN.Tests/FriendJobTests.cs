@@ -196,6 +196,17 @@ namespace TELRELIN.Tests
                 "call ContributionControl SetCrystalContribution", "call MyGuildControl SendContribution");
             m_Game.WaitFor(() => GData.PlayerParams.m_Guild.uContribution == 5);
             Assert.Equal(crystal - 2000, GData.PlayerParams.GetCrystal());
+            // A point donation is paid in points alone, with no crystals left.
+            InStore(store =>
+            {
+                GameServer.Player me = Me(store);
+                me.Crystal = 0;
+                me.Points = me.TotalPoints = 10000;
+                m_Game.Server.PushToPlayer(me, Server.SelfData(me));
+            });
+            m_Game.WaitFor(() => GData.PlayerParams.GetCrystal() == 0 && GData.PlayerParams.GetPoint() == 10000);
+            m_Game.Run("call ContributionControl SetPointContribution", "call MyGuildControl SendContribution");
+            m_Game.WaitFor(() => GData.PlayerParams.m_Guild.uContribution == 25);
             m_Game.Run("call MyGuildControl ContributionClose", "call MyGuildControl GuildLevelUp");
             Assert.Contains("/m_ContentLabel label: The guild needs more contribution to level up.\n", Screen());
 
