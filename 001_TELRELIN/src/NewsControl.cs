@@ -272,10 +272,10 @@ public class NewsControl : MonoBehaviour
 		m_NewsMenu.transform.position = m_NewsMenuStartPos;
 		m_NewsTitle.transform.position = m_NewsTitleStartPos;
 		
-		if(m_MaidWndControll != null)
+		if(m_MaidWndControll != null && GData.PlayerParams.m_GovernmentList.Count > 0)
 		{
 			// Only when opened from the maid window, the newest notice (last list index) opens
-			// right after the slide-in. With an empty list this passes -1, which is not a key in
+			// right after the slide-in. An empty list opens nothing, since -1 is not a key in
 			// m_NewsDataList.
 			this.NewsTouch(GData.PlayerParams.m_GovernmentList.Count-1);
 		}
