@@ -102,7 +102,7 @@ public class OneDrawDetail : MonoBehaviour
 			return;
 		}
 		_PECULIARITYDATA_ pPeculiarityData	= _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData( data.uPecuiliarity );
-		if (pPeculiarityData == null) 
+		if (pPeculiarityData == null && data.uPecuiliarity != 0) 
 		{
 			return;
 		}
