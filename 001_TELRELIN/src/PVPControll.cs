@@ -869,7 +869,7 @@ public class PVPControll : MonoBehaviour
 
     private void onLeftPageClick()
     {
-        if (m_nNowPage <= 0)
+        if (m_nNowPage <= 0 || m_bIsMoving)
         {
             return;
         }
@@ -885,7 +885,7 @@ public class PVPControll : MonoBehaviour
 
     private void onRightPageClick()
     {
-        if (m_nNowPage >= m_DisplayPage - 1)
+        if (m_nNowPage >= m_DisplayPage - 1 || m_bIsMoving)
         {
             return;
         }
@@ -956,11 +956,11 @@ public class PVPControll : MonoBehaviour
             }
             else
             {
-                if (m_ListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300)
+                if (m_ListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300 && m_nNowPage != m_PageBtnList.Count - 1)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600, 0, 0), 1));
                 }
-                if (m_ListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300)
+                if (m_ListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300 && m_nNowPage != 0)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600, 0, 0), -1));
                 }
@@ -982,6 +982,10 @@ public class PVPControll : MonoBehaviour
 
     public void PageBtnClick(int nPage)
     {
+        if (m_bIsMoving)
+        {
+            return;
+        }
         m_bIsPageBtn = true;
         m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 30, 0, -5);
         StartCoroutine(ListDrageEffect(new Vector3((int)(nPage * -600), 0, 0), nPage - m_nNowPage));
@@ -1536,7 +1540,7 @@ public class PVPControll : MonoBehaviour
                 break;
             default:
                 m_MainScreenControll.LoadNextWnd(NextWnd);
-                Destroy(gameObject);                
+                Destroy(m_VestigesWndControll.gameObject);
                 break;
         }
 
