@@ -200,6 +200,10 @@ public class PatcherMainObject : MonoBehaviour
                 }
                 else
                 {
+                    if (info.Link.error != null)
+                    {
+                        throw new Exception(info.Link.error);
+                    }
                     GData.dataLoadManager.MountAdd(info.Filename, info.Link.assetBundle);
                     currentDownloadSize += info.Size;
                     // Stepping i back after RemoveAt keeps the next entry from being skipped.
@@ -221,7 +225,7 @@ public class PatcherMainObject : MonoBehaviour
         }
         // The thread field is replaced by LoadDataTheard2 once the first loader finishes, so this
         // loop also waits for the second loader.
-        while (this.m_LoadSettingThread != null && this.m_LoadSettingThread.Name == "LoadDataTheard1" && this.m_LoadSettingThread.IsAlive)
+        while (this.m_LoadSettingThread != null && this.m_LoadSettingThread.IsAlive)
         {
             yield return null;
         }
