@@ -365,7 +365,8 @@ public class PeculiarityChange : MonoBehaviour
         m_NowScene = Scene.SELECTADVENTURER;
         m_nNowPage = 0;
 
-        LoadAdventurer(m_IsMain);
+        m_IsMain = bIsMain;
+        LoadAdventurer(bIsMain);
 
         m_OrderLabel.text = GData.PlayerParams.OrderString("AdventurerOrder");
 
@@ -547,7 +548,7 @@ public class PeculiarityChange : MonoBehaviour
 
     private void onLeftPageClick()
     {
-        if (m_nNowPage <= 0)
+        if (m_nNowPage <= 0 || m_bIsMoving)
         {
             return;
         }
@@ -563,7 +564,7 @@ public class PeculiarityChange : MonoBehaviour
 
     private void onRightPageClick()
     {
-        if (m_nNowPage >= m_DisplayPage - 1)
+        if (m_nNowPage >= m_DisplayPage - 1 || m_bIsMoving)
         {
             return;
         }
@@ -809,12 +810,12 @@ public class PeculiarityChange : MonoBehaviour
             }
             else
             {
-                if (m_ListPanel.gameObject.transform.localPosition.x <= (float)(m_nNowPage * -600.0f) - 300.0f)
+                if (m_ListPanel.gameObject.transform.localPosition.x <= (float)(m_nNowPage * -600.0f) - 300.0f && m_nNowPage != m_PageBtnList.Count - 1)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((float)(m_nNowPage + 1) * -600.0f, 0.0f, 0.0f), 1));
                 }
 
-                if (m_ListPanel.gameObject.transform.localPosition.x >= (float)(m_nNowPage * -600.0f) + 300.0f)
+                if (m_ListPanel.gameObject.transform.localPosition.x >= (float)(m_nNowPage * -600.0f) + 300.0f && m_nNowPage != 0)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((float)(m_nNowPage - 1) * -600.0f, 0.0f, 0.0f), -1));
                 }
@@ -839,6 +840,10 @@ public class PeculiarityChange : MonoBehaviour
 
     public void PageBtnClick(int nPage)
     {
+        if (m_bIsMoving)
+        {
+            return;
+        }
         m_bIsPageBtn = true;
         m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3((nPage) * 22.0f, 0.0f, -5.0f);
         StartCoroutine(ListDrageEffect(new Vector3((int)(nPage * -600.0f), 0.0f, 0.0f), nPage - m_nNowPage));
