@@ -78,6 +78,9 @@ public class RankWndControl : MonoBehaviour
             case Scene.PERSONINFO:
                 PersonInformationEnd();
                 break;
+            case Scene.PVPDETAIL:
+                ClosePersonDetail();
+                break;
             default:
                 break;
         }
@@ -449,8 +452,8 @@ public class RankWndControl : MonoBehaviour
     }
     /// <summary>
     /// If the player's member record already points at this guild with cType 0, the tap withdraws
-    /// that application; otherwise it applies to the guild. The lock is released only when the
-    /// server reply reports success, or on timeout.
+    /// that application; otherwise it applies to the guild. The lock is released when the
+    /// server reply arrives, or on timeout.
     /// </summary>
     public void GuildActive(M2C_DB_GUILD_DATA data)
     {
@@ -475,8 +478,7 @@ public class RankWndControl : MonoBehaviour
     }
     /// <summary>
     /// Success refreshes the guild detail from its own stored data so the apply or withdraw button
-    /// shows the new state. On failure m_MenuLock is left set, so the next GuildActive returns
-    /// early until OnTimeout clears it.
+    /// shows the new state. On failure m_MenuLock is also cleared and the message is shown.
     /// </summary>
     public void GuildActiveResponse(bool bIsSuccess, string pMsg)
     {
@@ -487,6 +489,7 @@ public class RankWndControl : MonoBehaviour
         }
         else 
         {
+            m_MenuLock = false;
             CommonAskWnd.CreateCommonAskWnd(_GAMEDATA_<uint, _STRINGDATA_>.GetData(1011).pString,
                 pMsg, IsCancel, IsCancel);
         }

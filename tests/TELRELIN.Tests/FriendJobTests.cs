@@ -319,6 +319,12 @@ namespace TELRELIN.Tests
             // Each header names the figure of its cell: wins over m_RankSetLevel, the score over m_RankSetInfo.
             Assert.Contains("/m_RankLevel label: Wins\n", Screen());
             Assert.Contains("/m_RankInfo label: Score\n", Screen());
+            // A record's detail opens on a tap and closes with Back.
+            m_Game.Run("wait 0.5", "call RankSet DetailTouch");
+            Assert.Equal(RankWndControl.Scene.PVPDETAIL, Find<RankWndControl>().m_NowScene);
+            m_Game.Run("call RankWndControl TouchBack", "wait 0.5");
+            Assert.Equal(RankWndControl.Scene.MAIN, Find<RankWndControl>().m_NowScene);
+            Assert.Null(Find<PersonDetail>());
             m_Game.Run("wait 0.5", "call RankWndControl PVPWins");
             m_Game.WaitFor(() => GData.PlayerParams.m_RankPVPs[0].pName == GameHarness.Name && GData.PlayerParams.m_RankPVPs[0].uWin == 7);
             m_Game.Run("wait 0.5", "call RankWndControl GuildTerritory");
