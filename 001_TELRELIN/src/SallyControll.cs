@@ -542,12 +542,11 @@ public class SallyControll : MonoBehaviour {
                     }
                 }
             } else {
-                // The half-page paths have no bounds check of their own, unlike the flick path
-                // above.
-                if (m_TeamListPanel.gameObject.transform.localPosition.x <= (m_nNowTeam * -470f - 235f)) {
+                // The half-page paths use the same bounds check as the flick path above.
+                if (m_TeamListPanel.gameObject.transform.localPosition.x <= (m_nNowTeam * -470f - 235f) && m_nNowTeam != m_TeamData.Count - 1) {
                     StartCoroutine(DragEffect(new Vector3((m_nNowTeam + 1) * (-470f), 0f, 0f)));
                 }
-                if (m_TeamListPanel.gameObject.transform.localPosition.x >= (m_nNowTeam * -470f + 235f)) {
+                if (m_TeamListPanel.gameObject.transform.localPosition.x >= (m_nNowTeam * -470f + 235f) && m_nNowTeam != 0) {
                     StartCoroutine(DragEffect(new Vector3((m_nNowTeam - 1) * (-470f), 0f, 0f)));
                 }
             }
