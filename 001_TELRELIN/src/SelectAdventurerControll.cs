@@ -58,10 +58,10 @@ public class SelectAdventurerControll : MonoBehaviour
 
     private void Init()
     {
-        DetailStartPos = m_Detail.transform.position;
+        DetailStartPos = m_Detail.transform.localPosition;
         // The detail panel starts 630 units below its rest spot; both detail effects depend on
         // this offset.
-        m_Detail.transform.position += new Vector3(0, -630, 0);
+        m_Detail.transform.localPosition += new Vector3(0, -630, 0);
 
         NGUITools.SetActive(m_AdventurerList.gameObject, false);
         NGUITools.SetActive(m_Detail, false);
@@ -263,8 +263,8 @@ public class SelectAdventurerControll : MonoBehaviour
         {
             float fFactor = (Time.time - fStartTime) / m_fMoveSpeed;
 
-            // This writes localPosition while DetailStartPos came from the world position; the two
-            // agree only when the parent adds no offset.
+            // This writes localPosition, and DetailStartPos was also taken as a local position, so
+            // the two agree under any parent.
             m_Detail.transform.localPosition = DetailStartPos + MovDis * (1.0f - fFactor);
 
             yield return new WaitForEndOfFrame();
