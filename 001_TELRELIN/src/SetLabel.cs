@@ -5,7 +5,7 @@ public class SetLabel : MonoBehaviour {
     public UILabel m_Label;
     public uint m_uStringID = 9999;
 	// Use this for initialization
-	void aWake () {
+	void Awake () {
         // The label keeps its current text if the ID has no string entry.
         TELRELIN.GameData._STRINGDATA_ pString = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(m_uStringID);
         if(pString == null)
