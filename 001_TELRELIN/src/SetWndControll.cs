@@ -259,7 +259,7 @@ public class SetWndControll : MonoBehaviour {
     {
         GameObject Organize = Instantiate(obj) as GameObject;
         Organize.transform.parent = m_MenuGrid.transform;
-        m_MenuList.Add(obj);
+        m_MenuList.Add(Organize);
     }
     
     /// <summary>
