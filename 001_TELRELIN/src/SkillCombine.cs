@@ -256,6 +256,7 @@ public class SkillCombine : MonoBehaviour {
 		NGUITools.SetActive(m_ListMenu, true);
 		m_NowScene = Scene.SELECTADVENTURER;
 		m_nNowPage = 0;
+		m_IsMain = bIsMain;
 		LoadAdventurer(m_IsMain);
 		m_OrderLabel.text = GData.PlayerParams.OrderString("AdventurerOrder");
 		m_DragPanelRecordPos = m_ListPanel.gameObject.transform.localPosition;
@@ -395,7 +396,7 @@ public class SkillCombine : MonoBehaviour {
 	}
 
 	void onLeftPageClick() {
-		if (m_nNowPage <= 0) {
+		if (m_nNowPage <= 0 || m_bIsMoving) {
 			return;
 		}
 
@@ -408,7 +409,7 @@ public class SkillCombine : MonoBehaviour {
 	}
 
 	void onRightPageClick() {
-		if (m_nNowPage >= m_DisplayPage - 1) {
+		if (m_nNowPage >= m_DisplayPage - 1 || m_bIsMoving) {
 			return;
 		}
 
@@ -747,10 +748,10 @@ public class SkillCombine : MonoBehaviour {
 				}
 			}
 			else {
-				if (m_ListPanel.gameObject.transform.localPosition.x <= ((m_nNowPage * -600) - 300)) {
+				if (m_ListPanel.gameObject.transform.localPosition.x <= ((m_nNowPage * -600) - 300) && m_nNowPage != m_PageBtnList.Count - 1) {
 					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600, 0, 0), 1));
 				}
-				if (m_ListPanel.gameObject.transform.localPosition.x >= ((m_nNowPage * -600) + 300)) {
+				if (m_ListPanel.gameObject.transform.localPosition.x >= ((m_nNowPage * -600) + 300) && m_nNowPage != 0) {
 					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600, 0, 0), -1));
 				}
 			}
@@ -770,6 +771,9 @@ public class SkillCombine : MonoBehaviour {
 	}
 
 	public void PageBtnClick(int nPage) {
+		if (m_bIsMoving) {
+			return;
+		}
 		m_bIsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22.0f, 0, -5);
 		StartCoroutine(ListDrageEffect(new Vector3((int)(nPage * -600), 0, 0), nPage - m_nNowPage));
@@ -784,7 +788,7 @@ public class SkillCombine : MonoBehaviour {
 		if (fReleasePos % -600 != 0) {
 			float fDisLeft = Mathf.Abs((int)(fReleasePos / -600) * -600 - fReleasePos);
 			float fDisRight = Mathf.Abs(((int)(fReleasePos / -600) + 1) * -600 - fReleasePos);
-			if (fDisLeft <= fDisRight) {
+			if (fDisLeft <= fDisRight || (int)(fReleasePos / -600) + 1 > m_PageBtnList.Count - 1) {
 				StartCoroutine(ListDrageEffect(new Vector3((int)(fReleasePos / -600) * -600, 0, 0), ((int)(fReleasePos / -600)) - m_nNowPage));
 			}
 			else {
