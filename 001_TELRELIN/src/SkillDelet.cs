@@ -390,7 +390,7 @@ public class SkillDelet : MonoBehaviour
 	// 換左頁
 	void onLeftPageClick()
 	{
-		if( m_nNowPage <= 0 )
+		if( m_nNowPage <= 0 || m_bIsMoving )
 		{
 			return;
 		}
@@ -405,7 +405,7 @@ public class SkillDelet : MonoBehaviour
 	// 換右頁
 	void onRightPageClick()
 	{
-		if( m_nNowPage >= m_DisplayPage-1 )
+		if( m_nNowPage >= m_DisplayPage-1 || m_bIsMoving )
 		{
 			return;
 		}
@@ -547,12 +547,12 @@ public class SkillDelet : MonoBehaviour
 			}
 			else
 			{
-				if( m_ListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600.0f - 300.0f )
+				if( m_ListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600.0f - 300.0f && m_nNowPage != m_PageBtnList.Count-1 )
 				{
 					StartCoroutine( ListDrageEffect( new Vector3( (m_nNowPage+1) * -600.0f, 0.0f, 0.0f ), 1 ) );
 				}
 				
-				if( m_ListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600.0f + 300.0f )
+				if( m_ListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600.0f + 300.0f && m_nNowPage != 0 )
 				{
 					StartCoroutine( ListDrageEffect( new Vector3( (m_nNowPage-1) * -600.0f, 0.0f, 0.0f ), -1 ) );
 				}
@@ -577,6 +577,10 @@ public class SkillDelet : MonoBehaviour
 
 	public void PageBtnClick( int nPage )
 	{
+		if( m_bIsMoving )
+		{
+			return;
+		}
 		m_bIsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3( nPage * 22, 0.0f, -5.0f );
 
@@ -597,7 +601,7 @@ public class SkillDelet : MonoBehaviour
 			float StartClipMove  = Mathf.Abs((int)(fx / -600.0f) * -600.0f - fx);
 			float FinishClipMove = Mathf.Abs((int)(fx / -600.0f + 1) * -600.0f - fx);
 			
-			if( StartClipMove <= FinishClipMove )
+			if( StartClipMove <= FinishClipMove || (int)(fx / -600.0f)+1 > m_PageBtnList.Count-1 )
 			{
 				StartCoroutine( ListDrageEffect( new Vector3( (int)(fx / -600.0f) * -600.0f, 0.0f, 0.0f ), ((int)(fx / -600.0f) - m_nNowPage) ) );
 			}
