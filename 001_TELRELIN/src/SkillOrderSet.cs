@@ -78,6 +78,7 @@ public class SkillOrderSet : MonoBehaviour
 		
 		if (isPressed)
 		{
+			m_nClickTime = 0;
 			//按住时，技能槽的位置会提高
 			m_StartPos = transform.localPosition;
 			// In cosmos mode the slot is not lifted.
@@ -137,8 +138,8 @@ public class SkillOrderSet : MonoBehaviour
 	}
 	void OnClickSkill() //技能槽被点击
 	{
-		// Any hold of 40 frames or more is swallowed as a long press, and this is the only place
-		// the counter is cleared.
+		// Any hold of 40 frames or more is swallowed as a long press; the counter is also cleared
+		// when a press begins.
 		if (m_nClickTime >= 40)//如果判定为非点击操作
 		{///则不作反应
 			m_nClickTime = 0;
@@ -287,7 +288,7 @@ public class SkillOrderSet : MonoBehaviour
 						rule.transform.localPosition = new Vector3(-25 * order, 0, 0);
 						// Direction follows the sign of ATK, or of Critical when ATK is zero;
 						// DEF/MaxHP and Hit/Dodge below use the same pattern.
-						rule.transform.localRotation = new Quaternion(0, 0, (m_MagicData.Attr.nATK != 0 ? (m_MagicData.Attr.nATK > 0) : (m_MagicData.Attr.nCritical > 0) ? true : false) == true ? 0 : 180, 0);
+						rule.transform.localRotation = Quaternion.Euler(0, 0, (m_MagicData.Attr.nATK != 0 ? (m_MagicData.Attr.nATK > 0) : (m_MagicData.Attr.nCritical > 0) ? true : false) == true ? 0 : 180);
 						order ++;
 					}
 
@@ -297,7 +298,7 @@ public class SkillOrderSet : MonoBehaviour
 						rule.gameObject.transform.parent = m_SkillIconList.transform;
 						rule.gameObject.layer = m_BattleWnd.gameObject.layer;
 						rule.transform.localPosition = new Vector3(-25 * order, 0, 0);
-						rule.transform.localRotation = new Quaternion(0, 0, (m_MagicData.Attr.nDEF != 0 ? (m_MagicData.Attr.nDEF > 0) : (m_MagicData.Attr.nMaxHP > 0) ? true : false) == true ? 0 : 180, 0);
+						rule.transform.localRotation = Quaternion.Euler(0, 0, (m_MagicData.Attr.nDEF != 0 ? (m_MagicData.Attr.nDEF > 0) : (m_MagicData.Attr.nMaxHP > 0) ? true : false) == true ? 0 : 180);
 						order ++;
 					}
 
@@ -307,7 +308,7 @@ public class SkillOrderSet : MonoBehaviour
 						rule.gameObject.transform.parent = m_SkillIconList.transform;
 						rule.gameObject.layer = m_BattleWnd.gameObject.layer;
 						rule.transform.localPosition = new Vector3(-25 * order, 0, 0);
-						rule.transform.localRotation = new Quaternion(0, 0, (m_MagicData.Attr.nHit != 0 ? (m_MagicData.Attr.nHit > 0) : (m_MagicData.Attr.nDodge > 0) ? true : false) == true ? 0 : 180, 0);
+						rule.transform.localRotation = Quaternion.Euler(0, 0, (m_MagicData.Attr.nHit != 0 ? (m_MagicData.Attr.nHit > 0) : (m_MagicData.Attr.nDodge > 0) ? true : false) == true ? 0 : 180);
 						order ++;
 					}
 
@@ -317,7 +318,7 @@ public class SkillOrderSet : MonoBehaviour
 						rule.gameObject.transform.parent = m_SkillIconList.transform;
 						rule.gameObject.layer = m_BattleWnd.gameObject.layer;
 						rule.transform.localPosition = new Vector3(-25 * order, 0, 0);
-						rule.transform.localRotation = new Quaternion(0, 0, m_MagicData.Attr.nResume > 0 ? 0 : 180, 0);
+						rule.transform.localRotation = Quaternion.Euler(0, 0, m_MagicData.Attr.nResume > 0 ? 0 : 180);
 						order ++;
 					}
 				}
