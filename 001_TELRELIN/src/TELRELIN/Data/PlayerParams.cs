@@ -170,7 +170,7 @@ namespace TELRELIN.Data
 			// is applied.
 			if (lCur > GetEnergyLimit())
 			{
-				m_fEnergy = GetEnergyLimit() * -300 / this.GetEnergyFactory(); 
+				m_fEnergy = Time.realtimeSinceStartup + GetEnergyLimit() * -300 / this.GetEnergyFactory(); 
 			}
 
 			m_fEnergy = m_fEnergy - lAdd * 300 / this.GetEnergyFactory(); 
