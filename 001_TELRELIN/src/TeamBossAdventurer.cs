@@ -480,6 +480,7 @@ public class TeamBossAdventurer : MonoBehaviour
 
 		// 所持ページ数
 		m_DisplayPage = 0;
+		m_nNowPage = 0;
 
 		// The roster shown is capped at m_nAdventurerLimit, even if the list holds more entries.
 		int nCount = (GData.PlayerParams.GetAdventurerList().Count >=
@@ -532,6 +533,7 @@ public class TeamBossAdventurer : MonoBehaviour
 		}
 		// 所持ページ数に応じて親座標の位置を変更
 		m_Page.transform.position += new Vector3(-11 * (m_PageBtnList.Count - 1), 0, 0);
+		checkPageBtn();
 
 
 
@@ -547,7 +549,7 @@ public class TeamBossAdventurer : MonoBehaviour
 			// Cells are filled column by column within a page. For example, cell 6 gives 6 % 4 * 5
 			// + 6 / 4 = 11, so list entry 11 lands in grid slot 6 and every page holds 20 entries.
 			int nIndex = nPageNo * 20 + (nCell % 4 * 5 + nCell / 4);
-			if (nIndex < list.Count)
+			if (nIndex < nCount)
 			{
 				// 生成
 				Grid = Instantiate(obj) as GameObject;
@@ -597,7 +599,7 @@ public class TeamBossAdventurer : MonoBehaviour
 	/// </summary>
 	private void onLeftPageClick()
 	{
-		if( m_nNowPage <= 0 )
+		if( m_nNowPage <= 0 || IsMoving )
 		{
 			return;
 		}
@@ -615,7 +617,7 @@ public class TeamBossAdventurer : MonoBehaviour
 	/// </summary>
 	private void onRightPageClick()
 	{
-		if( m_nNowPage >= m_DisplayPage - 1 )
+		if( m_nNowPage >= m_DisplayPage - 1 || IsMoving )
 		{
 			return;
 		}
@@ -683,6 +685,10 @@ public class TeamBossAdventurer : MonoBehaviour
 	/// <param name="nPage"></param>
 	public void PageBtnClick(int nPage)
 	{
+		if (IsMoving)
+		{
+			return;
+		}
 		IsPageBtn = true;									// ボタンクリック
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22, 0, -5);
 		StartCoroutine( ListDrageEffect(new Vector3((int)(nPage * -600), 0, 0), (nPage - m_nNowPage)));
@@ -714,11 +720,11 @@ public class TeamBossAdventurer : MonoBehaviour
 			}
 			else
 			{
-				if ( m_AdventurerPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300)
+				if ( m_AdventurerPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300 && m_nNowPage != m_PageBtnList.Count - 1)
 				{
 					StartCoroutine( ListDrageEffect( new Vector3((m_nNowPage + 1) * -600, 0, 0), 1 ));
 				}
-				if ( m_AdventurerPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300)
+				if ( m_AdventurerPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300 && m_nNowPage != 0)
 				{
 					StartCoroutine( ListDrageEffect( new Vector3((m_nNowPage - 1) * -600, 0, 0), -1 ));
 				}
@@ -749,7 +755,7 @@ public class TeamBossAdventurer : MonoBehaviour
 			float fBefore = Mathf.Abs((int)(fDiff / -600) * -600 - fDiff);
 			float fAfter = Mathf.Abs(((int)(fDiff / -600) + 1 ) * -600 - fDiff);
 
-			if ( fBefore <= fAfter )
+			if ( fBefore <= fAfter || (int)(fDiff / -600) + 1 > m_PageBtnList.Count - 1 )
 			{
 				StartCoroutine( ListDrageEffect( new Vector3((int)(fDiff / -600) * -600, 0, 0), (int)(fDiff / -600) - m_nNowPage ));
 			}
