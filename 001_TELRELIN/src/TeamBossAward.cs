@@ -62,8 +62,8 @@ public class TeamBossAward : MonoBehaviour {
 		checkPageBtn();
 	}
 	/// <summary>
-	/// Shows a single fight with no paging. It does not clear m_TeamBossList, so each call appends
-	/// another entry while index 0 is the one displayed.
+	/// Shows a single fight with no paging. It replaces any entries in m_TeamBossList, so index 0
+	/// is the fight displayed.
 	/// </summary>
 	public void SoloOpen(M2C_DB_MYTEAMBOSS data)
 	{
@@ -72,6 +72,12 @@ public class TeamBossAward : MonoBehaviour {
 		Boss_MY.SetData(data);
 		Boss_MY.gameObject.transform.parent = this.transform;
 		Boss_MY.transform.localPosition = new Vector3(0, 25, -1);
+		for (int i = 0; i < m_TeamBossList.Count; i++)
+		{
+			if (m_TeamBossList[i] != null)
+				Destroy (m_TeamBossList[i].gameObject);
+		}
+		m_TeamBossList.Clear();
 		m_TeamBossList.Add(Boss_MY);
 		m_nNowBoss = 0;
 		gameObject.SetActive(true);
@@ -349,13 +355,13 @@ public class TeamBossAward : MonoBehaviour {
 			}
 			else
 			{
-				// Past the 320 mark the page turns one step even with a slow drag. Unlike the
-				// flick branch above, this one does not check the first or last page.
-				if (m_Panel.gameObject.transform.localPosition.x <= m_nNowBoss * -600 - ( 320 ))
+				// Past the 320 mark the page turns one step even with a slow drag. Like the
+				// flick branch above, it does not turn past the first or last page.
+				if (m_Panel.gameObject.transform.localPosition.x <= m_nNowBoss * -600 - ( 320 ) && m_nNowBoss != m_TeamBossList.Count - 1)
 				{
 					StartCoroutine (DragEffect (new Vector3 (( m_nNowBoss + 1 ) * -600, 0, 0), 1)) ;
 				}
-				if (m_Panel.gameObject.transform.localPosition.x >= m_nNowBoss * -600 + ( 320 ))
+				if (m_Panel.gameObject.transform.localPosition.x >= m_nNowBoss * -600 + ( 320 ) && m_nNowBoss != 0)
 				{
 					StartCoroutine (DragEffect (new Vector3 (( m_nNowBoss - 1 ) * -600, 0, 0), -1)) ;
 				}
@@ -413,7 +419,7 @@ public class TeamBossAward : MonoBehaviour {
 			float f = Mathf.Abs((int)(NowPos / -600) * -600 - NowPos);
 			float l = Mathf.Abs(( (int)(NowPos / -600)+1) * -600 - NowPos);
 			
-			if ( f <= l )
+			if ( f <= l || (int)(NowPos / -600) + 1 > m_TeamBossList.Count - 1 )
 			{
 				StartCoroutine (DragEffect(new Vector3((int)(NowPos/-600)*-600,0,0), (int)(NowPos/-600)-m_nNowBoss));
 				
@@ -443,6 +449,8 @@ public class TeamBossAward : MonoBehaviour {
 	//下方圓點
 	public void PageBtnClick( int nPage )
 	{
+		if ( m_bIsMoving )
+			return;
 		IsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3 (nPage * 30 , 0, -5);
 		StartCoroutine (DragEffect(new Vector3 (nPage * -600, 0, 0), nPage - m_nNowBoss)) ;
@@ -487,9 +495,8 @@ public class TeamBossAward : MonoBehaviour {
 
 			SetAwardData (m_TeamBossList[m_nNowBoss].m_MyData);
 			checkPageBtn ();
-			// Cleared only when the move completes. A dot click made while another move is running
-			// leaves IsPageBtn set, and the next arrow or drag move then skips updating the dot
-			// and m_nNowBoss.
+			// Cleared only when the move completes. Dot clicks are ignored while another move is
+			// running.
 			IsPageBtn = false;
 			m_bIsMoving = false;
 			yield break;
