@@ -446,10 +446,10 @@ public class TeamBossControl : MonoBehaviour {
 			// 拖曳量夠多就可滑動
 			else
 			{
-				if(m_Panel.gameObject.transform.localPosition.x <= m_nNowBoss * -640f - 320f)
+				if(m_Panel.gameObject.transform.localPosition.x <= m_nNowBoss * -640f - 320f && m_nNowBoss != m_TeamBossList.Count - 1)
 					StartCoroutine(DragEffect(new Vector3((m_nNowBoss + 1) * -640f, 0f, 0f), 1));
 				
-				if(m_Panel.gameObject.transform.localPosition.x >= m_nNowBoss * -640f + 320f)
+				if(m_Panel.gameObject.transform.localPosition.x >= m_nNowBoss * -640f + 320f && m_nNowBoss != 0)
 					StartCoroutine(DragEffect(new Vector3((m_nNowBoss - 1) * -640f, 0f, 0f), - 1));
 			}
 		}
@@ -479,7 +479,7 @@ public class TeamBossControl : MonoBehaviour {
 			float LastPageDis = Mathf.Abs((int)(PanelX / -640) * -640 - PanelX);
 			float NextPageDis = Mathf.Abs(((int)(PanelX / -640) + 1) * -640 - PanelX);
 
-			if(LastPageDis <= NextPageDis)
+			if(LastPageDis <= NextPageDis || (int)(PanelX / -640) + 1 > m_TeamBossList.Count - 1)
 				StartCoroutine(DragEffect(new Vector3((int)(PanelX / -640) * -640, 0f, 0f), (int)(PanelX / -640) - m_nNowBoss));
 			else
 				StartCoroutine(DragEffect(new Vector3(((int)(PanelX / -640) + 1) * -640, 0f, 0f), (int)(PanelX / -640) + 1 - m_nNowBoss));
