@@ -178,7 +178,7 @@ public class TenDrawDetail : MonoBehaviour {
             return;
 
         _PECULIARITYDATA_ PecuData = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(data.uPecuiliarity);
-        if (PecuData == null)
+        if (PecuData == null && data.uPecuiliarity != 0)
             return;
 
         _ATTRIBDATA_ AttribData = AdventurerData.GetAttr((int)data.cLevel, data.cRank);
