@@ -75,21 +75,20 @@ public class VesTeamSet : MonoBehaviour
 			LeaderStar.spriteName = leaderInfo.GetStarSpritName(leader.cRank);
 			_PECULIARITYDATA_ peculiarity = _GAMEDATA_<uint, _PECULIARITYDATA_>.GetData(leader.uPecuiliarity);
 			// Without peculiarity data the effect labels keep their previous text.
-			if (peculiarity == null)
+			if (peculiarity != null)
 			{
-				return;
+				// The team effect is highlighted only when the leader's peculiarity matches the one
+				// defined in its adventurer data; otherwise it is shown in the default colour.
+				if (leader.uPecuiliarity == leaderInfo.uPeculiarity)
+				{
+					TeamEffectName.text = string.Format("[E4A61B]{0}[-]", peculiarity.pName);
+				}
+				else
+				{
+					TeamEffectName.text = peculiarity.pName;
+				}
+				TeamEffectExplain.text = peculiarity.pDetail;
 			}
-			// The team effect is highlighted only when the leader's peculiarity matches the one
-			// defined in its adventurer data; otherwise it is shown in the default colour.
-			if (leader.uPecuiliarity == leaderInfo.uPeculiarity)
-			{
-				TeamEffectName.text = string.Format("[E4A61B]{0}[-]", peculiarity.pName);
-			}
-			else
-			{
-				TeamEffectName.text = peculiarity.pName;
-			}
-			TeamEffectExplain.text = peculiarity.pDetail;
 		}
 		else
 		{
