@@ -267,8 +267,8 @@ public class PVPBattle : VestigesBattle
             }
             b.m_nHP = (int)b.m_CalcAttr.nMaxHP;
         }
-        // The scan runs again now that player skills overwrite adventurerMagics. Combos already
-        // found in the enemy pass stay, so a combo may be added twice.
+        // The scan runs again now that player skills overwrite adventurerMagics. Combos
+        // found in the enemy pass stay, and each combo is added once.
         if (battle != null)
         {
             m_ComboDatas = battle.m_ComboDatas;
@@ -306,7 +306,7 @@ public class PVPBattle : VestigesBattle
                         break;
                     }
                 }
-                if (j >= adventurerMagics.Length)
+                if (j >= adventurerMagics.Length && !m_ComboDatas.Contains(data))
                 {
                     m_ComboDatas.Add(data);
                 }
@@ -317,13 +317,15 @@ public class PVPBattle : VestigesBattle
 
     protected override _MONSTERDATA_[] GetMonsterDatas()
     {
-        // Always three entries, read from enemys[0..2]. Fewer enemies throw, and an entry without
-        // data stays empty.
+        // Always three entries, read from enemys[0..2]. Missing or null enemies, and entries without
+        // data, stay empty.
         _MONSTERDATA_[] monsterDatas = new _MONSTERDATA_[3];
 
         for (int i = 0; i < 3; i++)
         {
             monsterDatas[i] = new _MONSTERDATA_();
+            if (i >= m_Protocol.enemys.Length || m_Protocol.enemys[i] == null)
+                continue;
             _ADVENTURERDATA_ data = _GAMEDATA_<UInt32, _ADVENTURERDATA_>.GetData(m_Protocol.enemys[i].uAdventurerID);
             if (data == null)
                 continue;
