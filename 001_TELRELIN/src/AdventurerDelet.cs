@@ -349,7 +349,7 @@ public class AdventurerDelet : MonoBehaviour
 
     void onLeftPageClick()
     {
-        if (m_nNowPage <= 0)
+        if (m_nNowPage <= 0 || IsMoving)
         {
             return;
         }
@@ -365,7 +365,7 @@ public class AdventurerDelet : MonoBehaviour
 
     void onRightPageClick()
     {
-        if(m_nNowPage >= m_DisplayPage-1)
+        if(m_nNowPage >= m_DisplayPage-1 || IsMoving)
         {
             return;
         }
@@ -424,6 +424,10 @@ public class AdventurerDelet : MonoBehaviour
 
     public void PageBtnClick(int nPage)
     {
+        if (IsMoving)
+        {
+            return;
+        }
         IsPageBtn = true;
         
         m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22.0f, 0.0f, -5.0f);
@@ -455,11 +459,11 @@ public class AdventurerDelet : MonoBehaviour
             }
             else
             {
-                if (m_AdventurerDeletPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -600f) - 300f)
+                if (m_AdventurerDeletPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -600f) - 300f && m_nNowPage != (m_PageBtnList.Count - 1))
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600.0f, 0.0f, 0.0f), 1));
                 }
-                if (m_AdventurerDeletPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -600f) + 300f)
+                if (m_AdventurerDeletPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -600f) + 300f && m_nNowPage != 0)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600.0f, 0.0f, 0.0f), -1));
                 }
