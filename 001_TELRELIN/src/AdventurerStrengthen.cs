@@ -754,12 +754,14 @@ public class AdventurerStrengthen : MonoBehaviour
 			}
 			else
 			{
-				if (m_ListPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -600.0f - 300.0f))
+				if (m_ListPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -600.0f - 300.0f)
+					&& m_nNowPage != (m_PageBtnList.Count - 1))
 				{
 					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600.0f, 0.0f, 0.0f), 1));
 				}
 
-				if (m_ListPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -600.0f + 300.0f))
+				if (m_ListPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -600.0f + 300.0f)
+					&& m_nNowPage != 0)
 				{
 					StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600.0f, 0.0f, 0.0f), -1));
 				}
@@ -781,6 +783,11 @@ public class AdventurerStrengthen : MonoBehaviour
 	// 點擊頁面按鈕
 	public void PageBtnClick(int nPage)
 	{
+		if (m_bIsMoving)
+		{
+			return;
+		}
+
 		m_bIsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22.0f, 0.0f, -5.0f);
 		StartCoroutine(ListDrageEffect(new Vector3((int)(nPage * -600.0f), 0.0f, 0.0f), (nPage - m_nNowPage)));
