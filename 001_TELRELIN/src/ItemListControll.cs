@@ -764,7 +764,7 @@ public class ItemListControll : MonoBehaviour {
 
 	void onLeftPageClick()
 	{
-		if( m_nNowPage <= 0 )
+		if( m_nNowPage <= 0 || m_bIsMoving )
 		{
 			return;
 		}
@@ -779,7 +779,7 @@ public class ItemListControll : MonoBehaviour {
 
 	void onRightPageClick()
 	{
-		if( m_nNowPage >= ( m_DisplayPage - 1 ) )
+		if( m_nNowPage >= ( m_DisplayPage - 1 ) || m_bIsMoving )
 		{
 			return;
 		}
@@ -847,6 +847,10 @@ public class ItemListControll : MonoBehaviour {
 
 	public void PageBtnClick( int nPage )
 	{
+		if( m_bIsMoving )
+		{
+			return;
+		}
 		m_bIsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22, 0, -5);
 		StartCoroutine(ListDrageEffect(new Vector3( (int)( nPage * -600 ), 0, 0 ), nPage - m_nNowPage ) );
@@ -904,12 +908,12 @@ public class ItemListControll : MonoBehaviour {
 			}
 			else
 			{
-				if( m_ListPanel.gameObject.transform.localPosition.x <= ( m_nNowPage * -600 - 300 ) )
+				if( m_ListPanel.gameObject.transform.localPosition.x <= ( m_nNowPage * -600 - 300 ) && m_nNowPage != m_PageBtnList.Count - 1 )
 				{
 					StartCoroutine(ListDrageEffect(new Vector3( ( m_nNowPage + 1 ) * -600, 0, 0 ), 1 ) );
 				}
 				
-				if( m_ListPanel.gameObject.transform.localPosition.x >= ( m_nNowPage * -600 + 300 ) )
+				if( m_ListPanel.gameObject.transform.localPosition.x >= ( m_nNowPage * -600 + 300 ) && m_nNowPage != 0 )
 				{
 					StartCoroutine(ListDrageEffect(new Vector3( ( m_nNowPage - 1 ) * -600, 0, 0 ), -1 ) );
 				}
