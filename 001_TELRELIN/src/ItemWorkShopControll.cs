@@ -582,7 +582,7 @@ public class ItemWorkShopControll : MonoBehaviour {
 
     void onLeftPageClick()
     {
-        if (m_nNowPage <= 0)
+        if (m_nNowPage <= 0 || m_bIsMoving)
             return;
 
         m_bIsPageBtn = true;
@@ -600,7 +600,7 @@ public class ItemWorkShopControll : MonoBehaviour {
 
     void onRightPageClick()
     {
-        if (m_nNowPage >= m_DisplayPage - 1)
+        if (m_nNowPage >= m_DisplayPage - 1 || m_bIsMoving)
             return;
 
         m_bIsPageBtn = true;
@@ -1008,12 +1008,12 @@ public class ItemWorkShopControll : MonoBehaviour {
             }
             else
             {
-                if (m_ListPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -600) - 300)
+                if (m_ListPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -600) - 300 && m_nNowPage != m_PageBtnList.Count - 1)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage + 1) * -600, 0f, 0f), 1));
                 }
 
-                if (m_ListPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -600) + 300)
+                if (m_ListPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -600) + 300 && m_nNowPage != 0)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3((m_nNowPage - 1) * -600, 0f, 0f), -1));
                 }
@@ -1036,6 +1036,9 @@ public class ItemWorkShopControll : MonoBehaviour {
 
     public void PageBtnClick(int nPage)
     {
+        if (m_bIsMoving)
+            return;
+
         m_bIsPageBtn = true;
 
         m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3(nPage * 22, 0f, -5f);
