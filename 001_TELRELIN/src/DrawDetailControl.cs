@@ -336,7 +336,7 @@ public class DrawDetailControl : MonoBehaviour {
 	}
 	void onLeftPageClick()
 	{
-		if (m_nNowPage <= 0) return;
+		if (m_nNowPage <= 0 || IsMoving) return;
 		IsPageBtn = true;
 		int nResultPage = m_nNowPage - 1;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3 (nResultPage * 22, 0, -5);
@@ -347,7 +347,7 @@ public class DrawDetailControl : MonoBehaviour {
 
 	void onRightPageClick()
 	{
-		if (m_nNowPage >= m_DisplayPage - 1) return;
+		if (m_nNowPage >= m_DisplayPage - 1 || IsMoving) return;
 		IsPageBtn = true;
 		int nResultPage = m_nNowPage + 1;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3 (nResultPage * 22, 0, -5);
@@ -358,6 +358,7 @@ public class DrawDetailControl : MonoBehaviour {
 
 	public void PageBtnClick(int nPage)
 	{
+		if (IsMoving) return;
 		IsPageBtn = true;
 		m_PageBtnOnControll.gameObject.transform.localPosition = new Vector3 (nPage * 22, 0, -5);
 		StartCoroutine (ListDrageEffect (new Vector3 ((int)(nPage * -600), 0, 0), nPage - m_nNowPage));
@@ -387,9 +388,9 @@ public class DrawDetailControl : MonoBehaviour {
 				if (Delta.x > m_fDragSensitivity && m_nNowPage != 0)
 					StartCoroutine (ListDrageEffect (new Vector3 ((m_nNowPage - 1) * -600, 0, 0), -1));
 			} else {
-				if (m_AdventurerListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300)
+				if (m_AdventurerListPanel.gameObject.transform.localPosition.x <= m_nNowPage * -600 - 300 && m_nNowPage != m_PageBtnList.Count - 1)
 					StartCoroutine (ListDrageEffect (new Vector3 ((m_nNowPage + 1) * -600, 0, 0), 1));
-				if (m_AdventurerListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300)
+				if (m_AdventurerListPanel.gameObject.transform.localPosition.x >= m_nNowPage * -600 + 300 && m_nNowPage != 0)
 					StartCoroutine (ListDrageEffect (new Vector3 ((m_nNowPage - 1) * -600, 0, 0), -1));
 			}
 		} else {
@@ -467,7 +468,7 @@ public class DrawDetailControl : MonoBehaviour {
 		Resume ();
 
 		// スクロールパネルの描画範囲のリセット
-		m_AdventurerListPanel.gameObject.transform.position += new Vector3 (m_AdventurerListPanel.clipRange.x, m_AdventurerListPanel.clipRange.y, 0);
+		m_AdventurerListPanel.gameObject.transform.localPosition += new Vector3 (m_AdventurerListPanel.clipRange.x, m_AdventurerListPanel.clipRange.y, 0);
 		m_AdventurerListPanel.clipRange += new Vector4 (-m_AdventurerListPanel.clipRange.x, -m_AdventurerListPanel.clipRange.y, 0, 0);
 		m_MenuLock = false;
 
