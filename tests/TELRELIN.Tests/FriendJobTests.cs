@@ -196,6 +196,17 @@ namespace TELRELIN.Tests
                 "call ContributionControl SetCrystalContribution", "call MyGuildControl SendContribution");
             m_Game.WaitFor(() => GData.PlayerParams.m_Guild.uContribution == 5);
             Assert.Equal(crystal - 2000, GData.PlayerParams.GetCrystal());
+            // A point donation is paid in points alone, with no crystals left.
+            InStore(store =>
+            {
+                GameServer.Player me = Me(store);
+                me.Crystal = 0;
+                me.Points = me.TotalPoints = 10000;
+                m_Game.Server.PushToPlayer(me, Server.SelfData(me));
+            });
+            m_Game.WaitFor(() => GData.PlayerParams.GetCrystal() == 0 && GData.PlayerParams.GetPoint() == 10000);
+            m_Game.Run("call ContributionControl SetPointContribution", "call MyGuildControl SendContribution");
+            m_Game.WaitFor(() => GData.PlayerParams.m_Guild.uContribution == 25);
             m_Game.Run("call MyGuildControl ContributionClose", "call MyGuildControl GuildLevelUp");
             Assert.Contains("/m_ContentLabel label: The guild needs more contribution to level up.\n", Screen());
 
@@ -308,6 +319,12 @@ namespace TELRELIN.Tests
             // Each header names the figure of its cell: wins over m_RankSetLevel, the score over m_RankSetInfo.
             Assert.Contains("/m_RankLevel label: Wins\n", Screen());
             Assert.Contains("/m_RankInfo label: Score\n", Screen());
+            // A record's detail opens on a tap and closes with Back.
+            m_Game.Run("wait 0.5", "call RankSet DetailTouch");
+            Assert.Equal(RankWndControl.Scene.PVPDETAIL, Find<RankWndControl>().m_NowScene);
+            m_Game.Run("call RankWndControl TouchBack", "wait 0.5");
+            Assert.Equal(RankWndControl.Scene.MAIN, Find<RankWndControl>().m_NowScene);
+            Assert.Null(Find<PersonDetail>());
             m_Game.Run("wait 0.5", "call RankWndControl PVPWins");
             m_Game.WaitFor(() => GData.PlayerParams.m_RankPVPs[0].pName == GameHarness.Name && GData.PlayerParams.m_RankPVPs[0].uWin == 7);
             m_Game.Run("wait 0.5", "call RankWndControl GuildTerritory");
