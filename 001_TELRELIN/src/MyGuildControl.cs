@@ -401,7 +401,7 @@ public class MyGuildControl : MonoBehaviour
         if (m_ContributionType == 1 && coin != 0)
         {
 
-            if (GData.PlayerParams.GetPoint() + GData.PlayerParams.GetFreePoint() >= point)
+            if (GData.PlayerParams.GetCrystal() >= coin)
             {
                 // The lock is taken only once the request is actually sent. It is released by
                 // ContributionResponse on success, by IsCancel on a failure dialog, or by
