@@ -194,7 +194,15 @@ namespace TELRELIN.Tests
             m_Game.Server.Locked(() => m_Game.Server.Store.News.Add(GameServer.Store.NewNotice(newest + 1, "Festival", "The spring festival starts on Friday.", 1)));
             m_Game.Run("call MainScreenControll VestigesOnClick");
             m_Game.WaitFor(() => Find<VestigesWndControll>() != null && Find<MaidWndControll>() == null);
-            m_Game.Run("call MainScreenControll MaidOnClick");
+            // A window still opening can leave a tab press unanswered, so the tab is pressed
+            // again until the maid window is there.
+            m_Game.WaitFor(() =>
+            {
+                if (Find<MaidWndControll>() != null)
+                    return true;
+                m_Game.Run("call MainScreenControll MaidOnClick", "wait 0.5");
+                return false;
+            });
             m_Game.WaitFor(() => Find<NewsControl>() != null);
             Assert.Equal(newest + 1, GData.PlayerParams.m_lgovernment);
             m_Game.WaitFor(() => m_Game.Server.Store.FindName(GameHarness.Name).Government == newest + 1);
