@@ -1551,8 +1551,8 @@ public class ItemWorkShopControll : MonoBehaviour {
     }
 
     /// <summary>
-    /// The cells are updated in place only when the count is unchanged. This filter leaves out the
-    /// weapon check that LoadAdventurer applies.
+    /// The cells are updated in place only when the count is unchanged. The filter is the one that
+    /// LoadAdventurer applies.
     /// </summary>
     public void AdventurerListUpdate(int nIndex)
     {
@@ -1566,7 +1566,12 @@ public class ItemWorkShopControll : MonoBehaviour {
             {
                 if (data.cRank >= 7 && data.cLevel >= 65 && (data.uFlag & 0x00004000) == 0)
                 {
-                    sortAdventurerList.Add(data);
+                    _ADVENTURERDATA_ adventurerData = _GAMEDATA_<uint, _ADVENTURERDATA_>.GetData(data.uAdventurerID);
+
+                    if (adventurerData != null && adventurerData.uWeapon != 0)
+                    {
+                        sortAdventurerList.Add(data);
+                    }
                 }
             }
         }
