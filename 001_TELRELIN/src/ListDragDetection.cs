@@ -153,11 +153,15 @@ public class ListDragDetection : MonoBehaviour {
 			m_PVPControll.SelectAdventurerDrag(Delta);
 		}
 
+		//「アイテム作成」が入っている場合
+		if(m_ItemWorkShopControll != null)
+		{
+			m_ItemWorkShopControll.SelectAdventurerDrag(Delta);
+		}
+
 		//「アイテム一覧」が入っている場合
 		if(m_ItemListControll != null)
 		{
-			// m_ItemWorkShopControll gets no branch here. With only that reference set, a drag
-			// reaches no screen.
 			m_ItemListControll.SelectAdventurerDrag(Delta);
 		}
 	}

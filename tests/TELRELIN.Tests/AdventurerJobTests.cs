@@ -283,17 +283,27 @@ namespace TELRELIN.Tests
         [Fact]
         public void J17_WorkshopMakesTheAdventurersWeapon()
         {
-            long[] ids = OpenAdventurerTab(600, 1001);
+            long[] ids = OpenAdventurerTab(600, 1001, 1002);
             long ore = GiveItem(601, 1);
-            // Only adventurers of rank 7 and level 65 or more can have their weapon made.
+            // Only adventurers of rank 7 and level 65 or more can have their weapon made, and Brin has none.
             m_Game.Server.ChangePlayer(GameHarness.Name, player =>
             {
-                player.FindAdventurer(ids[0]).cRank = 7;
-                player.FindAdventurer(ids[0]).cLevel = 65;
+                foreach (long id in ids)
+                {
+                    player.FindAdventurer(id).cRank = 7;
+                    player.FindAdventurer(id).cLevel = 65;
+                }
             });
-            m_Game.WaitFor(() => GData.PlayerParams.m_AdventurerList[ids[0]].cLevel == 65);
+            m_Game.WaitFor(() => ids.All(id => GData.PlayerParams.m_AdventurerList[id].cLevel == 65));
             Goto<ItemWorkShopControll>("GotoItemWorkShop");
             m_Game.Run("call ItemWorkShopControll onSetMainAdventurer");
+            // A drag on a card turns the list to its next page; a new sort relabels the list without Brin.
+            m_Game.Run("call ListDragDetection OnDrag -100,0", "wait 1");
+            Assert.Equal(-600f, Component<ItemWorkShopControll>().m_ListPanel.transform.localPosition.x);
+            m_Game.Run("call ItemWorkShopControll OrderClick", "call Order RankClick");
+            Assert.Contains("/m_OrderLabel label: " + Text(1025) + "\n", m_Game.Run("show"));
+            m_Game.Run("call ItemWorkShopControll OrderClick", "call Order GetClick");
+            Assert.Contains("/m_OrderLabel label: " + Text(1024) + "\n", m_Game.Run("show"));
             Tap(ids[0]);
             // Ayla's weapon is the short sword; its _WORKSHOPDATA_ row 1 takes one iron ore and 500 crystals.
             m_Game.Run("call ItemWorkShopControll onClickNormalMake");
